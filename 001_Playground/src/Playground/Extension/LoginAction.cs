@@ -199,8 +199,6 @@ namespace Playground.Extension
                         this.Record = LoginRecordGameCenter.CreateFromCache();
                     } break;
             }
-
-            this.Record = LoginManager.Instance.History.Last;
         }
 
         public LoginRecord Record { get; private set; }
@@ -363,7 +361,13 @@ namespace Playground.Extension
                 {
                     if (err == Error.NONE)
                     {
-                        
+                        App.Account.GooglePlay acc = (App.Account.GooglePlay)App.Manager.Instance.Account;
+                        LoginManager.Instance.History.Last = new LoginRecordGooglePlay(acc.GetAccountKey());
+
+                        if (handler != null)
+                        {
+                            handler.OnLoginSuccess();
+                        }
                     }
                     else
                     {

@@ -199,6 +199,7 @@ namespace Playground.App.Account
 						err = Error.INVALID_ACCOUNT;
 					}else{
 						Debug.LogError ("[Quavator SDE Account SDE] GenCode Success");	
+						token = split[1];
 					}		
 
 				}

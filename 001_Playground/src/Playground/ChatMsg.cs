@@ -1,0 +1,7 @@
+namespace Playground
+{
+  // Named only in delegate and interface signatures; nothing in the SDK builds or reads it.
+  public class ChatMsg
+  {
+  }
+}
