@@ -1,0 +1,7 @@
+// Stand-in for Unity's UI Toggle.
+namespace UnityEngine.UI
+{
+	public class Toggle : Selectable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's ScriptableObject.
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+	}
+}
