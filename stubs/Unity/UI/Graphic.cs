@@ -14,7 +14,15 @@ namespace UnityEngine.UI
 
 		public RectTransform rectTransform
 		{
-			get { return transform as RectTransform; }
+			get
+			{
+				// UI components live on a RectTransform, which replaces the plain one.
+				if (!(transform is RectTransform))
+				{
+					gameObject.AddComponent<RectTransform>();
+				}
+				return (RectTransform)transform;
+			}
 		}
 
 		public Rect GetPixelAdjustedRect()

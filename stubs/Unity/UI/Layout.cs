@@ -12,6 +12,11 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private float m_Spacing;
 
+		static VerticalLayoutGroup()
+		{
+			EngineHost.Host.Resetting += s_Groups.Clear;
+		}
+
 		private void OnEnable()
 		{
 			s_Groups.Add(this);
@@ -37,6 +42,8 @@ namespace UnityEngine.UI
 
 		private void Layout()
 		{
+			RectTransform area = transform as RectTransform;
+			float top = area == null ? 0f : area.rect.y + area.rect.height;
 			float y = 0f;
 			for (int i = 0; i < transform.childCount; i++)
 			{
@@ -48,7 +55,7 @@ namespace UnityEngine.UI
 				LayoutElement element = child.GetComponent<LayoutElement>();
 				float height = element != null && element.preferredHeight >= 0f ? element.preferredHeight : child.rect.height;
 				Vector3 position = child.localPosition;
-				position.y = -(y + height * (1f - child.pivot.y));
+				position.y = top - y - height * (1f - child.pivot.y);
 				child.localPosition = position;
 				y += height + m_Spacing;
 			}

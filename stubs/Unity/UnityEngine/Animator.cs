@@ -1,4 +1,5 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo and StateMachineBehaviour (no controller assets).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +24,7 @@ namespace UnityEngine
 	{
 		internal readonly List<string> m_Triggers = new List<string>();
 		private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+		[NonSerialized]
 		private string m_State;
 
 		public void SetTrigger(string name)

@@ -17,9 +17,19 @@ namespace UnityEngine
 		{
 			get
 			{
-				GameObject go = GameObject.FindWithTag("MainCamera");
-				Camera cam = go == null ? null : go.GetComponent<Camera>();
-				return cam != null && cam.enabled ? cam : null;
+				foreach (GameObject go in GameObject.s_all)
+				{
+					if (go.tag != "MainCamera" || go.m_destroyed || !go.activeInHierarchy)
+					{
+						continue;
+					}
+					Camera cam = go.GetComponent<Camera>();
+					if (cam != null && cam.enabled)
+					{
+						return cam;
+					}
+				}
+				return null;
 			}
 		}
 	}

@@ -37,8 +37,14 @@ namespace UnityEngine
 
 	public class GUI
 	{
-		// What the labels drew, in order; the host reads it back.
+		// What the labels drew this frame, in order; the host reads it back.
 		internal static readonly List<string> s_Labels = new List<string>();
+
+		static GUI()
+		{
+			PlayerLoop.GUIPhase += s_Labels.Clear;
+			EngineHost.Host.Resetting += s_Labels.Clear;
+		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using EngineHost;
+using TMPro;
+using UnityEngine;
+
+// The host's part: builds a few scene objects as a Unity scene holds them, runs frames and prints what they show.
+public static class Program
+{
+    public static void Main()
+    {
+        Host.PlayerPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-playerprefs.json");
+
+        RectTransform canvas = Host.Create<RectTransform>("Canvas");
+        TextMeshProUGUI label = Host.Create<TextMeshProUGUI>("Label", canvas);
+        TextMeshProUGUI desc = Host.Create<TextMeshProUGUI>("Description", canvas);
+        LabelDesc labelDesc = Host.Create<LabelDesc>("LabelDesc", canvas, false);
+        Host.Set(labelDesc, "m_label", label);
+        Host.Set(labelDesc, "m_desc", desc);
+
+        FPSDisplay fps = Host.Create<FPSDisplay>("FPS");
+        Host.Frames(30);
+        fps.enabled = true;
+        Host.Frames(30);
+
+        labelDesc.Show("Pennant", "Pick your club's pennant");
+        Console.WriteLine("LabelDesc shows: " + label.text + " / " + desc.text);
+
+        GameObject tick = new GameObject("Tick");
+        GameObject pennantPrefab = new GameObject("Pennant");
+        tick.transform.SetParent(pennantPrefab.transform, false);
+        Pennant pennant = pennantPrefab.AddComponent<Pennant>();
+        Host.Set(pennant, "m_image", pennantPrefab.AddComponent<UnityEngine.UI.Image>());
+        Host.Set(pennant, "m_tickImage", tick.AddComponent<UnityEngine.UI.Image>());
+        PennantBrowser browser = Host.Create<PennantBrowser>("PennantBrowser", canvas, false);
+        RectTransform grid = Host.Create<RectTransform>("Grid", browser.transform);
+        Host.Set(browser, "m_gridLayoutContainer", grid);
+        Host.Set(browser, "m_pennant", pennantPrefab);
+        browser.Show(new List<Sprite> { null, null, null }, () => Console.WriteLine("Pennant browser closed"));
+        Host.Step();
+        Console.WriteLine("Pennant grid holds " + grid.childCount + " pennants");
+        grid.GetChild(1).GetComponent<Pennant>().SelectedClick();
+        Console.WriteLine("Browser visible after a pick: " + browser.gameObject.activeSelf);
+
+        Host.Frames(10);
+        Console.WriteLine("done");
+    }
+}
