@@ -19,9 +19,7 @@ public static class Program
         Host.Set(labelDesc, "m_desc", desc);
 
         FPSDisplay fps = Host.Create<FPSDisplay>("FPS");
-        Host.Frames(30);
         fps.enabled = true;
-        Host.Frames(30);
 
         labelDesc.Show("Pennant", "Pick your club's pennant");
         Console.WriteLine("LabelDesc shows: " + label.text + " / " + desc.text);
@@ -43,6 +41,6 @@ public static class Program
         Console.WriteLine("Browser visible after a pick: " + browser.gameObject.activeSelf);
 
         Host.Frames(10);
-        Console.WriteLine("done");
+        foreach (string line in Host.Labels) Console.WriteLine("FPS display shows: " + line);
     }
 }

@@ -354,4 +354,110 @@ public class EngineTests : SceneTest
         Assert.Same(card, go.GetComponent<ImpactMeterPlayerCard>());
         Assert.Null(card.m_playerName);
     }
+
+    [Fact]
+    public void BagElementShowsCountPlaysStatesAndCallsBack()
+    {
+        GameObject go = new GameObject("Bag");
+        Animator animator = go.AddComponent<Animator>();
+        TextMeshProUGUI count = Host.Create<TextMeshProUGUI>("Count", go.transform);
+        BagElement bag = go.AddComponent<BagElement>();
+        Host.Set(bag, "m_animator", animator);
+        Host.Set(bag, "m_quantityText", count);
+        int revealed = 0, closed = 0;
+        bag.OnRevealItemCallback = () => revealed++;
+        bag.OnCloseCallback = () => closed++;
+
+        bag.SetQuantity(1);
+        bag.DecrementQuantity();
+        bag.DecrementQuantity();
+        Assert.Equal("-1", count.text);
+
+        animator.Play("idle", 0, 0f);
+        Assert.True(bag.IsIdle);
+        Assert.False(bag.IsDropping);
+        bag.TriggerNextItem();
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("item"));
+        animator.Play("drop", 0, 0f);
+        Assert.True(bag.IsDropping);
+
+        bag.Close();
+        Assert.True(bag.IsClosing);
+        bag.Close();
+        Assert.True(bag.IsClosing);
+
+        bag.OnRevealItem();
+        bag.OnClosed();
+        Assert.Equal(1, revealed);
+        Assert.Equal(1, closed);
+    }
+
+    [Fact]
+    public void BagElementWithoutCallbacksIgnoresAnimationEvents()
+    {
+        BagElement bag = Host.Create<BagElement>("Bag");
+
+        bag.OnRevealItem();
+        bag.OnClosed();
+
+        Assert.Empty(Host.Logs);
+    }
+
+    [Fact]
+    public void GoalNetsPlayOnceUntilTheAnimationCompletes()
+    {
+        GameObject net = new GameObject("Net");
+        Animator animator = net.AddComponent<Animator>();
+        GoalNets goal = net.AddComponent<GoalNets>();
+        Host.Set(goal, "goalAnimator", animator);
+        Host.Set(goal, "goalAnimation", "Goal");
+        Collider ball = Host.Create<Collider>("Ball");
+
+        Host.TriggerEnter(net, ball);
+        Host.TriggerEnter(net, ball);
+        Assert.Equal(new[] { "Goal" }, Host.Triggers(animator));
+        Assert.True(animator.GetBool("Playing"));
+
+        goal.CompleteAnimation();
+        Host.TriggerEnter(net, ball);
+        Assert.Equal(new[] { "Goal", "Goal" }, Host.Triggers(animator));
+    }
+
+    [Fact]
+    public void FpsDisplayIsOffAfterAwakeAndLabelsSmoothedFrameTime()
+    {
+        FPSDisplay fps = Host.Create<FPSDisplay>("FPS");
+        Host.Frames(3, 0.02f);
+        Assert.False(fps.enabled);
+        Assert.Empty(Host.Labels);
+
+        fps.enabled = true;
+        Host.Step(0.02f);
+        Assert.Equal(new[] { "2.0 ms (500 fps)" }, Host.Labels);
+
+        Time.timeScale = 0f;
+        Host.Step(0.02f);
+        Assert.Equal(new[] { "2.0 ms (500 fps)" }, Host.Labels);
+        Time.timeScale = 1f;
+        Host.Step(0.01f);
+        Assert.Equal(new[] { "2.8 ms (357 fps)" }, Host.Labels);
+    }
+
+    [Fact]
+    public void EmptyGraphicDrawsNothingAndShearImageDrawsTheShearedQuad()
+    {
+        RectTransform canvas = Host.Create<RectTransform>("Canvas");
+        EmptyGraphic empty = Host.Create<EmptyGraphic>("Empty", canvas);
+        ShearImage shear = Host.Create<ShearImage>("Shear", canvas);
+        ((RectTransform)shear.transform).sizeDelta = new Vector2(100f, 50f);
+        shear.a = 10f;
+        shear.c = -5f;
+
+        Assert.Empty(Host.Vertices(Host.Rebuild(empty)));
+        VertexHelper vh = Host.Rebuild(shear);
+
+        Assert.Equal(new[] { new Vector3(-40f, -25f, 0f), new Vector3(-50f, 25f, 0f), new Vector3(45f, 25f, 0f), new Vector3(50f, -25f, 0f) }, Host.Vertices(vh));
+        Assert.Equal(new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) }, Host.Uvs(vh));
+        Assert.Equal(new[] { 0, 1, 2, 2, 3, 0 }, Host.Indices(vh));
+    }
 }
