@@ -45,6 +45,13 @@ namespace UnityEngine
             return Data.Strings.TryGetValue(key, out v) ? v : "";
         }
 
+        public static void SetInt(string key, int value)
+        {
+            Data.Strings.Remove(key);
+            Data.Ints[key] = value;
+            Save();
+        }
+
         public static int GetInt(string key)
         {
             int v;
