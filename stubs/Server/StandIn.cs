@@ -108,7 +108,7 @@ namespace PlaygroundServer
             builder.WebHost.ConfigureKestrel(o => o.ListenLocalhost(port, l => l.UseHttps(cert)));
             m_app = builder.Build();
             m_app.UseWebSockets();
-            m_app.MapPost("/account/{action}", (string action, HttpRequest req) => Results.Text(AccountRequest(action, JsonDocument.Parse(req.Body).RootElement)));
+            m_app.MapPost("/account/{action}", async (string action, HttpRequest req) => Results.Text(AccountRequest(action, (await JsonDocument.ParseAsync(req.Body)).RootElement)));
             m_app.MapGet("/cms/info/{game}/{stage}/{build}", (string game, string stage, string build, HttpRequest req) =>
             {
                 JsonElement cms = m_seed.GetProperty("cms");
