@@ -262,4 +262,148 @@ public class SdkTests : SdkTest
         Assert.Equal("server NEW " + (int)Error.NET_CONN_FAILED, h.Result);
         Assert.False(Manager.IsOnline);
     }
+
+    // Job 4: areas
+
+    private class AreaListener : IAreaDelegate, IAreaEntityDelegate
+    {
+        public List<string> Events = new List<string>();
+        public void OnAreaDispatch(Area area, string type, object data) { Events.Add("dispatch " + type + " " + data); }
+        public void OnAreaUpdated(Area area) { Events.Add("updated"); }
+        public void OnAreaDestroyed(Area area) { Events.Add("destroyed"); }
+        public void OnAreaEntityEnter(Area area, int layer, object loc, AreaEntityType type, long key, object data) { Events.Add("enter " + layer + " " + key + " " + type + " " + At(loc) + " " + data); }
+        public void OnAreaEntityExit(Area area, int layer, object loc, AreaEntityType type, long key) { Events.Add("exit " + layer + " " + key); }
+        public void OnAreaEntityMove(Area area, int layer, object dstLoc, object srcLoc, AreaEntityType type, long key) { Events.Add("move " + layer + " " + key + " " + At(srcLoc) + ">" + At(dstLoc)); }
+        public void OnAreaEntityUpdated(Area area, int layer, object loc, AreaEntityType type, long key, object data) { Events.Add("update " + layer + " " + key + " " + data); }
+        private static string At(object loc) { Point2i p = loc as Point2i; return p == null ? "-" : p.X + "," + p.Y; }
+    }
+
+    private static Area Register(string name, AreaListener listener)
+    {
+        Area area = null;
+        Error? err = null;
+        Area.RegisterListener(name, new Point2i(0, 0), (a, e) =>
+        {
+            area = a;
+            err = e;
+            if (a != null)
+            {
+                a.AddT1(listener);
+                a.AddT2(listener);
+            }
+        });
+        SdkServer.Pump(() => err != null);
+        SdkServer.Settle(100);
+        Assert.Equal(Error.NONE, err);
+        return area;
+    }
+
+    private static void Expect(AreaListener l, string ev)
+    {
+        SdkServer.Pump(() => l.Events.Contains(ev));
+    }
+
+    [Fact]
+    public void RegisterListenerHandsTheAreaAndItsEntitiesToTheListener()
+    {
+        SdkServer.Login();
+        AreaListener l = new AreaListener();
+
+        Area area = Register("lobby", l);
+
+        Assert.Same(area, Area.Instance("lobby"));
+        Assert.Equal(2, area.Layers);
+        Assert.Equal("Welcome", area.Property<string>("motd", null));
+        Assert.Equal(3, Convert.ToInt32(area.Property("stats", new[] { "players" })));
+        Assert.Equal(new[] { "enter 0 9001 AGENT 3,4 {\"name\":\"Scout\"}", "enter 1 9002 ELEMENT 0,1 {\"name\":\"Trophy\"}" }, l.Events);
+    }
+
+    [Fact]
+    public void AreaRequestsAndServerPushesReachTheListener()
+    {
+        SdkServer.Login();
+        long me = Manager.LocalPlayer.Key;
+        AreaListener l = new AreaListener();
+        Area area = Register("lobby", l);
+        l.Events.Clear();
+        MessagePackObjectDictionary reply = null;
+        MessagePackObjectDictionary args = new MessagePackObjectDictionary();
+        args.Add("key", "motd");
+        args.Add("value", "Kick off");
+        List<string> names = null;
+
+        Assert.Equal(Error.NONE, SdkServer.Wait(d => area.Sync(new Point2i(0, 0), d)));
+        area.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("setProp", args, (a, type, data, err) => reply = data);
+        SdkServer.Pump(() => reply != null);
+        area.ScriptMessage("cheer", args);
+        area.MoveListener(new Point2i(5, 6));
+        area.MoveListener(new Point2i(7, 8));
+        Expect(l, "move 0 " + me + " 5,6>7,8");
+        Server.SetAreaEntity("lobby", 1, new AreaEntity() { Type = AreaEntityType.ELEMENT, Key = 9003, Loc = new Point2i(2, 2).Serialize() });
+        Server.SetAreaEntity("lobby", 1, new AreaEntity() { Type = AreaEntityType.ELEMENT, Key = 9003, Data = PlaygroundServer.StandIn.Pack(7L) });
+        Server.MoveAreaEntity("lobby", 1, 9003, new Point2i(9, 9));
+        Server.RemoveAreaEntity("lobby", 1, 9003);
+        Server.SetAreaProps("lobby", new Dictionary<string, object>() { { "motd", "Half time" } });
+        Expect(l, "updated");
+        Area.RequestList((list, e) => names = list);
+        SdkServer.Pump(() => names != null);
+        Assert.Equal(Error.NONE, SdkServer.Wait(area.UnregisterListener));
+
+        Assert.Equal(new[] { "updated", "enter 0 9001 AGENT 3,4 {\"name\":\"Scout\"}", "enter 1 9002 ELEMENT 0,1 {\"name\":\"Trophy\"}" }, l.Events.Take(3));
+        Assert.True(reply["success"].AsBoolean());
+        Assert.Contains("dispatch cheer {\"key\":\"motd\",\"value\":\"Kick off\"}", l.Events);
+        Assert.Contains("enter 0 " + me + " PLAYER 5,6 ", l.Events);
+        Assert.Contains("enter 1 9003 ELEMENT 2,2 ", l.Events);
+        Assert.Contains("update 1 9003 7", l.Events);
+        Assert.Contains("move 1 9003 ->9,9", l.Events);
+        Assert.Contains("exit 1 9003", l.Events);
+        Assert.Equal("Half time", area.Property<string>("motd", null));
+        Assert.Equal(new[] { "lobby", "stadium" }, names);
+        Assert.Equal("destroyed", l.Events.Last());
+        Assert.Null(Area.Instance("lobby"));
+    }
+
+    [Fact]
+    public void AServerDestroyedAreaLeavesTheRegistry()
+    {
+        SdkServer.Login();
+        AreaListener l = new AreaListener();
+        Register("stadium", l);
+
+        Server.DestroyArea("stadium");
+        Expect(l, "destroyed");
+
+        Assert.Null(Area.Instance("stadium"));
+    }
+
+    [Fact]
+    public void QueryAnswersOnlyWhenOnlineAndRegistersNothing()
+    {
+        Error? offline = null;
+        Area.Query("lobby", (a, e) => offline = e);
+        SdkServer.Login();
+        Area queried = null;
+
+        Area.Query("lobby", (a, e) => queried = a);
+        SdkServer.Pump(() => queried != null);
+
+        Assert.Equal(Error.GAME_SERVER_UNAVAILABLE, offline);
+        Assert.Equal("lobby", queried.Name);
+        Assert.Null(Area.Instance("lobby"));
+    }
+
+    [Fact]
+    public void UnknownAreasAndScriptsAreRejected()
+    {
+        SdkServer.Login();
+        Error? register = null;
+        Error? script = null;
+
+        Area.RegisterListener("moon", new Point2i(0, 0), (a, e) => register = e);
+        Area.ScriptRequest<MessagePackObjectDictionary>("lobby", "explode", (a, t, d, e) => script = e);
+        SdkServer.Pump(() => register != null && script != null);
+
+        Assert.Equal(Error.INVALID_AREA, register);
+        Assert.Equal(Error.AREA_SCRIPT_REJECTED, script);
+    }
 }
