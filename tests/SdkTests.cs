@@ -406,4 +406,350 @@ public class SdkTests : SdkTest
         Assert.Equal(Error.INVALID_AREA, register);
         Assert.Equal(Error.AREA_SCRIPT_REJECTED, script);
     }
+
+    // Job 5: assets
+
+    private static string AssetPath(string pkg, string file)
+    {
+        return Path.Combine(Assets.BasePath(), pkg, file);
+    }
+
+    private static string Text(byte[] data)
+    {
+        return System.Text.Encoding.UTF8.GetString(data);
+    }
+
+    [Fact]
+    public void InitAndLoadDownloadThePackageAndHandOutItsAssets()
+    {
+        Error init = SdkServer.Wait(Assets.Init);
+        Error load = SdkServer.Wait(d => Assets.Load("inventory", d));
+        byte[] bytes = null;
+        string streamed = null;
+
+        Assets.Load("inventory", "readme.txt", (byte[] data, Error e) => bytes = data);
+        Assets.Load("inventory", "readme.txt", (Stream stream, Error e) => streamed = new StreamReader(stream).ReadToEnd());
+        SdkServer.Pump(() => bytes != null && streamed != null);
+
+        Assert.Equal(Error.NONE, init);
+        Assert.Equal(Error.NONE, load);
+        Assert.False(Assets.isInited);
+        Assert.True(File.Exists(AssetPath("inventory", "items")));
+        Assert.Equal("Kick off!\n", Text(bytes));
+        Assert.Equal("Kick off!\n", streamed);
+    }
+
+    [Fact]
+    public void LoadFetchesABadFileAgainAndRemovesFilesNoLongerListed()
+    {
+        SdkServer.Wait(Assets.Init);
+        SdkServer.Wait(d => Assets.Load("inventory", d));
+        byte[] good = File.ReadAllBytes(AssetPath("inventory", "readme.txt"));
+        File.WriteAllBytes(AssetPath("inventory", "readme.txt"), new byte[] { 1, 2, 3 });
+        File.WriteAllText(AssetPath("inventory", "old.bin"), "stale");
+
+        Error load = SdkServer.Wait(d => Assets.Load("inventory", d));
+
+        Assert.Equal(Error.NONE, load);
+        Assert.Equal(good, File.ReadAllBytes(AssetPath("inventory", "readme.txt")));
+        Assert.False(File.Exists(AssetPath("inventory", "old.bin")));
+    }
+
+    [Fact]
+    public void AssetBundlesComeFromThePlatformPackage()
+    {
+        SdkServer.Wait(Assets.Init);
+        UnityEngine.AssetBundle bundle = null;
+        Error? err = null;
+
+        Assets.LoadAssetBundle("ui", (b, e) => { bundle = b; err = e; });
+        SdkServer.Pump(() => err != null);
+
+        Assert.Equal(Error.NONE, err);
+        Assert.NotNull(bundle);
+        Assert.Equal("UnityFS\0stadium-ui-bundle", Text(Assets.LoadBytesRaw("ui", "ui", true)));
+    }
+
+    [Fact]
+    public void CopyStreamingAssetSeedsStorageFromTheBundledContent()
+    {
+        SdkServer.Wait(Assets.Init);
+        SdkServer.Wait(d => Assets.Load("inventory", d));
+        SdkServer.Wait(d => Assets.Load("standalone_ui", d));
+        string bundled = Path.Combine(Host.StreamingAssetsPath, "playground_assets");
+        if (Directory.Exists(bundled))
+            Directory.Delete(bundled, true);
+        Directory.CreateDirectory(Host.StreamingAssetsPath);
+        Directory.Move(Assets.BasePath(), bundled);
+        File.WriteAllText(Path.Combine(bundled, "manifests.csv"), "master.manifest,inventory.manifest,standalone_ui.manifest");
+        Assets.Release();
+
+        Error err = SdkServer.Wait(Assets.CopyStreamingAsset);
+
+        Assert.Equal(Error.NONE, err);
+        Assert.Equal(File.ReadAllBytes(Path.Combine(bundled, "inventory", "items")), File.ReadAllBytes(AssetPath("inventory", "items")));
+        Assert.True(File.Exists(AssetPath("standalone_ui", "ui")));
+    }
+
+    [Fact]
+    public void ManualCleanReleaseAndWipeDropLocalContent()
+    {
+        SdkServer.Wait(Assets.Init);
+        SdkServer.Wait(d => Assets.Load("inventory", d));
+        Directory.CreateDirectory(Path.Combine(Assets.BasePath(), "retired_pkg"));
+        Error? released = null;
+
+        Assets.ManualClean();
+        bool kept = File.Exists(AssetPath("inventory", "items"));
+        bool cleaned = !Directory.Exists(Path.Combine(Assets.BasePath(), "retired_pkg"));
+        Assets.Release();
+        Assets.Load("inventory", "items", (byte[] data, Error e) => released = e);
+        Assets.Wipe();
+
+        Assert.True(kept);
+        Assert.True(cleaned);
+        Assert.True(Assets.isInited);
+        Assert.Equal(Error.NET_INVALID_ASSET, released);
+        Assert.Empty(Directory.GetFileSystemEntries(Assets.BasePath()));
+    }
+
+    [Fact]
+    public void UnknownGamesAndPackagesAreRefused()
+    {
+        Manager.GameID = "chess";
+        Error unknownGame = SdkServer.Wait(Assets.Init);
+        Manager.GameID = "football";
+        SdkServer.Wait(Assets.Init);
+
+        Error unknownPackage = SdkServer.Wait(d => Assets.Load("hats", d));
+
+        Assert.Equal(Error.GAME_SERVER_UNAVAILABLE, unknownGame);
+        Assert.Equal(Error.NET_INVALID_PACKAGE, unknownPackage);
+    }
+
+    // Job 6: inventory
+
+    private Error InitInventory()
+    {
+        return SdkServer.Wait(d => Inventory.Init(e => d(e)));
+    }
+
+    [Fact]
+    public void InventoryCountsRechargeUpToTheirCaps()
+    {
+        SdkServer.Login();
+        long lastUpdate = Server.NowMs - 250000;
+        Server.SetPlayerProps(Manager.LocalPlayer.Key, new Dictionary<string, object>() { { "inv_energy", 2L }, { "inv_energy_lu", lastUpdate } });
+        SdkServer.Pump(() => Manager.LocalPlayer.Property("inv_energy_lu", 0L) == lastUpdate);
+
+        Assert.Equal(Error.NONE, InitInventory());
+
+        Assert.Equal(100, Inventory.GetCount("coins"));
+        Assert.Equal(5, Inventory.GetCount("energy"));
+        Assert.Equal(25, Inventory.GetCount("premium_currency"));
+        Assert.Equal(10, Inventory.GetMaxCapacity("energy"));
+        Assert.InRange(Inventory.GetNextRecharge("energy"), 48000, 50001);
+    }
+
+    [Fact]
+    public void InventoryTuningReloadsWhenThePackageIsUpdated()
+    {
+        SdkServer.Login();
+        InitInventory();
+        Dictionary<object, object> energy = new Dictionary<object, object>() { { "rechargeRate", 30000 }, { "min", 0 }, { "max", 20 }, { "rechargeMax", 8 } };
+
+        Server.UpdatePackage("inventory", "items", PlaygroundServer.StandIn.Pack(new Dictionary<object, object>() { { "energy", energy } }));
+        SdkServer.Pump(() => Inventory.GetRechargeMax("energy") == 8);
+
+        Assert.Equal(20, Inventory.GetMaxCapacity("energy"));
+        Assert.False(Inventory.Recharges("coins"));
+    }
+
+    [Fact]
+    public void InventoryWithoutAConnectionAnswersTheDefault()
+    {
+        InitInventory();
+
+        Assert.Equal(7, Inventory.GetCount("coins", 7));
+    }
+
+    [Fact]
+    public void RewardListToStringCollapsesRepeatedIds()
+    {
+        List<MessagePackObject> rewards = new List<MessagePackObject>();
+        foreach (var r in new[] { ("coins", 5), ("gems", 1), ("coins", 10) })
+        {
+            MessagePackObjectDictionary item = new MessagePackObjectDictionary();
+            item.Add("id", r.Item1);
+            item.Add("count", r.Item2);
+            rewards.Add(new MessagePackObject(item));
+        }
+
+        Assert.Equal("15 coins\n1 gems", Inventory.RewardListToString(new MessagePackObject(rewards)));
+        Assert.Equal("coins 5\ngems 1\ncoins 10", Inventory.RewardListToString(rewards, false));
+        Assert.Equal(string.Empty, Inventory.RewardListToString(new List<MessagePackObject>()));
+    }
+
+    // Job 7: daily login bonus
+
+    [Fact]
+    public void DailyBonusClaimRunsTheTaggedMail()
+    {
+        SdkServer.Login();
+        bool available = Daily.IsAvailable();
+        MessagePackObjectDictionary result = null;
+
+        Daily.Claim<MessagePackObjectDictionary>((r, e) => result = r);
+        SdkServer.Pump(() => result != null && Manager.LocalPlayer.Property("inv_coins", 0L) == 150 && !Daily.IsAvailable());
+
+        Assert.True(available);
+        Assert.True(result["success"].AsBoolean());
+        Assert.Equal("50 coins", Inventory.RewardListToString(result["data"]));
+    }
+
+    [Fact]
+    public void DailyClaimWithoutTheMailIsNotFound()
+    {
+        SdkServer.Login();
+        InfoMailHead daily = Manager.LocalMailbox.Info.Mail.First(m => m.Tags.Contains("lib_login_daily"));
+        Manager.LocalMailbox.Delete(daily.MailKey, null);
+        SdkServer.Pump(() => !Daily.IsAvailable());
+        Error? err = null;
+        object result = "unset";
+
+        Daily.Claim<MessagePackObjectDictionary>((r, e) => { result = r; err = e; });
+
+        Assert.Equal(Error.NOT_FOUND, err);
+        Assert.Null(result);
+    }
+
+    // Job 8: the calls the game makes
+
+    [Fact]
+    public void AddCurrencyChangesTheCoins()
+    {
+        SdkServer.Login();
+        MessagePackObjectDictionary request = new MessagePackObjectDictionary();
+        request.Add("arg0", "inv_coins");
+        request.Add("arg1", "40");
+        MessagePackObjectDictionary reply = null;
+        Error? err = null;
+
+        Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("addCurrency", request, (type, r, e) => { reply = r; err = e; });
+        SdkServer.Pump(() => err != null && Manager.LocalPlayer.Property("inv_coins", 0L) == 140);
+
+        Assert.Equal(Error.Success, err);
+        Assert.True(reply["success"].AsBoolean());
+    }
+
+    [Fact]
+    public void ClaimEventPrizeAnswersWithItsDataAndTheMailCanBeDeleted()
+    {
+        SdkServer.Login();
+        long mailKey = Manager.LocalMailbox.Info.Mail.First(m => m.Tags.Contains("league_end")).MailKey;
+        MessagePackObjectDictionary claim = new MessagePackObjectDictionary();
+        claim.Add("eventId", "season1");
+        claim.Add("mailKey", mailKey);
+        claim.Add("type", "league_prizes");
+        List<MessagePackObjectDictionary> replies = new List<MessagePackObjectDictionary>();
+
+        Manager.LocalPlayer.ScriptRequest("claimEventPrize", claim, delegate (string type, MessagePackObjectDictionary results, Error err) { replies.Add(results); });
+        Manager.LocalPlayer.ScriptRequest("claimEventPrize", claim, delegate (string type, MessagePackObjectDictionary results, Error err) { replies.Add(results); });
+        SdkServer.Pump(() => replies.Count == 2);
+        Manager.LocalMailbox.Delete(mailKey, null);
+        SdkServer.Pump(() => Manager.LocalMailbox.Info.Mail.All(m => m.MailKey != mailKey));
+
+        var prizes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(replies[0]["data"].ToString());
+        Assert.True(replies[0]["success"].AsBoolean());
+        Assert.Equal(new[] { "coins", "gems" }, prizes.Select(p => (string)p["id"]));
+        Assert.False(replies[1]["success"].AsBoolean());
+        Assert.Equal(400, Manager.LocalPlayer.Property("inv_coins", 0L));
+    }
+
+    [Fact]
+    public void AnUnknownPlayerScriptIsRejected()
+    {
+        SdkServer.Login();
+        Error? err = null;
+
+        Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("grantEverything", new MessagePackObjectDictionary(), (type, r, e) => err = e);
+        SdkServer.Pump(() => err != null);
+
+        Assert.Equal(Error.PLAYER_SCRIPT_REJECTED, err);
+    }
+
+    [Fact]
+    public void ServerTimeAndOnlineStateFollowTheSession()
+    {
+        Server.ClockOffset = 3600000;
+        bool before = Manager.IsOnline;
+        SdkServer.Login();
+        long expected = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000;
+
+        Assert.False(before);
+        Assert.InRange(Manager.ServerNowUtc, expected - 2000, expected + 2000);
+        Assert.True(Manager.IsOnline);
+        Restart();
+        Assert.False(Manager.IsOnline);
+    }
+
+    // Job 9: Thrift messages and points
+
+    private static T RoundTrip<T>(Thrift.Protocol.TBase value) where T : Thrift.Protocol.TBase, new()
+    {
+        Thrift.Transport.TMemoryBuffer buffer = new Thrift.Transport.TMemoryBuffer();
+        value.Write(new Thrift.Protocol.TCompactProtocol(buffer));
+        return Thrift.Transport.TMemoryBuffer.DeSerialize<T>(new Thrift.Protocol.TCompactProtocol(new Thrift.Transport.TMemoryBuffer(buffer.GetBuffer())));
+    }
+
+    [Fact]
+    public void InfoAndChatMessagesWriteAndReadBack()
+    {
+        InfoMailHead head = new InfoMailHead(1, 2, 3, 4, "Prize") { Tags = new List<string>() { "a", "b" }, Expires = 9, FromName = "League" };
+        Thrift.Protocol.TBase[] messages =
+        {
+            new InfoLeaderboard("weekly", "score") { Size = 50 },
+            new InfoMailBody() { Message = "Hello", ExecType = "reward" },
+            new InfoMailbox(7, new List<InfoMailHead>() { head }),
+            head,
+            new InfoPlayer(11, "1", "keeper", 3) { Meta = 25, Status = "online" },
+            new InfoPlaygroundUser(new byte[] { 1 }, "keeper", "salt", "spass"),
+            new ChatPrivateMessage() { GKey = 1, PKeySender = 2, PKeyReceiver = 3, Text = "hi", Timestamp = 5 },
+            new ChatReqChannelJoin(1, 2) { PName = "keeper", Channel = "club" },
+            new ChatReqChannelLeave(1, 2) { PName = "keeper", Channel = "club" },
+            new ChatReqChannelMembers(1, 2) { Channel = "club" },
+            new ChatReqChannelMessages(1, 2) { Channel = "club", Start = 10, Amount = 20 },
+            new ChatReqChannelSendMessage(1, 2) { Msg = new ChatChannelMessage() { Channel = "club", Text = "goal!", Timestamp = 8 } },
+        };
+
+        foreach (Thrift.Protocol.TBase message in messages)
+        {
+            var read = typeof(SdkTests).GetMethod("RoundTrip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .MakeGenericMethod(message.GetType()).Invoke(null, new object[] { message });
+            Assert.Equal(message.ToString(), read.ToString());
+        }
+        Assert.Equal(new[] { "a", "b" }, RoundTrip<InfoMailbox>(messages[2]).Mail[0].Tags);
+    }
+
+    [Fact]
+    public void AMessageWithoutARequiredFieldIsRejected()
+    {
+        Assert.Throws<Thrift.Protocol.TProtocolException>(() => RoundTrip<InfoLeaderboard>(new InfoMailBody() { Message = "no name" }));
+        Assert.Throws<Thrift.Protocol.TProtocolException>(() => RoundTrip<InfoPlayer>(new InfoLeaderboard("weekly", "score")));
+    }
+
+    [Fact]
+    public void PointsSerializeAndDeserializeByTheirTag()
+    {
+        Point2i p2 = (Point2i)Point.Deserialize(new Point2i(-1, 2).Serialize());
+        Point3i p3 = (Point3i)Point.Deserialize(new Point3i(1, 2, 3).Serialize());
+        Point4i p4 = (Point4i)Point.Deserialize(new Point4i(1, 2, 3, 4).Serialize());
+
+        Assert.Equal((-1, 2), (p2.X, p2.Y));
+        Assert.IsNotType<Point3i>(p2);
+        Assert.Equal((1, 2, 3), (p3.X, p3.Y, p3.Z));
+        Assert.Equal((3, 4), (p4.W, p4.H));
+        Assert.Null(Point.Deserialize(new byte[] { 9, 1, 2 }));
+        Assert.Null(Point.Deserialize(null));
+    }
 }

@@ -80,7 +80,10 @@ namespace Playground.Transport
               if (!rsp.IsSuccessStatusCode)
                 err = localPath != null ? Error.NET_DOWNLOAD_FAILED : Error.NET_GENERIC;
               else if (localPath != null)
+              {
+                Directory.CreateDirectory(Path.GetDirectoryName(localPath));
                 File.WriteAllBytes(localPath, await rsp.Content.ReadAsByteArrayAsync());
+              }
               else
                 data = await rsp.Content.ReadAsByteArrayAsync();
             }
