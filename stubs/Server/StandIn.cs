@@ -97,7 +97,15 @@ namespace PlaygroundServer
                 m_sessions.Clear();
             }
             foreach (Session s in open)
-                s.Socket.Abort();
+            {
+                try
+                {
+                    s.Socket.Abort();
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }
         }
 
         public void Start(int port = 443)
