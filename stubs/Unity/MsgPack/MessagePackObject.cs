@@ -10,8 +10,6 @@ namespace MsgPack
 {
   public struct MessagePackObject : IEquatable<MessagePackObject>
   {
-    public static readonly MessagePackObject Nil = new MessagePackObject();
-
     // null, bool, long, ulong, double, string, byte[], IList<MessagePackObject> or MessagePackObjectDictionary
     private readonly object m_value;
 
@@ -28,13 +26,9 @@ namespace MsgPack
     {
     }
 
-    public bool IsNil { get { return m_value == null; } }
-
     public static implicit operator MessagePackObject(string value) { return new MessagePackObject(value); }
-    public static implicit operator MessagePackObject(bool value) { return new MessagePackObject(value); }
     public static implicit operator MessagePackObject(int value) { return new MessagePackObject((long)value); }
     public static implicit operator MessagePackObject(long value) { return new MessagePackObject(value); }
-    public static implicit operator MessagePackObject(double value) { return new MessagePackObject(value); }
 
     public IList<MessagePackObject> AsList() { return Cast<IList<MessagePackObject>>(); }
     public MessagePackObjectDictionary AsDictionary() { return Cast<MessagePackObjectDictionary>(); }

@@ -8,14 +8,14 @@ using MsgPack;
 namespace Playground.App
 {
   /// <summary>
-  /// The MsgPack data driver. A (category, type) pair listed in Types decodes to that class;
+  /// The MsgPack data driver. A (category, type) pair listed in mTypes decodes to that class;
   /// anything else decodes to a MessagePackObject.
   /// </summary>
   public class DataDriver : IDataDriver
   {
     private static readonly MessagePackSerializerOptions sOptions = MessagePackSerializerOptions.Standard.WithResolver(ContractlessStandardResolver.Instance);
 
-    public Dictionary<string, Type> Types = new Dictionary<string, Type>()
+    private readonly Dictionary<string, Type> mTypes = new Dictionary<string, Type>()
     {
       { "APPLICATION/inventory", typeof(Dictionary<string, Extension.Inventory.ItemTuning>) }
     };
@@ -82,7 +82,7 @@ namespace Playground.App
     public object Deserialize(Category cat, string type, byte[] data)
     {
       Type t;
-      if (data != null && data.Length > 0 && Types.TryGetValue(cat + "/" + type, out t))
+      if (data != null && data.Length > 0 && mTypes.TryGetValue(cat + "/" + type, out t))
         return MessagePackSerializer.Deserialize(t, data, sOptions);
       return Deserialize(data);
     }

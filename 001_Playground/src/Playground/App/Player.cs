@@ -15,11 +15,11 @@ namespace Playground.App
       Update(info, props);
     }
 
-    public InfoPlayer Info { get; private set; }
+    private InfoPlayer mInfo;
 
-    public long Key { get { return Info.PKey; } }
+    public long Key { get { return mInfo.PKey; } }
 
-    public int Meta { get { return Info.Meta; } }
+    public int Meta { get { return mInfo.Meta; } }
 
     /// <summary>
     /// Returns defaultValue only when the key is absent.
@@ -49,7 +49,7 @@ namespace Playground.App
     internal void Update(InfoPlayer info, byte[] props)
     {
       if (info != null)
-        Info = info;
+        mInfo = info;
       if (props != null)
         mProps = Utils.Convert.ProcessPropsMap(mProps, Utils.Convert.ToProps(props));
     }

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Playground.Utils
 {
   /// <summary>
-  /// Keeps two lists of listeners and calls each list in turn. A snapshot is walked, so a listener
-  /// may remove itself while it is being called.
+  /// Keeps two lists of listeners and calls each list in turn. A snapshot is walked, so a handler
+  /// may change the lists while it is being called.
   /// </summary>
   public class Notifier<T1, T2>
   {
@@ -18,20 +18,10 @@ namespace Playground.Utils
         mT1.Add(listener);
     }
 
-    public void RemoveT1(T1 listener)
-    {
-      mT1.Remove(listener);
-    }
-
     public void AddT2(T2 listener)
     {
       if (!mT2.Contains(listener))
         mT2.Add(listener);
-    }
-
-    public void RemoveT2(T2 listener)
-    {
-      mT2.Remove(listener);
     }
 
     protected void NotifyT1(Action<T1> action)
