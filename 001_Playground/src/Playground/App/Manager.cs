@@ -92,17 +92,17 @@ namespace Playground.App
         acc.Name = "GuestUser-" + Utils.Crypto.SaltGen(12);
         acc.Pass = Utils.Crypto.SaltGen(16);
       }
-      Instance.Start(acc, create, del);
+      Instance.Login(acc, create, del);
     }
 
     public static void StartGooglePlay(bool create, ReqDel del)
     {
-      Instance.Start(new global::Playground.App.Account.GooglePlay(), create, del);
+      Instance.Login(new global::Playground.App.Account.GooglePlay(), create, del);
     }
 
     public static void StartGameCenter(bool create, ReqDel del)
     {
-      Instance.Start(new global::Playground.App.Account.GameCenter(), create, del);
+      Instance.Login(new global::Playground.App.Account.GameCenter(), create, del);
     }
 
     internal void Queue(Action action)
@@ -145,7 +145,7 @@ namespace Playground.App
     /// Signs the account in, then logs the player in to the game server over the socket: login,
     /// clock sync and mailbox, in that order. del hears NONE only when all of them succeeded.
     /// </summary>
-    private void Start(Account.Account acc, bool create, ReqDel del)
+    private void Login(Account.Account acc, bool create, ReqDel del)
     {
       acc.Create = create;
       acc.Start(err =>
