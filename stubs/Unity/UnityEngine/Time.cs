@@ -48,7 +48,7 @@ namespace UnityEngine
         public TouchPhase phase { get { return m_phase; } }
     }
 
-    public static class Input
+    public static partial class Input
     {
         internal static readonly HashSet<int> s_mouseDown = new HashSet<int>();
         internal static readonly List<Touch> s_touches = new List<Touch>();

@@ -1,0 +1,6 @@
+using System;
+
+public class BoolEventArgExtend : EventArgs
+{
+    public bool payload;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class IntEventArgExtend : EventArgs
+{
+    public int payload;
+}

@@ -1,0 +1,5 @@
+public enum eEventChannel
+{
+    eMainMenu,
+    eInGame
+}

@@ -1,0 +1,10 @@
+public enum eInGameChannelEvents
+{
+    eImpactMeterState,
+    eInitiateImpactShot,
+    eInitiateImpactTackle,
+    ePauseSimulation,
+    ePlayCard,
+    ePlayerMeterInteracted,
+    eDabEnd
+}
