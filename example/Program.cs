@@ -40,6 +40,31 @@ public static class Program
         grid.GetChild(1).GetComponent<Pennant>().SelectedClick();
         Console.WriteLine("Browser visible after a pick: " + browser.gameObject.activeSelf);
 
+        Host.Create<MeltaLorLocalisation>("Localisation");
+        UIManager ui = Host.Create<UIManager>("UIManager");
+        IPopup popup = Host.Create<IPopup>("MessagePopup", canvas, false);
+        TextMeshProUGUI title = Host.Create<TextMeshProUGUI>("Title", popup.transform);
+        TextMeshProUGUI content = Host.Create<TextMeshProUGUI>("Content", popup.transform);
+        Host.Set(popup, "m_title", title);
+        Host.Set(popup, "m_content", content);
+        Host.Set(ui, "m_messagePopup", popup);
+        ui.ShowMessagePopup(MeltaLorLocalisation.Instance.GetLocalisedString("ID_INFO"), "The club is full.");
+        Console.WriteLine("Popup shows: " + title.text + " / " + content.text);
+
+        TooltipController tipPrefab = Host.Create<TooltipController>("TooltipPrefab");
+        Host.Set(tipPrefab, "m_animator", tipPrefab.gameObject.AddComponent<Animator>());
+        Host.Set(tipPrefab, "m_text", Host.Create<TextMeshProUGUI>("Text", tipPrefab.transform));
+        TooltipHelper helper = Host.Create<TooltipHelper>("TooltipHelper");
+        Host.Set(helper, "m_text", Host.Create<TextMeshProUGUI>("Text", helper.transform));
+        Host.Set(helper, "m_arrows", new GameObject[0]);
+        TooltipManager tooltips = Host.Create<TooltipManager>("Tooltips", null, false);
+        Host.Set(tooltips, "m_tooltipDefinitions", new TooltipDefinitions { m_singleLinePrefab = tipPrefab.gameObject, m_tooltipHelperPrefab = helper });
+        tooltips.gameObject.SetActive(true);
+        Host.Step();
+        TooltipController tip = tooltips.NewBuilderInstance().Parent(canvas).Text("ID_INTERNATIONAL").ShouldShow(() => true).Build();
+        Host.Step();
+        Console.WriteLine("Tooltip visible: " + tip.IsVisible() + ", text: " + ((TextMeshProUGUI)Host.Get(tip, "m_text")).text);
+
         Host.Frames(10);
         foreach (string line in Host.Labels) Console.WriteLine("FPS display shows: " + line);
     }
