@@ -114,11 +114,11 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>
-        /// Jumps to the end and fires OnComplete; does nothing once the tween is finished or killed.
+        /// Jumps to the end and fires OnComplete; does nothing once the tween is finished or killed, or loops forever.
         /// </summary>
         public static void Complete(this Tween t)
         {
-            DOTween.Kill(t, true);
+            if (t.loops >= 0) DOTween.Kill(t, true);
         }
 
         /// <summary>

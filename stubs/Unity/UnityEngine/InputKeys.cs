@@ -11,6 +11,13 @@ namespace UnityEngine
     public static partial class Input
     {
         internal static readonly Dictionary<KeyCode, int> s_keyDownFrames = new Dictionary<KeyCode, int>();
+        private static readonly bool s_clearsOnReset = ClearOnReset();
+
+        private static bool ClearOnReset()
+        {
+            EngineHost.Host.Resetting += () => s_keyDownFrames.Clear();
+            return true;
+        }
 
         public static bool GetKeyDown(KeyCode key)
         {
