@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using EngineHost;
 using TMPro;
 using UnityEngine;
@@ -119,10 +120,20 @@ public class FoundationTests : SceneTest
     {
         UIManager ui = MakeUI();
         IPopup popup = MakePopup("Popup");
+        DOTweenAnimation open = popup.gameObject.AddComponent<DOTweenAnimation>();
+        open.id = "open";
+        open.duration = 0.2f;
+        open.isFrom = true;
+        Host.Set(popup, "m_closeAnimation", open);
         bool closed = false;
         popup.OnClose = () => closed = true;
 
         popup.Show("Sell player?", "He leaves the squad.", null, "Keep", false, true, true);
+        Assert.Equal(Vector3.zero, popup.transform.localScale);
+        Host.RunFor(0.1f);
+        Assert.InRange(popup.transform.localScale.x, 0.01f, 0.99f);
+        Host.RunFor(0.15f);
+        Assert.Equal(Vector3.one, popup.transform.localScale);
 
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(new[] { "Sell player?", "He leaves the squad.", "OK", "Keep" },

@@ -15,9 +15,9 @@ namespace DG.Tweening
         public bool isFrom;
         public bool isIndependentUpdate;
 
-        private bool m_hasStartValue;
-        private Vector3 m_startValue;
-        private Tween m_tween;
+        [System.NonSerialized] private bool m_hasStartValue;
+        [System.NonSerialized] private Vector3 m_startValue;
+        [System.NonSerialized] private Tween m_tween;
 
         private void Awake()
         {
