@@ -14,6 +14,7 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+    private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
     {
@@ -46,5 +47,14 @@ public class GameData : MonoSingleton<GameData>
             }
             return m_clubBanners;
         }
+    }
+
+    public FormationData GetFormation(string id)
+    {
+        if (m_formations == null)
+        {
+            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+        }
+        return m_formations[id];
     }
 }

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class PlayerInstance
+{
+    public int AttRating;
+    public int DefRating;
+    public int OvrRating;
+}

@@ -1,0 +1,7 @@
+public enum PlayerPosition
+{
+    GK,
+    DEF,
+    MID,
+    STK
+}

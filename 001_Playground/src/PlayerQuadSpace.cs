@@ -1,0 +1,7 @@
+public enum PlayerQuadSpace
+{
+    eLeft,
+    eRight,
+    eFront,
+    eBehind
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpacialDefenseQuad
+{
+    public Bounds m_bounds;
+}

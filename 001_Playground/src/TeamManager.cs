@@ -1,0 +1,8 @@
+public class TeamManager
+{
+    public enum Side
+    {
+        HOME,
+        AWAY
+    }
+}

@@ -1,0 +1,6 @@
+public enum ePlayerAction
+{
+    eDribble,
+    ePass,
+    eShoot
+}

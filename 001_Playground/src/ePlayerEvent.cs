@@ -1,0 +1,7 @@
+public enum ePlayerEvent
+{
+    eReceiveBall,
+    eDribbleProgress,
+    eDribbleFinished,
+    eLostBall
+}
