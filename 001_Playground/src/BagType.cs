@@ -1,0 +1,5 @@
+public enum BagType
+{
+    Reward,
+    Shop
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClubsPanel : MonoBehaviour
+{
+    [SerializeField] private ClubChatOptions m_clubChatOptions;
+
+    public ClubChatOptions ClubChatOptions
+    {
+        get { return m_clubChatOptions; }
+    }
+}
