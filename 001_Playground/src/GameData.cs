@@ -14,6 +14,23 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+    private ShopData m_shopData;
+    private CoachData m_coachData;
+    private UserData m_userData;
+
+    private class CoachData
+    {
+        public int slots;
+        public float furyPointsPerMinute;
+        public List<Coach> coaches;
+    }
+
+    private class UserData
+    {
+        public int level;
+        public List<TeamPlayer> team;
+        public Dictionary<int, BagProperty> bags;
+    }
 
     public static T ReadData<T>(string fileName)
     {
@@ -46,5 +63,93 @@ public class GameData : MonoSingleton<GameData>
             }
             return m_clubBanners;
         }
+    }
+
+    public ShopData ShopData
+    {
+        get
+        {
+            if (m_shopData == null)
+            {
+                m_shopData = new ShopData();
+            }
+            return m_shopData;
+        }
+    }
+
+    private CoachData Coaches
+    {
+        get
+        {
+            if (m_coachData == null)
+            {
+                m_coachData = ReadData<CoachData>("coaches.json");
+            }
+            return m_coachData;
+        }
+    }
+
+    private UserData StartingUser
+    {
+        get
+        {
+            if (m_userData == null)
+            {
+                m_userData = ReadData<UserData>("user.json");
+            }
+            return m_userData;
+        }
+    }
+
+    public int CoachSlots
+    {
+        get { return Coaches.slots; }
+    }
+
+    public int StartingLevel
+    {
+        get { return StartingUser.level; }
+    }
+
+    /// <summary>
+    /// Hurrying costs furyPointsPerMinute for every started minute left.
+    /// </summary>
+    public int GetFuryPointsPrice(float minutes)
+    {
+        return Mathf.CeilToInt(Mathf.Max(0f, minutes) * Coaches.furyPointsPerMinute);
+    }
+
+    /// <summary>
+    /// Fresh coaches as a new user has them.
+    /// </summary>
+    public List<Coach> GetCoaches()
+    {
+        List<Coach> coaches = ReadData<CoachData>("coaches.json").coaches;
+        foreach (Coach c in coaches)
+        {
+            c.Icon = Resources.Load<Sprite>(c.Id);
+            for (int i = 0; i < c.LevelSkills.Count; i++)
+            {
+                c.LevelSkills[i].Coach = c;
+                c.LevelSkills[i].Level = i + 1;
+            }
+        }
+        return coaches;
+    }
+
+    public Team GetStartingTeam()
+    {
+        Team team = new Team();
+        team.Players = new Dictionary<string, TeamPlayer>();
+        foreach (TeamPlayer p in StartingUser.team)
+        {
+            team.Players[p.DatabaseID] = p;
+        }
+        return team;
+    }
+
+    public Dictionary<int, BagProperty> GetStartingBags()
+    {
+        return new Dictionary<int, BagProperty>(StartingUser.bags);
     }
 }

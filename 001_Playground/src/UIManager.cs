@@ -36,4 +36,11 @@ public class UIManager : MonoSingleton<UIManager>
         m_confirmPopup.OnCancel = null;
         m_confirmPopup.Show(null, message, null, null);
     }
+
+    public void ShowNoCurrencyPopup(string itemName, Currency currency)
+    {
+        MeltaLorLocalisation loc = MonoSingleton<MeltaLorLocalisation>.Instance;
+        string currencyName = loc.GetLocalisedString("ID_" + currency.ToString().ToUpper());
+        ShowMessagePopup(string.Format(loc.GetLocalisedString("ID_NO_CURRENCY_TITLE"), currencyName), string.Format(loc.GetLocalisedString("ID_NO_CURRENCY"), currencyName, itemName));
+    }
 }
