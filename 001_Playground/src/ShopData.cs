@@ -21,7 +21,7 @@ public class ShopData
         {
             data = new CurrencyData();
             data.Currency = currency;
-            data.Icon = Sprite.Create(currency.ToString());
+            data.Icon = Resources.Load<Sprite>(currency.ToString());
             m_currencies[currency] = data;
         }
         return data;

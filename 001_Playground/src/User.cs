@@ -18,7 +18,7 @@ public class User : MonoSingleton<User>
 
     public string Name
     {
-        get { return Manager.LocalPlayer.Name; }
+        get { return Manager.LocalPlayer.Info.Name; }
     }
 
     public int XPLevel { get; private set; }

@@ -1,0 +1,254 @@
+using System.Collections.Generic;
+using DeltaDNA;
+using EngineHost;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CoachTests : SceneTest
+{
+    private static TextMeshProUGUI Tmp(Transform parent, string name)
+    {
+        return Host.Create<TextMeshProUGUI>(name, parent);
+    }
+
+    private static Button Btn(Transform parent, string name)
+    {
+        Button b = Host.Create<Button>(name, parent);
+        return Host.Set(b, "m_TargetGraphic", b.gameObject.AddComponent<Image>());
+    }
+
+    private static T Field<T>(object target, string field) { return (T)Host.Get(target, field); }
+
+    private static string Text(object target, string field) { return Field<TextMeshProUGUI>(target, field).text; }
+
+    private static IPopup MakePopup(string name)
+    {
+        IPopup p = Host.Create<IPopup>(name, null, false);
+        Host.Set(p, "m_title", Tmp(p.transform, "Title"));
+        Host.Set(p, "m_content", Tmp(p.transform, "Content"));
+        Host.Set(p, "m_okText", Tmp(p.transform, "OkText"));
+        Host.Set(p, "m_rejectButtonText", Tmp(p.transform, "RejectText"));
+        Host.Set(p, "m_okButton", Btn(p.transform, "Ok"));
+        Host.Set(p, "m_rejectButton", Btn(p.transform, "Reject"));
+        Host.Set(p, "m_cancelButton", Btn(p.transform, "Close"));
+        return Host.Set(p, "m_animator", p.gameObject.AddComponent<Animator>());
+    }
+
+    // The scene's singletons: localisation, game data, UI with its two popups, and the user.
+    private static User MakeScene()
+    {
+        Host.Create<MeltaLorLocalisation>("Localisation");
+        Host.Create<GameData>("GameData");
+        UIManager ui = Host.Create<UIManager>("UI");
+        Host.Set(ui, "m_messagePopup", MakePopup("MessagePopup"));
+        Host.Set(ui, "m_confirmPopup", MakePopup("ConfirmPopup"));
+        return Host.Create<User>("User");
+    }
+
+    private static IPopup Message() { return Field<IPopup>(UIManager.Instance, "m_messagePopup"); }
+
+    private static IPopup Confirm() { return Field<IPopup>(UIManager.Instance, "m_confirmPopup"); }
+
+    private static CoachSkillElement MakeSkillRow(Transform parent, string name)
+    {
+        CoachSkillElement row = Host.Create<CoachSkillElement>(name, parent, false);
+        Transform t = row.transform;
+        row.gameObject.AddComponent<LayoutElement>();
+        foreach (string f in new[] { "m_name", "m_bonus", "m_upgradeValue", "m_upgradeTimer", "m_upgradeLabel", "m_progress" })
+            Host.Set(row, f, Tmp(t, f));
+        Host.Set(row, "m_upgradeButton", Btn(t, "Upgrade"));
+        Host.Set(row, "m_upgradeCurrency", Host.Create<Image>("Currency", t));
+        Host.Set(row, "m_slider", Host.Create<Slider>("Slider", t));
+        Host.Set(row, "m_unlearnedGroup", new GameObject("Unlearned"));
+        return Host.Set(row, "m_learnedGroup", new GameObject("Learned"));
+    }
+
+    private static CoachGridElement MakeGridPrefab()
+    {
+        CoachGridElement el = Host.Create<CoachGridElement>("CoachGridElement");
+        Transform t = el.transform;
+        Host.Set(el, "m_name", Tmp(t, "Name"));
+        Host.Set(el, "m_level", Tmp(t, "Level"));
+        Host.Set(el, "m_bonus", Tmp(t, "Bonus"));
+        Host.Set(el, "m_icon", Host.Create<Image>("Icon", t));
+        Host.Set(el, "m_unlockedBG", Host.Create<Image>("UnlockedBG", t));
+        return Host.Set(el, "m_button", Btn(t, "Button"));
+    }
+
+    // The coach popup as its prefab holds it: inactive, grid and detail views, two skill rows.
+    private static CoachPopup MakeCoachPopup()
+    {
+        CoachPopup p = Host.Create<CoachPopup>("CoachPopup", null, false);
+        Transform t = p.transform;
+        Host.Set(p, "m_closeAnimation", p.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>());
+        GameObject grid = Host.Create<Transform>("Coaches", t).gameObject;
+        Host.Set(p, "m_coaches", grid);
+        Host.Set(p, "m_coachPrefab", MakeGridPrefab());
+        Host.Set(p, "m_availableCoaches", Tmp(t, "Available"));
+        Host.Set(p, "m_unlockedCoachedContainer", Host.Create<Transform>("Unlocked", grid.transform));
+        Host.Set(p, "m_lockedCoachedContainer", Host.Create<Transform>("Locked", grid.transform));
+        Transform detail = Host.Create<Transform>("Current", t);
+        Host.Set(p, "m_curentCoachContent", detail.gameObject);
+        Host.Set(p, "m_skills", new List<CoachSkillElement> { MakeSkillRow(detail, "Skill1"), MakeSkillRow(detail, "Skill2"), MakeSkillRow(detail, "Skill3") });
+        Host.Set(p, "m_coachName", Tmp(detail, "CoachName"));
+        Host.Set(p, "m_coachLevel", Tmp(detail, "CoachLevel"));
+        Host.Set(p, "m_coachBonus", Tmp(detail, "CoachBonus"));
+        Host.Set(p, "m_coachIcon", Host.Create<Image>("CoachIcon", detail));
+        Host.Set(p, "m_prevButton", new GameObject("Prev"));
+        return Host.Set(p, "m_navButtons", new GameObject("Nav"));
+    }
+
+    private static CoachGridElement Element(CoachPopup popup, string coachName)
+    {
+        return popup.CoachList.Find(e => e.Coach.Name == coachName);
+    }
+
+    [Fact]
+    public void CoachPopupShowsTheGridAndHiresALockedCoach()
+    {
+        User user = MakeScene();
+        CoachPopup popup = MakeCoachPopup();
+        bool closed = false;
+
+        popup.Show(() => closed = true);
+
+        Transform unlocked = Field<Transform>(popup, "m_unlockedCoachedContainer");
+        Transform locked = Field<Transform>(popup, "m_lockedCoachedContainer");
+        Assert.Equal(new[] { 1, 2 }, new[] { unlocked.childCount, locked.childCount });
+        Assert.Equal("1 coaches available", Text(popup, "m_availableCoaches"));
+        Assert.Equal((System.Action)popup.Hide, UIManager.Instance.InputManager.AndroidBackButtonCallbacks.Callback);
+        CoachGridElement defence = Element(popup, "Defence Coach");
+        Assert.True(defence.Button.interactable);
+
+        defence.Onclicked();
+
+        Assert.Equal(unlocked, defence.transform.parent);
+        Assert.Equal("0 coaches available", Text(popup, "m_availableCoaches"));
+        Assert.Equal("+10.00%", Text(defence, "m_bonus"));
+        Assert.False(Element(popup, "Fitness Coach").Button.interactable);
+        Assert.Equal(2, user.CoachBuilding.NumCoaches);
+
+        popup.Hide();
+
+        Assert.True(closed);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Null(UIManager.Instance.InputManager.AndroidBackButtonCallbacks.Callback);
+    }
+
+    [Fact]
+    public void HiringWithoutAFreeSlotShowsTheError()
+    {
+        MakeScene();
+        CoachPopup popup = MakeCoachPopup();
+        popup.Show(null);
+        Element(popup, "Defence Coach").Onclicked();
+
+        Element(popup, "Fitness Coach").Onclicked();
+
+        Assert.True(Message().gameObject.activeSelf);
+        Assert.Equal("No free coach slot.", Text(Message(), "m_content"));
+        Assert.False(Element(popup, "Fitness Coach").Coach.IsUnlocked);
+    }
+
+    [Fact]
+    public void CoachPopupShowsACoachAndCyclesTheUnlockedOnes()
+    {
+        MakeScene();
+        CoachPopup popup = MakeCoachPopup();
+        popup.Show(null);
+        Element(popup, "Defence Coach").Onclicked();
+
+        Element(popup, "Attack Coach").Onclicked();
+
+        Assert.False(Field<GameObject>(popup, "m_coaches").activeSelf);
+        Assert.True(Field<GameObject>(popup, "m_curentCoachContent").activeSelf);
+        Assert.True(Field<GameObject>(popup, "m_navButtons").activeSelf);
+        Assert.Equal("Attack Coach", Text(popup, "m_coachName"));
+        Assert.Equal("Level 1", Text(popup, "m_coachLevel"));
+        Assert.Equal("+10.00%", Text(popup, "m_coachBonus"));
+        Assert.Equal("coach_attack", Field<Image>(popup, "m_coachIcon").sprite.name);
+        Assert.Equal(new[] { true, true, true }, popup.CoachSkillElements.ConvertAll(s => s.gameObject.activeSelf));
+        Assert.Equal("Finishing", Text(popup.CoachSkillElements[0], "m_name"));
+        Assert.Equal("Train", Text(popup.CoachSkillElements[0], "m_upgradeLabel"));
+
+        popup.SelectNextCoach();
+        Assert.Equal("Defence Coach", Text(popup, "m_coachName"));
+        Assert.Equal(new[] { true, true, false }, popup.CoachSkillElements.ConvertAll(s => s.gameObject.activeSelf));
+        popup.SelectNextCoach();
+        Assert.Equal("Attack Coach", Text(popup, "m_coachName"));
+        popup.SelectPrevCoach();
+        Assert.Equal("Defence Coach", Text(popup, "m_coachName"));
+
+        popup.ShowAllCoaches();
+        Assert.True(Field<GameObject>(popup, "m_coaches").activeSelf);
+        Assert.False(Field<GameObject>(popup, "m_prevButton").activeSelf);
+    }
+
+    [Fact]
+    public void TeamCardShowsTeamClubAndStatsDimsAndCallsBackOnce()
+    {
+        User user = MakeScene();
+        GuildManager guilds = Host.Create<GuildManager>("Guilds");
+        TeamCard card = Host.Create<TeamCard>("TeamCard");
+        Transform t = card.transform;
+        Host.Set(card, "m_teamName", Tmp(t, "TeamName"));
+        Host.Set(card, "m_clubName", Tmp(t, "ClubName"));
+        Host.Set(card, "m_canvasGroup", card.gameObject.AddComponent<CanvasGroup>());
+        Host.Set(card, "m_bannerImg", Host.Create<Image>("Banner", t));
+        Host.Set(card, "m_clubImg", Host.Create<Image>("Club", t));
+        Host.Set(card, "m_bannerEmptySprite", Host.CreateSprite("banner_empty"));
+        Host.Set(card, "m_selectionButton", Btn(t, "Select"));
+        TeamStats stats = Host.Create<TeamStats>("Stats", t);
+        Host.Set(stats, "m_overall", Tmp(t, "Ovr"));
+        Host.Set(stats, "m_attack", Tmp(t, "Atk"));
+        Host.Set(stats, "m_defence", Tmp(t, "Def"));
+        Host.Set(card, "m_stats", stats);
+        int clicks = 0;
+        System.Action onSelected = () => clicks++;
+
+        card.Init(user.Team, "Home Town", true, onSelected);
+        card.Init(user.Team, "Home Town", true, onSelected);
+
+        Assert.Equal("Home Town", Text(card, "m_teamName"));
+        Assert.Equal("No club", Text(card, "m_clubName"));
+        Assert.Equal("banner_empty", Field<Image>(card, "m_clubImg").sprite.name);
+        Assert.Equal(new[] { "51", "48", "55" }, new[] { Text(stats, "m_overall"), Text(stats, "m_attack"), Text(stats, "m_defence") });
+
+        Guild club = new Guild { name = "Rovers", maxSize = 10, pennantIndex = 1 };
+        Host.Set(guilds, "m_guild", club);
+        user.Team.Players.Remove("fw_01");
+        card.RefreshCard();
+
+        Assert.Equal("Rovers", Text(card, "m_clubName"));
+        Assert.Equal(GameData.Instance.ClubBanners[1].name, Field<Image>(card, "m_clubImg").sprite.name);
+        Assert.Equal("43", Text(stats, "m_attack"));
+
+        card.ToggleTeamCard(false);
+        Assert.Equal(0.5f, Field<CanvasGroup>(card, "m_canvasGroup").alpha);
+        Assert.False(Field<Image>(card, "m_clubImg").enabled);
+
+        card.OnClicked();
+        Assert.Equal(1, clicks);
+    }
+
+    [Fact]
+    public void BagPreviewFollowsItsSlot()
+    {
+        User user = MakeScene();
+        BagPreviewPopupContext context = new BagPreviewPopupContext();
+        context.UpdateContext(0, user.Inventory.Bags[0]);
+        Assert.Equal(BagType.Reward, context.BagType);
+        Assert.Equal("freebag", context.BagProperty.id);
+
+        user.Inventory.Bags[0] = new BagProperty { id = "silverbag" };
+        context.OnBagsUpdated();
+        Assert.Equal("silverbag", context.BagProperty.id);
+
+        user.Inventory.Bags.Remove(0);
+        context.OnBagsUpdated();
+        Assert.Equal(0, context.BagSlot);
+        Assert.Equal("silverbag", context.BagProperty.id);
+    }
+}
