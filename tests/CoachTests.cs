@@ -1,12 +1,15 @@
 using System.Collections.Generic;
-using DeltaDNA;
+using System.Threading;
 using EngineHost;
+using Playground;
+using Playground.App;
+using Playground.Extension;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CoachTests : SceneTest
+public class CoachTests : SdkTest
 {
     private static TextMeshProUGUI Tmp(Transform parent, string name)
     {
@@ -45,6 +48,17 @@ public class CoachTests : SceneTest
         Host.Set(ui, "m_messagePopup", MakePopup("MessagePopup"));
         Host.Set(ui, "m_confirmPopup", MakePopup("ConfirmPopup"));
         return Host.Create<User>("User");
+    }
+
+    // Logged in with the given coins and fury points, inventory loaded, scene built.
+    private User LoginScene(long coins, long fury)
+    {
+        Assert.Equal(Error.NONE, SdkServer.Login());
+        Inventory.Init();
+        SdkServer.Pump(() => Inventory.hasData);
+        Server.SetPlayerProps(Manager.LocalPlayer.Key, new Dictionary<string, object> { { "inv_coins", coins }, { "inv_fury_points", fury } });
+        SdkServer.Pump(() => Inventory.GetCount("fury_points") == fury && Inventory.GetCount("coins") == coins);
+        return MakeScene();
     }
 
     private static IPopup Message() { return Field<IPopup>(UIManager.Instance, "m_messagePopup"); }
@@ -250,5 +264,247 @@ public class CoachTests : SceneTest
         context.OnBagsUpdated();
         Assert.Equal(0, context.BagSlot);
         Assert.Equal("silverbag", context.BagProperty.id);
+    }
+
+    // The attack coach's detail view, as a click on its grid element opens it.
+    private static CoachPopup ShowAttackCoach()
+    {
+        CoachPopup popup = MakeCoachPopup();
+        popup.Show(null);
+        Element(popup, "Attack Coach").Onclicked();
+        return popup;
+    }
+
+    [Fact]
+    public void CoachGridElementShowsUnlockedCoachesAndRefreshesOnALearnedSkill()
+    {
+        User user = LoginScene(100, 0);
+        CoachPopup popup = MakeCoachPopup();
+        popup.Show(null);
+        CoachGridElement attack = Element(popup, "Attack Coach");
+        CoachGridElement defence = Element(popup, "Defence Coach");
+        Assert.Equal(new[] { "Attack Coach", "Level 1", "+10.00%" }, new[] { Text(attack, "m_name"), Text(attack, "m_level"), Text(attack, "m_bonus") });
+        Assert.Equal("coach_attack", Field<Image>(attack, "m_icon").sprite.name);
+        Assert.False(Field<TextMeshProUGUI>(defence, "m_bonus").enabled);
+        Assert.False(Field<Image>(defence, "m_unlockedBG").enabled);
+
+        CoachSkill finishing = user.Coaches[0].LevelSkills[0];
+        string error = "none";
+        user.Coaches[0].LearnSkill(finishing, e => error = e);
+        SdkServer.Pump(() => error != "none");
+        finishing.LearningTime = 0f;
+        user.Coaches[0].FinishLearnSkill(finishing, e => error = e);
+
+        Assert.Null(error);
+        Assert.Equal(new[] { "Level 2", "+12.50%" }, new[] { Text(attack, "m_level"), Text(attack, "m_bonus") });
+    }
+
+    [Fact]
+    public void TrainSpendsTheCurrencyCountsDownAndFinishesOnce()
+    {
+        User user = LoginScene(100, 0);
+        CoachPopup popup = ShowAttackCoach();
+        CoachSkillElement row = popup.CoachSkillElements[0];
+        CoachSkill finishing = user.Coaches[0].LevelSkills[0];
+        Assert.Equal(new[] { "100", "00:05:00", "Train" }, new[] { Text(row, "m_upgradeValue"), Text(row, "m_upgradeTimer"), Text(row, "m_upgradeLabel") });
+        Assert.Equal("coins", Field<Image>(row, "m_upgradeCurrency").sprite.name);
+        int learned = 0;
+        user.Coaches[0].OnSkillLearned += () => learned++;
+
+        row.OnActionClicked();
+        SdkServer.Pump(() => finishing.IsLearning);
+        SdkServer.Pump(() => Inventory.GetCount("coins") == 0);
+
+        Assert.Equal(new[] { "FREE", "Hurry" }, new[] { Text(row, "m_upgradeValue"), Text(row, "m_upgradeLabel") });
+        Assert.Equal("fury_points", Field<Image>(row, "m_upgradeCurrency").sprite.name);
+        finishing.LearningTime = 4.5f;
+        Host.Step();
+        Assert.Equal("00:00:04", Text(row, "m_upgradeTimer"));
+        Assert.Equal("0%", Text(row, "m_progress"));
+
+        finishing.LearningTime = 0.2f;
+        Thread.Sleep(300);
+        Host.Frames(3);
+
+        Assert.Equal(1, learned);
+        Assert.True(finishing.IsLearned);
+        Assert.Equal(2, user.Coaches[0].Level);
+        Assert.True(Field<GameObject>(row, "m_learnedGroup").activeSelf);
+        Assert.False(Field<GameObject>(row, "m_unlearnedGroup").activeSelf);
+        Assert.Equal(168f, row.GetComponent<LayoutElement>().preferredHeight);
+        Assert.Equal("+12.50%", Text(popup, "m_coachBonus"));
+    }
+
+    [Fact]
+    public void TheLearningRowFreezesWhileOffline()
+    {
+        User user = LoginScene(500, 0);
+        CoachPopup popup = ShowAttackCoach();
+        CoachSkillElement row = popup.CoachSkillElements[0];
+        row.OnActionClicked();
+        SdkServer.Pump(() => user.Coaches[0].LevelSkills[0].IsLearning);
+        user.Coaches[0].LevelSkills[0].LearningTime = 30f;
+        Host.Step();
+        string timer = Text(row, "m_upgradeTimer");
+
+        Server.Reset();
+        SdkServer.Pump(() => !Manager.IsOnline);
+        Thread.Sleep(1100);
+        Host.Frames(2);
+
+        Assert.Equal(timer, Text(row, "m_upgradeTimer"));
+    }
+
+    [Fact]
+    public void TrainWithoutEnoughCurrencyOrOutOfOrderShowsAPopup()
+    {
+        User user = LoginScene(99, 0);
+        CoachPopup popup = ShowAttackCoach();
+
+        popup.CoachSkillElements[0].OnActionClicked();
+
+        Assert.Equal(new[] { "Not enough coins", "You need more coins for Finishing." }, new[] { Text(Message(), "m_title"), Text(Message(), "m_content") });
+        Assert.False(user.Coaches[0].LevelSkills[0].IsLearning);
+
+        Server.SetPlayerProps(Manager.LocalPlayer.Key, new Dictionary<string, object> { { "inv_coins", 1000L } });
+        SdkServer.Pump(() => Inventory.GetCount("coins") == 1000);
+        popup.CoachSkillElements[1].OnActionClicked();
+
+        Assert.Equal(new[] { "Error", "Learn the skill before this one first." }, new[] { Text(Message(), "m_title"), Text(Message(), "m_content") });
+        Assert.Equal(1000, Inventory.GetCount("coins"));
+    }
+
+    [Fact]
+    public void HurryConfirmsSpendsFuryPointsAndFinishes()
+    {
+        User user = LoginScene(500, 40);
+        Coach coach = user.Coaches[0];
+        CoachPopup popup = ShowAttackCoach();
+        popup.CoachSkillElements[0].OnActionClicked();
+        SdkServer.Pump(() => coach.LevelSkills[0].IsLearning);
+        coach.LevelSkills[0].LearningTime = 0f;
+        Host.Frames(2);
+        CoachSkillElement row = popup.CoachSkillElements[1];
+        row.OnActionClicked();
+        SdkServer.Pump(() => coach.LevelSkills[1].IsLearning);
+        Assert.Equal("30", Text(row, "m_upgradeValue"));
+
+        row.OnActionClicked();
+        Assert.Equal("Finish Crossing now?", Text(Confirm(), "m_content"));
+        Confirm().OnOkClicked();
+        SdkServer.Pump(() => coach.LevelSkills[1].IsLearned);
+
+        Assert.False(Confirm().gameObject.activeSelf);
+        SdkServer.Pump(() => Inventory.GetCount("fury_points") == 10);
+        Assert.Equal("+15.00%", Text(popup, "m_coachBonus"));
+        Assert.True(Field<GameObject>(row, "m_learnedGroup").activeSelf);
+    }
+
+    [Fact]
+    public void HurryWithoutFuryPointsShowsTheNoCurrencyPopup()
+    {
+        User user = LoginScene(100, 0);
+        CoachPopup popup = ShowAttackCoach();
+        CoachSkillElement row = popup.CoachSkillElements[0];
+        row.OnActionClicked();
+        SdkServer.Pump(() => user.Coaches[0].LevelSkills[0].IsLearning);
+
+        row.OnActionClicked();
+        Confirm().OnOkClicked();
+
+        Assert.False(Confirm().gameObject.activeSelf);
+        Assert.Equal("Not enough fury points", Text(Message(), "m_title"));
+        Assert.True(user.Coaches[0].LevelSkills[0].IsLearning);
+    }
+
+    // A club of the logged-in player, who is an admin when asked, with the clubs panel's options.
+    private ClubChatOptions MakeClub(bool admin, int maxSize)
+    {
+        LoginScene(0, 0);
+        Host.Create<ChatManager>("Chat");
+        Guild club = new Guild { name = "Rovers", maxSize = maxSize };
+        club.members.Add(new GuildMember { key = Manager.LocalPlayer.Key, admin = admin });
+        Host.Set(Host.Create<GuildManager>("Guilds"), "m_guild", club);
+        ClubChatOptions options = Host.Create<ClubChatOptions>("ClubChatOptions", null, false);
+        ClubsPanel panel = Host.Set(Host.Create<ClubsPanel>("ClubsPanel"), "m_clubChatOptions", options);
+        Host.Set(Host.Create<MainMenuController>("MainMenu"), "m_clubsPanel", panel);
+        return options;
+    }
+
+    private static ClubJoinRequest Request(string key)
+    {
+        ClubJoinRequest r = Host.Create<ClubJoinRequest>("Request");
+        r.Key = key;
+        return r;
+    }
+
+    private List<string> Room(string name)
+    {
+        return Server.ChannelMessages(name).ConvertAll(m => m.PKeySender + ":" + m.Text);
+    }
+
+    [Fact]
+    public void ClubJoinRequestOpensTheOptionsOnlyForAnAdmin()
+    {
+        ClubChatOptions options = MakeClub(false, 10);
+        ClubJoinRequest request = Request("555");
+        request.OnItemClicked();
+        Assert.False(options.gameObject.activeSelf);
+
+        GuildManager.Instance.GetGuild().GetLocalMember().admin = true;
+        request.OnItemClicked();
+
+        Assert.True(options.gameObject.activeSelf);
+        Assert.Same(request, ClubJoinRequest.CurrenyClubJoinRequest);
+    }
+
+    [Fact]
+    public void AcceptAdmitsTheRequesterAndPostsToTheClubRoom()
+    {
+        ClubChatOptions options = MakeClub(true, 10);
+        Request("555").OnItemClicked();
+
+        options.OnAcceptClicked();
+        SdkServer.Pump(() => Server.ChannelMessages("Rovers").Count == 1);
+
+        Assert.Equal(2, GuildManager.Instance.GetGuild().memberCount);
+        Assert.Equal(555, GuildManager.Instance.GetGuild().members[1].key);
+        Assert.Equal(new List<string> { Manager.LocalPlayer.Key + ":DECLINE_GUILD:555" }, Room("Rovers"));
+        Assert.False(options.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AcceptIntoAFullClubShowsTheMessageAndABadKeyChangesNothing()
+    {
+        ClubChatOptions options = MakeClub(true, 1);
+        Request("555").OnItemClicked();
+
+        options.OnAcceptClicked();
+
+        Assert.Equal(new[] { "Info", "Rovers is full." }, new[] { Text(Message(), "m_title"), Text(Message(), "m_content") });
+        Assert.True(options.gameObject.activeSelf);
+
+        GuildManager.Instance.GetGuild().maxSize = 10;
+        Request("abc").OnItemClicked();
+        options.OnAcceptClicked();
+        SdkServer.Settle();
+
+        Assert.Equal(1, GuildManager.Instance.GetGuild().memberCount);
+        Assert.Empty(Room("Rovers"));
+        Assert.True(options.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DeclinePostsTheDeclineMessage()
+    {
+        ClubChatOptions options = MakeClub(true, 10);
+        Request("abc").OnItemClicked();
+
+        options.OnDeclineClicked();
+        SdkServer.Pump(() => Server.ChannelMessages("Rovers").Count == 1);
+
+        Assert.Equal(new List<string> { Manager.LocalPlayer.Key + ":DECLINE_GUILD:abc" }, Room("Rovers"));
+        Assert.Equal(1, GuildManager.Instance.GetGuild().memberCount);
+        Assert.False(options.gameObject.activeSelf);
     }
 }
