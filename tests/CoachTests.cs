@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using DeltaDNA;
 using EngineHost;
 using Playground;
 using Playground.App;
@@ -506,5 +507,86 @@ public class CoachTests : SdkTest
         Assert.Equal(new List<string> { Manager.LocalPlayer.Key + ":DECLINE_GUILD:abc" }, Room("Rovers"));
         Assert.Equal(1, GuildManager.Instance.GetGuild().memberCount);
         Assert.False(options.gameObject.activeSelf);
+    }
+
+    private static DeltaDNAController MakeAnalytics()
+    {
+        DeltaDNAController dna = Host.Create<DeltaDNAController>("DeltaDNA");
+        return Host.Set(dna, "m_logChannel", Host.Set(new PMLogChannel(), "m_channelName", "Analytics"));
+    }
+
+    private static string Recorded(int index)
+    {
+        return DDNA.Instance.Events[index].ToString();
+    }
+
+    [Fact]
+    public void DeltaDNAStartsOnceUnderThePlayerKeyWithThePushHandlers()
+    {
+        User user = LoginScene(0, 0);
+        DeltaDNAController dna = MakeAnalytics();
+
+        dna.Init(user.Key);
+        dna.Init(7);
+        dna.RegisterForPushNotifications();
+
+        Assert.True(DDNA.Instance.HasStarted);
+        Assert.Equal(user.Key.ToString(), DDNA.Instance.UserID);
+        Assert.Equal("YOUR_PRODUCTION_ENVIRONMENT_KEY", DDNA.Instance.EnvironmentKey);
+        Assert.Equal(DeltaDNA.Logger.Level.ERROR, DDNA.Instance.LoggingLevel);
+        Assert.Contains("Error: [Analytics] Failed getting an iOS registration token: no push service", Host.Logs);
+        Assert.Contains("Error: [Analytics] Failed getting an Android registration token: no push service", Host.Logs);
+        Assert.True(DDNA.Instance.AndroidNotifications.Registered);
+
+        dna.UnRegisterForPushNotifications();
+
+        Assert.False(DDNA.Instance.IosNotifications.Registered);
+        Assert.False(DDNA.Instance.AndroidNotifications.Registered);
+    }
+
+    [Fact]
+    public void DeltaDNARecordMethodsSendTheirEvents()
+    {
+        User user = LoginScene(0, 0);
+        DeltaDNAController dna = MakeAnalytics();
+        dna.Init(user.Key);
+
+        dna.StartMatch();
+        dna.StartMatchWithPlayers(user.Team);
+        dna.StartMatchWithCard(new List<TacticalCard> { new TacticalCard { ID = "tackle_card" }, new TacticalCard { ID = "long_ball" } });
+        dna.RecordSimulationImpactEvents(new List<StringEventArgExtend>
+        {
+            new StringEventArgExtend { payload1 = "shot_card", payload2 = "Perfect", payload3 = "1.5" },
+            new StringEventArgExtend { payload1 = "pass_card", payload2 = "Good", payload3 = "2" },
+        });
+        dna.RecordSimulationCardDeckEvents(new Dictionary<string, int> { { "long_ball", 2 } });
+        dna.ResourceSinkSpent("coins", 100f, "skill", "Finishing");
+        dna.RecoverPlayerCondition();
+        dna.PostMatchResultDraw(true, "league_1");
+        dna.IAPFailure("p");
+
+        Assert.Equal(13, DDNA.Instance.Events.Count);
+        Assert.Equal("startMatch {userLevel=1}", Recorded(0));
+        Assert.Equal("startMatchWithPlayers {playerID=gk_01, playerName=Ray Moss, playerLevel=1}", Recorded(1));
+        Assert.Equal("startMatchWithCard {tacticalCard1=tackle_card, tacticalCard2=long_ball}", Recorded(7));
+        Assert.Equal("playShotCard {impactCardResult=Perfect, impactCardValue=1.5}", Recorded(8));
+        Assert.Equal("cardDeck {cardPlayedName=long_ball, cardPlayedCount=2}", Recorded(9));
+        Assert.Equal("resourceSinkSpent {virtualCurrencyName=coins, virtualCurrencyAmount=100, purchaseType=skill, purchaseReason=Finishing}", Recorded(10));
+        Assert.Equal("recoverTeamCondition {}", Recorded(11));
+        Assert.Equal("matchResult {result=Draw, matchEventID=league_1, isEvent=True}", Recorded(12));
+        Assert.Contains("[DDNA] matchResult {result=Draw, matchEventID=league_1, isEvent=True}", Host.Logs);
+    }
+
+    [Fact]
+    public void SetTestGroupAndErrorEventStartTheSdkFirst()
+    {
+        DeltaDNAController dna = MakeAnalytics();
+
+        dna.SetTestGroup(3);
+        dna.Init(42);
+        dna.ErrorEvent("boom");
+
+        Assert.Equal("0", DDNA.Instance.UserID);
+        Assert.Equal(new[] { "testGroup {groupNumber=3}", "errorEvent {reason=boom}" }, DDNA.Instance.Events.ConvertAll(e => e.ToString()));
     }
 }
