@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +15,8 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+    private SimulationConstantsData m_simulationConstants;
+    private List<Color> m_textColours;
 
     public static T ReadData<T>(string fileName)
     {
@@ -46,5 +49,31 @@ public class GameData : MonoSingleton<GameData>
             }
             return m_clubBanners;
         }
+    }
+
+    public SimulationConstantsData GetSimulationConstants()
+    {
+        if (m_simulationConstants == null)
+        {
+            LoadSimulationData();
+        }
+        return m_simulationConstants;
+    }
+
+    // 1 is the colour of a positive value, 2 of a negative one.
+    public Color GetTextColour(int id)
+    {
+        if (m_textColours == null)
+        {
+            LoadSimulationData();
+        }
+        return m_textColours[id];
+    }
+
+    private void LoadSimulationData()
+    {
+        JObject data = ReadData<JObject>("simulation.json");
+        m_simulationConstants = data["constants"].ToObject<SimulationConstantsData>();
+        m_textColours = data["textColours"].ToObject<List<Color>>();
     }
 }

@@ -516,7 +516,7 @@ public abstract class SimulationImpactMeter : MonoBehaviour
                 m_animator.SetTrigger("GoodShot");
                 if (m_meterState.m_type == ImpactMeterState.Type.Shot)
                 {
-                    sceneDeterminedImpactPercent = rarityImpactConstants.tackleCardPerfectProbability;
+                    sceneDeterminedImpactPercent = rarityImpactConstants.shotCardPerfectProbability;
                 }
                 else
                 {

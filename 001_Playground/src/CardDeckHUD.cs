@@ -1,0 +1,45 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// The home team's cards in the match HUD. Playing a card costs its manager points; the impact
+/// cards open the impact meter.
+/// </summary>
+public class CardDeckHUD : MonoBehaviour
+{
+	[SerializeField] private SimulationImpactMeter m_impactMeter;
+	[SerializeField] private TextMeshProUGUI m_impactFlyupText;
+	[SerializeField] private int m_managerPoints;
+
+	public TacticalCard ImpactShotCard
+	{
+		get { return GameData.Instance.GetSimulationConstants().FindTacticalCard("shot_card"); }
+	}
+
+	public TacticalCard ImpactTackleCard
+	{
+		get { return GameData.Instance.GetSimulationConstants().FindTacticalCard("tackle_card"); }
+	}
+
+	public bool CanPlayCard(TacticalCard tc)
+	{
+		return tc != null && m_managerPoints >= tc.ManagerPoints && !m_impactMeter.IsEnabled;
+	}
+
+	public bool RequestPlayTacticalCard(int teamId, TacticalCard tc)
+	{
+		if (!CanPlayCard(tc))
+		{
+			return false;
+		}
+		m_managerPoints -= tc.ManagerPoints;
+		m_impactMeter.ShowImpactMeter(tc, teamId, false);
+		return true;
+	}
+
+	public void DisplayImpactFlyup(SimulationImpactMeter.ImpactMeterState meterState)
+	{
+		m_impactFlyupText.gameObject.SetActive(true);
+		m_impactFlyupText.text = meterState.m_state.ToString();
+	}
+}

@@ -1,0 +1,7 @@
+public class PlayerActionSys
+{
+	public TeamEntity GetHomeTeam()
+	{
+		return Simulation.Instance.HomeTeam;
+	}
+}

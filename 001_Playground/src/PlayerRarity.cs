@@ -1,0 +1,7 @@
+public enum PlayerRarity
+{
+	Common,
+	Rare,
+	Epic,
+	Legendary
+}
