@@ -17,6 +17,7 @@ public class GameData : MonoSingleton<GameData>
     private List<Sprite> m_clubBanners;
     private SimulationConstantsData m_simulationConstants;
     private List<Color> m_textColours;
+    private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
     {
@@ -75,5 +76,14 @@ public class GameData : MonoSingleton<GameData>
         JObject data = ReadData<JObject>("simulation.json");
         m_simulationConstants = data["constants"].ToObject<SimulationConstantsData>();
         m_textColours = data["textColours"].ToObject<List<Color>>();
+    }
+
+    public FormationData GetFormation(string id)
+    {
+        if (m_formations == null)
+        {
+            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+        }
+        return m_formations[id];
     }
 }
