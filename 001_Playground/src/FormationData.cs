@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class FormationData
 {
+    public string ID;
     public Dictionary<int, PlayerPosition> Positions;
     public Dictionary<int, float[]> Slots;
 

@@ -83,6 +83,10 @@ public class GameData : MonoSingleton<GameData>
         if (m_formations == null)
         {
             m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+            foreach (KeyValuePair<string, FormationData> formation in m_formations)
+            {
+                formation.Value.ID = formation.Key;
+            }
         }
         return m_formations[id];
     }
