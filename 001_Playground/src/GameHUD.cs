@@ -16,6 +16,11 @@ public class GameHUD : MonoSingleton<GameHUD>
 		get { return m_homeCardDeck; }
 	}
 
+	protected override void _Start()
+	{
+		m_impactButton.Init();
+	}
+
 	void OnEnable()
 	{
 		PMEventHandlerManager.AddListener(eEventChannel.eInGame, OnInGameEvent);
