@@ -138,7 +138,7 @@ public class HudTests : SceneTest, IDisposable
         m_deck = Host.Create<CardDeckHUD>("Deck");
         Host.Set(m_deck, "m_impactMeter", m_meter);
         Host.Set(m_deck, "m_impactFlyupText", Label("ImpactFlyup", m_deck.transform));
-        Host.Set(m_deck, "m_managerPoints", 10);
+        Host.Set(m_deck, "m_managerPoints", 3);
 
         m_button = Host.Create<SimImpactButton>("ImpactButton");
         Host.Set(m_button, "m_impactButtonAnimator", m_button.gameObject.AddComponent<Animator>());
@@ -403,7 +403,7 @@ public class HudTests : SceneTest, IDisposable
         Assert.True(m_meter.IsEnabled);
         Assert.Same(A(6), m_meter.GetTargetPlayer());
 
-        // The meter is up, so the deck refuses another card.
+        // 1 manager point is left: the deck refuses another card.
         m_button.OnImpactButtonPressed();
         Assert.Equal(1, refused);
         Assert.Equal(2, presses);
@@ -416,7 +416,7 @@ public class HudTests : SceneTest, IDisposable
         m_button.UpdateInteractability();
         m_button.UpdateInteractability();
         Assert.Equal(new[] { "Disable" }, Triggers(anim));
-        m_meter.gameObject.SetActive(false);
+        Host.Set(m_deck, "m_managerPoints", 10);
         m_button.UpdateInteractability();
         Assert.Equal("Enable", Triggers(anim).Last());
         m_button.UpdateUsesLeft(Card("tackle_card"));

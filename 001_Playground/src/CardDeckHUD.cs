@@ -23,7 +23,7 @@ public class CardDeckHUD : MonoBehaviour
 
 	public bool CanPlayCard(TacticalCard tc)
 	{
-		return tc != null && m_managerPoints >= tc.ManagerPoints && !m_impactMeter.IsEnabled;
+		return m_managerPoints >= tc.ManagerPoints;
 	}
 
 	public bool RequestPlayTacticalCard(int teamId, TacticalCard tc)
@@ -39,7 +39,6 @@ public class CardDeckHUD : MonoBehaviour
 
 	public void DisplayImpactFlyup(SimulationImpactMeter.ImpactMeterState meterState)
 	{
-		m_impactFlyupText.gameObject.SetActive(true);
 		m_impactFlyupText.text = meterState.m_state.ToString();
 	}
 }
