@@ -115,7 +115,6 @@ public class HudTests : SceneTest, IDisposable
         hit.sizeDelta = Vector2.zero;
         PlayerCard card = Host.Create<PlayerCard>("PlayerCard", root);
         foreach (string f in new[] { "m_ovrRating", "m_attRating", "m_defRating", "m_formation" }) Host.Set(card, f, Label(f, card.transform));
-        Host.Set(card, "m_listView", Host.Create<Transform>("List", card.transform).gameObject);
         m_meter = root.gameObject.AddComponent<PlayerImpactMeter>();
         Host.Set(m_meter, "m_animator", root.gameObject.AddComponent<Animator>());
         Host.Set(m_meter, "m_cursor", Host.Create<RectTransform>("Cursor", root));

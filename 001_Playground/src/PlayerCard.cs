@@ -8,15 +8,13 @@ public class PlayerCard : MonoBehaviour
 {
 	public enum Style
 	{
-		ListView,
-		GridView
+		ListView
 	}
 
 	[SerializeField] private TextMeshProUGUI m_ovrRating;
 	[SerializeField] private TextMeshProUGUI m_attRating;
 	[SerializeField] private TextMeshProUGUI m_defRating;
 	[SerializeField] private TextMeshProUGUI m_formation;
-	[SerializeField] private GameObject m_listView;
 
 	public void Init(PlayerInstance player, string formationID, Style style, bool showRatings)
 	{
@@ -24,6 +22,5 @@ public class PlayerCard : MonoBehaviour
 		m_attRating.text = showRatings ? player.AttRating.ToString() : "";
 		m_defRating.text = showRatings ? player.DefRating.ToString() : "";
 		m_formation.text = formationID;
-		m_listView.SetActive(style == Style.ListView);
 	}
 }
