@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -31,6 +32,9 @@ public class GameData : MonoSingleton<GameData>
         public List<TeamPlayer> team;
         public Dictionary<int, BagProperty> bags;
     }
+    private SimulationConstantsData m_simulationConstants;
+    private List<Color> m_textColours;
+    private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
     {
@@ -151,5 +155,44 @@ public class GameData : MonoSingleton<GameData>
     public Dictionary<int, BagProperty> GetStartingBags()
     {
         return new Dictionary<int, BagProperty>(StartingUser.bags);
+    }
+
+    public SimulationConstantsData GetSimulationConstants()
+    {
+        if (m_simulationConstants == null)
+        {
+            LoadSimulationData();
+        }
+        return m_simulationConstants;
+    }
+
+    // 1 is the colour of a positive value, 2 of a negative one.
+    public Color GetTextColour(int id)
+    {
+        if (m_textColours == null)
+        {
+            LoadSimulationData();
+        }
+        return m_textColours[id];
+    }
+
+    private void LoadSimulationData()
+    {
+        JObject data = ReadData<JObject>("simulation.json");
+        m_simulationConstants = data["constants"].ToObject<SimulationConstantsData>();
+        m_textColours = data["textColours"].ToObject<List<Color>>();
+    }
+
+    public FormationData GetFormation(string id)
+    {
+        if (m_formations == null)
+        {
+            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+            foreach (KeyValuePair<string, FormationData> formation in m_formations)
+            {
+                formation.Value.ID = formation.Key;
+            }
+        }
+        return m_formations[id];
     }
 }
