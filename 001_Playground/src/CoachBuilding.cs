@@ -6,12 +6,11 @@ using System.Collections.Generic;
 public class CoachBuilding
 {
     private List<Coach> m_coaches;
-
-    public int Slots { get; private set; }
+    private int m_slots;
 
     public CoachBuilding(int slots, List<Coach> coaches)
     {
-        Slots = slots;
+        m_slots = slots;
         m_coaches = coaches;
     }
 
@@ -22,6 +21,6 @@ public class CoachBuilding
 
     public int NumAvailableCoaches
     {
-        get { return Slots - NumCoaches; }
+        get { return m_slots - NumCoaches; }
     }
 }

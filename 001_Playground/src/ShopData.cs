@@ -8,7 +8,6 @@ public class ShopData
 {
     public class CurrencyData
     {
-        public Currency Currency;
         public Sprite Icon;
     }
 
@@ -20,7 +19,6 @@ public class ShopData
         if (!m_currencies.TryGetValue(currency, out data))
         {
             data = new CurrencyData();
-            data.Currency = currency;
             data.Icon = Resources.Load<Sprite>(currency.ToString());
             m_currencies[currency] = data;
         }
