@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +15,25 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+    private ShopData m_shopData;
+    private CoachData m_coachData;
+    private UserData m_userData;
+
+    private class CoachData
+    {
+        public int slots;
+        public float furyPointsPerMinute;
+        public List<Coach> coaches;
+    }
+
+    private class UserData
+    {
+        public int level;
+        public List<TeamPlayer> team;
+        public Dictionary<int, BagProperty> bags;
+    }
+    private SimulationConstantsData m_simulationConstants;
+    private List<Color> m_textColours;
     private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
@@ -49,11 +69,129 @@ public class GameData : MonoSingleton<GameData>
         }
     }
 
+    public ShopData ShopData
+    {
+        get
+        {
+            if (m_shopData == null)
+            {
+                m_shopData = new ShopData();
+            }
+            return m_shopData;
+        }
+    }
+
+    private CoachData Coaches
+    {
+        get
+        {
+            if (m_coachData == null)
+            {
+                m_coachData = ReadData<CoachData>("coaches.json");
+            }
+            return m_coachData;
+        }
+    }
+
+    private UserData StartingUser
+    {
+        get
+        {
+            if (m_userData == null)
+            {
+                m_userData = ReadData<UserData>("user.json");
+            }
+            return m_userData;
+        }
+    }
+
+    public int CoachSlots
+    {
+        get { return Coaches.slots; }
+    }
+
+    public int StartingLevel
+    {
+        get { return StartingUser.level; }
+    }
+
+    /// <summary>
+    /// Hurrying costs furyPointsPerMinute for every started minute left.
+    /// </summary>
+    public int GetFuryPointsPrice(float minutes)
+    {
+        return Mathf.CeilToInt(Mathf.Max(0f, minutes) * Coaches.furyPointsPerMinute);
+    }
+
+    /// <summary>
+    /// Fresh coaches as a new user has them.
+    /// </summary>
+    public List<Coach> GetCoaches()
+    {
+        List<Coach> coaches = ReadData<CoachData>("coaches.json").coaches;
+        foreach (Coach c in coaches)
+        {
+            c.Icon = Resources.Load<Sprite>(c.Id);
+            for (int i = 0; i < c.LevelSkills.Count; i++)
+            {
+                c.LevelSkills[i].Coach = c;
+                c.LevelSkills[i].Level = i + 1;
+            }
+        }
+        return coaches;
+    }
+
+    public Team GetStartingTeam()
+    {
+        Team team = new Team();
+        team.Players = new Dictionary<string, TeamPlayer>();
+        foreach (TeamPlayer p in StartingUser.team)
+        {
+            team.Players[p.DatabaseID] = p;
+        }
+        return team;
+    }
+
+    public Dictionary<int, BagProperty> GetStartingBags()
+    {
+        return new Dictionary<int, BagProperty>(StartingUser.bags);
+    }
+
+    public SimulationConstantsData GetSimulationConstants()
+    {
+        if (m_simulationConstants == null)
+        {
+            LoadSimulationData();
+        }
+        return m_simulationConstants;
+    }
+
+    // 1 is the colour of a positive value, 2 of a negative one.
+    public Color GetTextColour(int id)
+    {
+        if (m_textColours == null)
+        {
+            LoadSimulationData();
+        }
+        return m_textColours[id];
+    }
+
+    private void LoadSimulationData()
+    {
+        JObject data = ReadData<JObject>("simulation.json");
+        m_simulationConstants = data["constants"].ToObject<SimulationConstantsData>();
+        m_textColours = data["textColours"].ToObject<List<Color>>();
+    }
+
     public FormationData GetFormation(string id)
     {
         if (m_formations == null)
         {
             m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+            foreach (KeyValuePair<string, FormationData> formation in m_formations)
+            {
+                formation.Value.ID = formation.Key;
+            }
         }
         return m_formations[id];
     }

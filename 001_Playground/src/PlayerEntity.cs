@@ -22,6 +22,7 @@ public class PlayerEntity : MonoBehaviour
     public float MaxSpeed { get { return m_maxSpeed; } }
     public PlayerInstance PlayerInstance { get { return m_playerInstance; } }
     public FSM<PlayerEntity> FSM { get { return m_fsm; } }
+    public bool IsExcludedFromPause { get; set; }
     public PlayerPosition PlayerPositionType { get { return Team.FormationData.GetPositionFromNumber(m_pitchPosition); } }
     public bool IsGKP { get { return PlayerPositionType == PlayerPosition.GK; } }
 
@@ -46,6 +47,8 @@ public class PlayerEntity : MonoBehaviour
 
     void Update()
     {
+        if (Simulation.Instance.IsPaused && !IsExcludedFromPause) return;
+
         m_fsm.Update();
     }
 

@@ -6,4 +6,5 @@ public class PlayerInstance
     public int AttRating;
     public int DefRating;
     public int OvrRating;
+    public PlayerRarity PlayerRarity;
 }

@@ -16,6 +16,13 @@ public class Simulation : MonoSingleton<Simulation>
         InProgress
     }
 
+    public enum ImpactTackleStates
+    {
+        None,
+        WaitForMeter,
+        InProgress
+    }
+
     [SerializeField] private Pitch m_pitch;
     [SerializeField] private Ball m_ball;
     [SerializeField] private string m_homeFormation = "222";
@@ -30,10 +37,44 @@ public class Simulation : MonoSingleton<Simulation>
     private Dictionary<PlayerEntity, Vector3> m_awayShape = new Dictionary<PlayerEntity, Vector3>();
 
     public ImpactShotStates ImpactShotState;
+    public ImpactTackleStates ImpactTackleState;
 
     public TeamEntity HomeTeam { get { return m_homeTeam; } }
     public TeamEntity AwayTeam { get { return m_awayTeam; } }
     public bool IsOutOfPlay { get; private set; } = true;
+    public bool IsPaused { get; private set; }
+
+    void OnEnable()
+    {
+        PMEventHandlerManager.AddListener(eEventChannel.eInGame, OnInGameEvent);
+    }
+
+    void OnDisable()
+    {
+        PMEventHandlerManager.RemoveListener(eEventChannel.eInGame, OnInGameEvent);
+    }
+
+    /// <summary>
+    /// The impact meter pauses the match while it runs, then starts the impact shot or sends the
+    /// tackler, who alone moves until he wins the ball
+    /// </summary>
+    private void OnInGameEvent(System.Enum evt, System.EventArgs args)
+    {
+        switch ((eInGameChannelEvents)evt)
+        {
+            case eInGameChannelEvents.ePauseSimulation:
+                IsPaused = ((BoolEventArgExtend)args).payload;
+                break;
+            case eInGameChannelEvents.eInitiateImpactShot:
+                InitiateImpactShot(((IntEventArgExtend)args).payload);
+                break;
+            case eInGameChannelEvents.eInitiateImpactTackle:
+                ObjectEventArgExtend tackle = (ObjectEventArgExtend)args;
+                ImpactTackleState = ImpactTackleStates.InProgress;
+                ((PlayerEntity)tackle.payload2).FSM.ChangeState(new StateTackle(), tackle.payload1);
+                break;
+        }
+    }
 
     protected override void _Start()
     {
@@ -55,7 +96,7 @@ public class Simulation : MonoSingleton<Simulation>
 
     void Update()
     {
-        if (IsOutOfPlay) return;
+        if (IsOutOfPlay || IsPaused) return;
 
         MoveToShape(m_homeTeam, m_homeShape);
         MoveToShape(m_awayTeam, m_awayShape);
@@ -91,6 +132,39 @@ public class Simulation : MonoSingleton<Simulation>
     public PlayerEntity GetCurrentPlayerInPossession()
     {
         return m_playerInPossession;
+    }
+
+    /// <summary>
+    /// The team's own ball carrier (impact shot) or the opponent carrier it is to tackle; null while
+    /// the ball is loose, or once the team has lost the ball while its shot waits for the meter
+    /// </summary>
+    public PlayerEntity DetermineImpactTargetPlayer(TeamEntity team)
+    {
+        if (m_playerInPossession == null || m_playerInPossession.Team == team)
+        {
+            return m_playerInPossession;
+        }
+
+        return ImpactShotState == ImpactShotStates.WaitForMeter ? null : m_playerInPossession;
+    }
+
+    /// <summary>
+    /// The tackling team's outfield player nearest the target
+    /// </summary>
+    public PlayerEntity DetermineTackleActionPlayer(PlayerEntity target, TeamEntity tacklingTeam)
+    {
+        return tacklingTeam.Players.Where(p => !p.IsGKP).OrderBy(p => Vector3.Distance(p.transform.position, target.transform.position)).First();
+    }
+
+    /// <summary>
+    /// The tackler wins the ball and the match resumes
+    /// </summary>
+    public void OnImpactTackleFinished(PlayerEntity tackler)
+    {
+        tackler.IsExcludedFromPause = false;
+        IsPaused = false;
+        ImpactTackleState = ImpactTackleStates.None;
+        SetPossessor(tackler);
     }
 
     /// <summary>

@@ -72,6 +72,7 @@ namespace PlaygroundServer
                 m_codes = new Dictionary<string, long>();
                 m_players = new Dictionary<long, PlayerState>();
                 m_areas = new Dictionary<string, AreaState>();
+                m_channels = new Dictionary<string, List<ChatChannelMessage>>();
                 m_nextKey = 1000;
                 ClockOffset = 0;
                 Content = new Content(Path.Combine(m_folder, "content"));
