@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +16,12 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+
+    [SerializeField] private AdButton m_adBagButtonPrefab;
+
+    private List<LeagueData> m_leagueData;
+    private List<StadiumDBData> m_stadiums;
+    private PackData m_packData;
 
     public static T ReadData<T>(string fileName)
     {
@@ -45,6 +53,71 @@ public class GameData : MonoSingleton<GameData>
                 }
             }
             return m_clubBanners;
+        }
+    }
+
+    public AdButton AdBagButtonPrefab
+    {
+        get { return m_adBagButtonPrefab; }
+    }
+
+    public PackData PackData
+    {
+        get
+        {
+            if (m_packData == null)
+            {
+                m_packData = ReadData<PackData>("packs.json");
+            }
+            return m_packData;
+        }
+    }
+
+    public LeagueData GetLeagueData(string leagueId)
+    {
+        if (m_leagueData == null)
+        {
+            m_leagueData = ReadData<JObject>("leagues.json")["leagues"].ToObject<List<LeagueData>>();
+        }
+        return m_leagueData.Find(l => l.id == leagueId);
+    }
+
+    /// <summary>
+    /// The current season from leagues.json with the player (key 0 there) under playerKey, in table
+    /// order; seasons run back to back from the Unix epoch, so it ends at the next season boundary.
+    /// </summary>
+    public League CreateLeague(long playerKey)
+    {
+        JToken season = ReadData<JObject>("leagues.json")["season"];
+        League league = season.ToObject<League>();
+        league.Players.Find(p => p.key == 0).key = playerKey;
+        league.Players = league.Players.OrderByDescending(p => p.score).ToList();
+
+        long seasonMs = (long)season["seasonDays"] * 86400000L;
+        long endMs = (Playground.App.Manager.ServerNowUtc / seasonMs + 1) * seasonMs;
+        league.EndDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(endMs);
+        return league;
+    }
+
+    public StadiumDBData GetStadiumUnlockedAtPlayerLevel(int level)
+    {
+        return Stadiums.Find(s => s.unlockXPLevel == level);
+    }
+
+    public List<StadiumDBData> GetStadiumsUnlockedAbovePlayerLevel(int level, int count)
+    {
+        return Stadiums.Where(s => s.unlockXPLevel > level).OrderBy(s => s.unlockXPLevel).Take(count).ToList();
+    }
+
+    private List<StadiumDBData> Stadiums
+    {
+        get
+        {
+            if (m_stadiums == null)
+            {
+                m_stadiums = ReadData<List<StadiumDBData>>("stadiums.json");
+            }
+            return m_stadiums;
         }
     }
 }

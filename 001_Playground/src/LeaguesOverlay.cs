@@ -93,19 +93,19 @@ public class LeaguesOverlay : MonoBehaviour
 
         if (Simulation.Instance.HomeTeam.Score > Simulation.Instance.AwayTeam.Score)
         {
-            m_textResult.text = score + PlayrMakrLocalisation.Instance.GetLocalisedString("ID_WON");
+            m_textResult.text = score + MeltaLorLocalisation.Instance.GetLocalisedString("ID_WON");
             m_textPoints.text = "+3";
             m_matchResult = MatchResult.Win;
         }
         else if (Simulation.Instance.HomeTeam.Score == Simulation.Instance.AwayTeam.Score)
         {
-            m_textResult.text = score + PlayrMakrLocalisation.Instance.GetLocalisedString("ID_DRAW");
+            m_textResult.text = score + MeltaLorLocalisation.Instance.GetLocalisedString("ID_DRAW");
             m_textPoints.text = "+1";
             m_matchResult = MatchResult.Draw;
         }
         else
         {
-            m_textResult.text = score + PlayrMakrLocalisation.Instance.GetLocalisedString("ID_LOST");
+            m_textResult.text = score + MeltaLorLocalisation.Instance.GetLocalisedString("ID_LOST");
             m_textPoints.text = "+0";
             m_matchResult = MatchResult.Loss;
         }
@@ -123,9 +123,9 @@ public class LeaguesOverlay : MonoBehaviour
 
         // An ended league shows "00" rather than a negative remaining time.
         if (!l.HasEnded)
-            m_textLeagueTimer.text = string.Format(PlayrMakrLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), StringUtility.ConvertTime(timeRemaining));
+            m_textLeagueTimer.text = string.Format(MeltaLorLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), StringUtility.ConvertTime(timeRemaining));
         else
-            m_textLeagueTimer.text = string.Format(PlayrMakrLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), "00");
+            m_textLeagueTimer.text = string.Format(MeltaLorLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), "00");
 
         m_mainHeading.text = l.FullName;
 
@@ -273,7 +273,7 @@ public class LeaguesOverlay : MonoBehaviour
                     // bag.
                     if (bi != null)
                     {
-                        string locName = PlayrMakrLocalisation.Instance.GetLocalisedString(bi.Name);
+                        string locName = MeltaLorLocalisation.Instance.GetLocalisedString(bi.Name);
                         if (!string.IsNullOrEmpty(locName))
                             m_bagItem = bi;
                     }
@@ -551,7 +551,7 @@ public class LeaguesOverlay : MonoBehaviour
             System.DateTime currentTime = epocStart.AddMilliseconds(Playground.App.Manager.ServerNowUtc);
             System.TimeSpan timeRemaining = (endTime - currentTime);
 
-            m_textLeagueTimer.text = string.Format(PlayrMakrLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), StringUtility.ConvertTime(timeRemaining));
+            m_textLeagueTimer.text = string.Format(MeltaLorLocalisation.Instance.GetLocalisedString("ID_ENDS_IN"), StringUtility.ConvertTime(timeRemaining));
         }
     }
 

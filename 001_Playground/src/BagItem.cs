@@ -1,0 +1,6 @@
+public class BagItem
+{
+	public string id;
+	public string Name;
+	public string BagReveal;
+}

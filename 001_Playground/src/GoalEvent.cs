@@ -1,0 +1,6 @@
+public class GoalEvent
+{
+	public int team;
+	public string playerID;
+	public int minute;
+}

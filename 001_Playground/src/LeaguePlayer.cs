@@ -1,0 +1,6 @@
+public class LeaguePlayer
+{
+	public long key;
+	public string pname;
+	public int score;
+}

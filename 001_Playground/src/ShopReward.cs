@@ -1,0 +1,6 @@
+public class ShopReward
+{
+	public string id;
+	public string type;
+	public int amount;
+}

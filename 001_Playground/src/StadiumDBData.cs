@@ -1,0 +1,5 @@
+public class StadiumDBData
+{
+	public int level;
+	public int unlockXPLevel;
+}

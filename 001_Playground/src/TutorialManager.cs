@@ -1,0 +1,4 @@
+public class TutorialManager : MonoSingleton<TutorialManager>
+{
+	public bool End { get; set; }
+}
