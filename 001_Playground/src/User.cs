@@ -10,6 +10,7 @@ public class User : MonoSingleton<User>
     private List<Coach> m_coaches;
     private CoachBuilding m_coachBuilding;
     private Team m_team;
+    private League m_league;
 
     public long Key
     {
@@ -41,6 +42,16 @@ public class User : MonoSingleton<User>
     public Team Team
     {
         get { Load(); return m_team; }
+    }
+
+    public League League
+    {
+        get
+        {
+            if (m_league == null)
+                m_league = MonoSingleton<GameData>.Instance.CreateLeague(Key);
+            return m_league;
+        }
     }
 
     private void Load()
