@@ -13,7 +13,7 @@ public static class ScrollUtils
 		float maxScroll = Mathf.Max(0f, content.rect.height - viewportHeight);
 
 		Vector3 position = content.localPosition;
-		position.y = Mathf.Clamp(-target.localPosition.y - viewportHeight * viewportPosition, 0f, maxScroll);
+		position.y = Mathf.Min(Mathf.Max(-target.localPosition.y - viewportHeight * viewportPosition, 0f), maxScroll);
 		content.localPosition = position;
 	}
 }

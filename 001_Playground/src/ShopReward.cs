@@ -1,6 +1,5 @@
 public class ShopReward
 {
 	public string id;
-	public string type;
-	public int amount;
+	public int count;
 }

@@ -17,6 +17,11 @@ public class UserInventory
         Bags = bags;
     }
 
+    public int AdBagsCount
+    {
+        get { return (int)Playground.Extension.Inventory.GetCount("ad_bags"); }
+    }
+
     public bool HasEnoughCurrency(Currency currency, int amount)
     {
         return Playground.Extension.Inventory.GetCount(currency.ToString()) >= amount;
