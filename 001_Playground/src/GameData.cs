@@ -16,6 +16,7 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
+    private Dictionary<string, FormationData> m_formations;
 
     [SerializeField] private AdButton m_adBagButtonPrefab;
 
@@ -119,5 +120,14 @@ public class GameData : MonoSingleton<GameData>
             }
             return m_stadiums;
         }
+    }
+
+    public FormationData GetFormation(string id)
+    {
+        if (m_formations == null)
+        {
+            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+        }
+        return m_formations[id];
     }
 }
