@@ -16,8 +16,6 @@ public class GameData : MonoSingleton<GameData>
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
-    private Dictionary<string, FormationData> m_formations;
-
     [SerializeField] private AdButton m_adBagButtonPrefab;
 
     private List<LeagueData> m_leagueData;
@@ -41,6 +39,9 @@ public class GameData : MonoSingleton<GameData>
         public List<TeamPlayer> team;
         public Dictionary<int, BagProperty> bags;
     }
+    private SimulationConstantsData m_simulationConstants;
+    private List<Color> m_textColours;
+    private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
     {
@@ -140,15 +141,6 @@ public class GameData : MonoSingleton<GameData>
         }
     }
 
-    public FormationData GetFormation(string id)
-    {
-        if (m_formations == null)
-        {
-            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
-        }
-        return m_formations[id];
-    }
-
     public ShopData ShopData
     {
         get
@@ -235,5 +227,44 @@ public class GameData : MonoSingleton<GameData>
     public Dictionary<int, BagProperty> GetStartingBags()
     {
         return new Dictionary<int, BagProperty>(StartingUser.bags);
+    }
+
+    public SimulationConstantsData GetSimulationConstants()
+    {
+        if (m_simulationConstants == null)
+        {
+            LoadSimulationData();
+        }
+        return m_simulationConstants;
+    }
+
+    // 1 is the colour of a positive value, 2 of a negative one.
+    public Color GetTextColour(int id)
+    {
+        if (m_textColours == null)
+        {
+            LoadSimulationData();
+        }
+        return m_textColours[id];
+    }
+
+    private void LoadSimulationData()
+    {
+        JObject data = ReadData<JObject>("simulation.json");
+        m_simulationConstants = data["constants"].ToObject<SimulationConstantsData>();
+        m_textColours = data["textColours"].ToObject<List<Color>>();
+    }
+
+    public FormationData GetFormation(string id)
+    {
+        if (m_formations == null)
+        {
+            m_formations = ReadData<Dictionary<string, FormationData>>("formations.json");
+            foreach (KeyValuePair<string, FormationData> formation in m_formations)
+            {
+                formation.Value.ID = formation.Key;
+            }
+        }
+        return m_formations[id];
     }
 }

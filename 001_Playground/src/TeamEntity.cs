@@ -17,6 +17,7 @@ public class TeamEntity
     public int Id { get { return m_id; } }
     public TeamManager.Side Side { get { return m_side; } }
     public FormationData FormationData { get { return m_formationData; } }
+    public FormationData Formation { get { return m_formationData; } }
     public List<PlayerEntity> Players { get { return m_players; } }
     public Transform GoalTransform { get { return m_goalTransform; } }
     public Vector3 GoalPosition { get { return m_goalTransform.position; } }

@@ -6,6 +6,7 @@ using Playground.App;
 /// </summary>
 public class User : MonoSingleton<User>
 {
+    private int m_xpLevel;
     private UserInventory m_inventory;
     private List<Coach> m_coaches;
     private CoachBuilding m_coachBuilding;
@@ -19,10 +20,13 @@ public class User : MonoSingleton<User>
 
     public string Name
     {
-        get { return Manager.LocalPlayer.Name; }
+        get { return Manager.LocalPlayer.Info.Name; }
     }
 
-    public int XPLevel { get; private set; }
+    public int XPLevel
+    {
+        get { Load(); return m_xpLevel; }
+    }
 
     public UserInventory Inventory
     {
@@ -59,7 +63,7 @@ public class User : MonoSingleton<User>
         if (m_coaches != null)
             return;
         GameData data = MonoSingleton<GameData>.Instance;
-        XPLevel = data.StartingLevel;
+        m_xpLevel = data.StartingLevel;
         m_coaches = data.GetCoaches();
         m_coachBuilding = new CoachBuilding(data.CoachSlots, m_coaches);
         m_team = data.GetStartingTeam();

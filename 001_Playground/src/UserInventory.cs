@@ -44,7 +44,12 @@ public class UserInventory
         args["arg1"] = (-amount).ToString();
         Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("addCurrency", args, (type, results, err) =>
         {
-            onDone(err == Error.Success ? null : err.ToString());
+            if (err != Error.Success)
+                onDone(err.ToString());
+            else if (!results["success"].AsBoolean())
+                onDone(results["response"].AsString());
+            else
+                onDone(null);
         });
     }
 }

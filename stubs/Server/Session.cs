@@ -173,6 +173,9 @@ namespace PlaygroundServer
                 case CommType.REQ_AREA_MESSAGE:
                     Add(outbox, area.Listeners, new Packet(CommType.MSG_AREA_DISPATCH) { Name = area.Info.Name, Kind = req.Kind, Data = req.Data });
                     return;
+                case (CommType)ChatType.CHAT_REQ_CHANNEL_SEND_MESSAGE:
+                    ChannelSendMessage(player, req, rsp);
+                    break;
                 default:
                     rsp.Err = Error.NOT_IMPLEMENTED;
                     break;

@@ -36,9 +36,9 @@ namespace DeltaDNA
             Events = new List<GameEvent>();
         }
 
-        public static void Reset()
+        static DDNA()
         {
-            s_instance = null;
+            EngineHost.Host.Resetting += () => s_instance = null;
         }
 
         public void SetLoggingLevel(Logger.Level level)
