@@ -10,6 +10,8 @@ namespace MsgPack
 {
   public struct MessagePackObject : IEquatable<MessagePackObject>
   {
+    public static readonly MessagePackObject Nil = new MessagePackObject();
+
     // null, bool, long, ulong, double, string, byte[], IList<MessagePackObject> or MessagePackObjectDictionary
     private readonly object m_value;
 
