@@ -1,3 +1,4 @@
+// Stand-in for the game server's chat channels: keeps each channel's messages, stamped with sender and time.
 using System.Collections.Generic;
 using Playground;
 using Playground.Sockets;
