@@ -94,7 +94,7 @@ public static class Program
         }
         Say("Coaches popup: " + Scene.Text(popup, "m_availableCoaches"));
         foreach (CoachGridElement c in popup.CoachList)
-            Say("  " + c.transform.parent.name + ": " + Scene.Text(c, "m_name") + ", " + Scene.Text(c, "m_level") + ", " + Scene.Text(c, "m_bonus"));
+            Say("  " + c.transform.parent.name + ": " + string.Join(", ", new[] { "m_name", "m_level", "m_bonus" }.Select(f => Scene.Text(c, f)).Where(t => t != "")));
         CoachGridElement locked = popup.CoachList.First(c => !c.Coach.IsUnlocked);
         locked.Onclicked();
         Say("Hired " + locked.Coach.Name + ": " + Scene.Text(popup, "m_availableCoaches") + ", now in " + locked.transform.parent.name);

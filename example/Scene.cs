@@ -53,21 +53,24 @@ public static class Scene
         return Host.Create<T>(name, parent, active);
     }
 
+    // The popup's open animation: scales in from zero.
+    private static T Opens<T>(T popup) where T : MonoBehaviour
+    {
+        DOTweenAnimation open = popup.gameObject.AddComponent<DOTweenAnimation>();
+        open.id = "open";
+        open.duration = 0.2f;
+        open.isFrom = true;
+        return Host.Set(popup, "m_closeAnimation", open);
+    }
+
     public static IPopup Popup(string name)
     {
-        IPopup p = Fill(Make<IPopup>(name, Canvas, false));
-        Host.Set(p, "m_closeAnimation", null);
-        return p;
+        return Fill(Opens(Make<IPopup>(name, Canvas, false)));
     }
 
     public static CoachPopup CoachPopup()
     {
-        CoachPopup p = Make<CoachPopup>("CoachPopup", Canvas, false);
-        DOTweenAnimation open = p.gameObject.AddComponent<DOTweenAnimation>();
-        open.id = "open";
-        open.duration = 0.2f;
-        open.isFrom = true;
-        Host.Set(p, "m_closeAnimation", open);
+        CoachPopup p = Opens(Make<CoachPopup>("CoachPopup", Canvas, false));
         Host.Set(p, "m_coachPrefab", Fill(Make<CoachGridElement>("CoachGridElement", Prefabs)));
         GameObject grid = Host.Create<RectTransform>("Coaches", p.transform).gameObject;
         Host.Set(p, "m_coaches", grid);
