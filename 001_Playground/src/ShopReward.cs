@@ -1,0 +1,5 @@
+public class ShopReward
+{
+	public string id;
+	public int count;
+}
