@@ -11,11 +11,7 @@ using Meter = SimulationImpactMeter.ImpactMeterState;
 
 public class HudTests : SceneTest, IDisposable
 {
-    // Home slots of the "222" formation (GK, 2 DEF, 2 MID, 2 STK); the away side stands mirrored.
-    static readonly float[][] Slots = { new[] { 0f, -50f }, new[] { -15f, -35f }, new[] { 15f, -35f }, new[] { -20f, -15f }, new[] { 20f, -15f }, new[] { -8f, -2f }, new[] { 8f, -2f } };
-
     Simulation m_sim;
-    Ball m_ball;
     List<PlayerEntity> m_home = new List<PlayerEntity>();
     List<PlayerEntity> m_away = new List<PlayerEntity>();
     PlayerImpactMeter m_meter;
@@ -40,44 +36,14 @@ public class HudTests : SceneTest, IDisposable
     static SimulationConstantsData Constants { get { return GameData.Instance.GetSimulationConstants(); } }
     static TacticalCard Card(string id) { return Constants.FindTacticalCard(id); }
 
-    // The match scene: GameData, pitch, ball, 7 a side (Att 70, Def 60, OVR 75), Simulation, then the HUD.
+    // The match scene with the HUD.
     void BuildMatch()
     {
-        Host.Create<GameData>("GameData");
         Host.Create<MeltaLorLocalisation>("Localisation");
         Host.Create<PlayerActionController>("PlayerActionController");
         m_tutorial = Host.Create<TutorialManager>("Tutorial");
         m_tutorial.End = true;
-        Pitch pitch = Host.Create<Pitch>("Pitch");
-        Transform homeGoal = Host.Create<Transform>("HomeGoal", pitch.transform);
-        homeGoal.position = V(0f, -52.5f);
-        Transform awayGoal = Host.Create<Transform>("AwayGoal", pitch.transform);
-        awayGoal.position = V(0f, 52.5f);
-        awayGoal.rotation = Quaternion.Euler(0f, 180f, 0f);
-        Host.Set(pitch, "m_homeGoal", homeGoal);
-        Host.Set(pitch, "m_awayGoal", awayGoal);
-        m_ball = Host.Create<Ball>("Ball");
-        Host.Set(m_ball, "m_pitch", pitch);
-
-        for (int team = 0; team < 2; team++)
-        {
-            float side = team == 0 ? 1f : -1f;
-            for (int i = 0; i < Slots.Length; i++)
-            {
-                PlayerEntity player = Host.Create<PlayerEntity>("P" + team + "_" + (i + 1));
-                Host.Set(player, "m_teamId", team);
-                Host.Set(player, "m_pitchPosition", i + 1);
-                Host.Set(player, "m_playerInstance", new PlayerInstance { AttRating = 70, DefRating = 60, OvrRating = 75 });
-                player.transform.position = V(side * Slots[i][0], side * Slots[i][1]);
-                (team == 0 ? m_home : m_away).Add(player);
-            }
-        }
-
-        m_sim = Host.Create<Simulation>("Simulation");
-        Host.Set(m_sim, "m_pitch", pitch);
-        Host.Set(m_sim, "m_ball", m_ball);
-        Host.Set(m_sim, "m_players", m_home.Concat(m_away).ToList());
-        Host.Step();
+        m_sim = TestMatch.Build(m_home, m_away);
         BuildHud();
         Host.Step();
         PMEventHandlerManager.AddListener(eEventChannel.eInGame, Record);
@@ -267,7 +233,7 @@ public class HudTests : SceneTest, IDisposable
     }
 
     [Fact]
-    public void StopImpactMeter_Shot_ResumesAndScores()
+    public void StopImpactMeter_Shot_ResumesWithShotPending()
     {
         BuildMatch();
         m_sim.SetPossessor(H(6));
@@ -286,38 +252,44 @@ public class HudTests : SceneTest, IDisposable
         Assert.True(m_deck.gameObject.activeSelf);
         Assert.Equal("2", Text(m_button, "m_shotUsesLeftText"));
         Assert.False(m_sim.IsPaused);
-        Assert.True(Host.RunUntil(() => m_sim.HomeTeam.Score == 1, 10f));
+        Assert.Equal(Simulation.ImpactShotStates.WaitForShot, m_sim.ImpactShotState);
+        Assert.True(m_sim.IsWaitingForGoalToBeScored(0));
     }
 
     [Fact]
-    public void StopImpactMeter_Tackle_TacklerAloneRunsAndWinsTheBall()
+    public void StopImpactMeter_Tackle_ButtonFollowsPossession_TacklerWinsTheBall()
     {
         BuildMatch();
+        Animator anim = (Animator)Host.Get(m_button, "m_impactButtonAnimator");
         m_sim.SetPossessor(A(6));
-        m_meter.ShowImpactMeter("tackle_card", null, 0, false);
+        Host.Step();
+        Assert.Equal("SetIcTackle", Triggers(anim).Last());
+
+        m_button.OnImpactButtonPressed();
         m_meter.StartImpactMeter();
         Host.Step();
         StopAt(0.5f);
-
         m_meter.StopImpactMeter();
 
-        Assert.True(H(7).IsExcludedFromPause);
         Assert.Same(A(6), Sent<ObjectEventArgExtend>(eInGameChannelEvents.eInitiateImpactTackle).Single().payload1);
-        Assert.Equal("tackle_card", Sent<ObjectEventArgExtend>(eInGameChannelEvents.ePlayCard).Single().payload2);
-        Assert.Equal(Simulation.ImpactTackleStates.InProgress, m_sim.ImpactTackleState);
-        Vector3 carrier = A(6).transform.position;
-        Host.Frames(5);
-        Assert.Equal(carrier, A(6).transform.position);
-        Assert.True(Host.RunUntil(() => m_sim.GetCurrentPlayerInPossession() == H(7), 2f));
+        Assert.Same(Card("tackle_card"), Sent<ObjectEventArgExtend>(eInGameChannelEvents.ePlayCard).Single().payload2);
+        // The sim gives the tackler the ball and resumes; the button turns back to the shot.
+        Assert.Same(H(7), m_sim.GetCurrentPlayerInPossession());
         Assert.False(H(7).IsExcludedFromPause);
         Assert.False(m_sim.IsPaused);
         Assert.Equal(Simulation.ImpactTackleStates.None, m_sim.ImpactTackleState);
+        Host.Step();
+        Assert.Equal("SetIcShot", Triggers(anim).Last());
     }
 
     [Fact]
     public void CancelResetHideAndTutorialRestart()
     {
         BuildMatch();
+        m_sim.SetPossessor(A(6));
+        m_meter.ShowImpactMeter("tackle_card", null, 0, false);
+        m_meter.CancelImpactMeter();
+        Assert.Equal(Simulation.ImpactTackleStates.None, m_sim.ImpactTackleState);
         m_sim.SetPossessor(H(6));
         ShowAndStart("shot_card", 0);
 

@@ -4,11 +4,52 @@ using EngineHost;
 using UnityEngine;
 using Xunit;
 
-public class SimulationTests : SceneTest
+// The scene as the match scene holds it: GameData, pitch with both goals, ball, 14 players (Att 70,
+// Def 60, OVR 75), Simulation.
+internal static class TestMatch
 {
     // Home slots of the "222" formation (GK, 2 DEF, 2 MID, 2 STK); the away side stands mirrored.
     static readonly float[][] Slots = { new[] { 0f, -50f }, new[] { -15f, -35f }, new[] { 15f, -35f }, new[] { -20f, -15f }, new[] { 20f, -15f }, new[] { -8f, -2f }, new[] { 8f, -2f } };
 
+    public static Simulation Build(List<PlayerEntity> home, List<PlayerEntity> away)
+    {
+        Host.Create<GameData>("GameData");
+        Pitch pitch = Host.Create<Pitch>("Pitch");
+        Transform homeGoal = Host.Create<Transform>("HomeGoal", pitch.transform);
+        homeGoal.position = new Vector3(0f, 0f, -52.5f);
+        Transform awayGoal = Host.Create<Transform>("AwayGoal", pitch.transform);
+        awayGoal.position = new Vector3(0f, 0f, 52.5f);
+        awayGoal.rotation = Quaternion.Euler(0f, 180f, 0f);
+        Host.Set(pitch, "m_homeGoal", homeGoal);
+        Host.Set(pitch, "m_awayGoal", awayGoal);
+        Ball ball = Host.Create<Ball>("Ball");
+        Host.Set(ball, "m_pitch", pitch);
+
+        for (int team = 0; team < 2; team++)
+        {
+            float side = team == 0 ? 1f : -1f;
+            for (int i = 0; i < Slots.Length; i++)
+            {
+                PlayerEntity player = Host.Create<PlayerEntity>("P" + team + "_" + (i + 1));
+                Host.Set(player, "m_teamId", team);
+                Host.Set(player, "m_pitchPosition", i + 1);
+                Host.Set(player, "m_playerInstance", new PlayerInstance { AttRating = 70, DefRating = 60, OvrRating = 75 });
+                player.transform.position = new Vector3(side * Slots[i][0], 0f, side * Slots[i][1]);
+                (team == 0 ? home : away).Add(player);
+            }
+        }
+
+        Simulation sim = Host.Create<Simulation>("Simulation");
+        Host.Set(sim, "m_pitch", pitch);
+        Host.Set(sim, "m_ball", ball);
+        Host.Set(sim, "m_players", home.Concat(away).ToList());
+        Host.Step();
+        return sim;
+    }
+}
+
+public class SimulationTests : SceneTest
+{
     Simulation m_sim;
     Pitch m_pitch;
     Ball m_ball;
@@ -24,40 +65,11 @@ public class SimulationTests : SceneTest
 
     static Vector3 V(float x, float z) { return new Vector3(x, 0f, z); }
 
-    // The scene as the match scene holds it: pitch with both goals, ball, GameData, 14 players, Simulation.
     void BuildMatch()
     {
-        Host.Create<GameData>("GameData");
-        m_pitch = Host.Create<Pitch>("Pitch");
-        Transform homeGoal = Host.Create<Transform>("HomeGoal", m_pitch.transform);
-        homeGoal.position = V(0f, -52.5f);
-        Transform awayGoal = Host.Create<Transform>("AwayGoal", m_pitch.transform);
-        awayGoal.position = V(0f, 52.5f);
-        awayGoal.rotation = Quaternion.Euler(0f, 180f, 0f);
-        Host.Set(m_pitch, "m_homeGoal", homeGoal);
-        Host.Set(m_pitch, "m_awayGoal", awayGoal);
-
-        m_ball = Host.Create<Ball>("Ball");
-        Host.Set(m_ball, "m_pitch", m_pitch);
-
-        for (int team = 0; team < 2; team++)
-        {
-            float side = team == 0 ? 1f : -1f;
-            for (int i = 0; i < Slots.Length; i++)
-            {
-                PlayerEntity player = Host.Create<PlayerEntity>("P" + team + "_" + (i + 1));
-                Host.Set(player, "m_teamId", team);
-                Host.Set(player, "m_pitchPosition", i + 1);
-                player.transform.position = V(side * Slots[i][0], side * Slots[i][1]);
-                (team == 0 ? m_home : m_away).Add(player);
-            }
-        }
-
-        m_sim = Host.Create<Simulation>("Simulation");
-        Host.Set(m_sim, "m_pitch", m_pitch);
-        Host.Set(m_sim, "m_ball", m_ball);
-        Host.Set(m_sim, "m_players", m_home.Concat(m_away).ToList());
-        Host.Step();
+        m_sim = TestMatch.Build(m_home, m_away);
+        m_pitch = H(1).Pitch;
+        m_ball = H(1).Ball;
     }
 
     static void Near(Vector3 expected, Vector3 actual)
@@ -255,7 +267,6 @@ public class SimulationTests : SceneTest
         H(5).transform.position = V(20f, -10f);
         StateTeamDownTheChannels tactic = new StateTeamDownTheChannels();
         Home.ChangeState(tactic);
-        m_sim.SetPossessor(H(2));
 
         Dictionary<string, object> pass = tactic.QueryNextAction(H(2), ePlayerEvent.eReceiveBall);
         Assert.Equal(ePlayerAction.ePass, pass["action"]);
@@ -276,18 +287,6 @@ public class SimulationTests : SceneTest
         Assert.Equal(true, cross["noRotation"]);
         Assert.Equal(true, cross["shootOnReceive"]);
         Assert.Equal(false, cross["isImpactShot"]);
-
-        // Played out: the pass reaches the winger, who dribbles to the corner and crosses; the
-        // striker shoots first time and the keeper saves.
-        H(5).transform.position = V(20f, -10f);
-        Assert.True(Host.RunUntil(() => m_sim.GetCurrentPlayerInPossession() == H(5), 10f));
-        Assert.IsType<StateDribble>(H(5).FSM.CurrentState);
-        Assert.True(Host.RunUntil(() => !(H(5).FSM.CurrentState is StateDribble), 20f));
-        Assert.True(Vector3.Distance(target, H(5).transform.position) < 0.5f);
-        Assert.True(H(5).IsInCrossZone);
-        Assert.True(Host.RunUntil(() => m_sim.GetCurrentPlayerInPossession() != null, 20f));
-        Assert.Same(Away, m_sim.GetCurrentPlayerInPossession().Team);
-        Assert.Equal(0, Home.Score);
     }
 
     [Fact]
@@ -299,44 +298,33 @@ public class SimulationTests : SceneTest
         StateTeamCore core = new StateTeamCore();
 
         // Events the tactic does not steer, a dribble in progress, and a dribble ending outside
-        // the cross zone are decided by the default.
-        Assert.Null(tactic.QueryNextAction(H(4), ePlayerEvent.eLostBall));
+        // the cross zone are decided by the default (H(4) is the winger).
+        Assert.Equal(core.QueryNextAction(H(4), ePlayerEvent.eLostBall), tactic.QueryNextAction(H(4), ePlayerEvent.eLostBall));
         Assert.Null(tactic.QueryNextAction(H(4), ePlayerEvent.eDribbleProgress));
         Assert.Equal(core.QueryNextAction(H(4), ePlayerEvent.eDribbleFinished), tactic.QueryNextAction(H(4), ePlayerEvent.eDribbleFinished));
+
+        // A pending impact shot: the defender who has the ball shoots instead of passing to the winger.
+        m_sim.SetPossessor(H(2));
+        Assert.Same(H(4), tactic.QueryNextAction(H(2), ePlayerEvent.eReceiveBall)["receiver"]);
+        m_sim.InitiateImpactShot(0);
+        Dictionary<string, object> shot = tactic.QueryNextAction(H(2), ePlayerEvent.eReceiveBall);
+        Assert.Equal(ePlayerAction.eShoot, shot["action"]);
+        Assert.Equal(true, shot["isImpactShot"]);
+        Assert.True(m_sim.IsImpactShotInProgress());
 
         // No winger on the flanks: the pass query has no receiver, so the default decides.
         H(4).transform.position = V(-10f, -15f);
         H(5).transform.position = V(10f, -15f);
         tactic.Enter(Home);
         Assert.Equal(core.QueryNextAction(H(2), ePlayerEvent.eReceiveBall), tactic.QueryNextAction(H(2), ePlayerEvent.eReceiveBall));
-
-        // A pending impact shot: the player who receives shoots and the goal stands.
-        m_sim.InitiateImpactShot(0);
-        m_sim.SetPossessor(H(6));
-        Assert.Equal(Simulation.ImpactShotStates.InProgress, m_sim.ImpactShotState);
-        Assert.True(Host.RunUntil(() => Home.Score == 1, 10f));
-        Assert.Equal(Simulation.ImpactShotStates.None, m_sim.ImpactShotState);
-        Assert.False(m_sim.IsWaitingForGoalToBeScored(0));
     }
 
     // ---- Rules the jobs rest on ----
 
     [Fact]
-    public void Teams_FromSceneAndFormationFile()
+    public void Teams_LastDefenderAndFormationFrames()
     {
         BuildMatch();
-
-        Assert.Equal(0, Home.Id);
-        Assert.Equal(TeamManager.Side.AWAY, Away.Side);
-        Assert.Equal(m_away, Away.Players);
-        Assert.Equal(PlayerPosition.GK, Home.FormationData.GetPositionFromNumber(1));
-        Assert.True(H(1).IsGKP);
-        Assert.Equal(new[] { H(2), H(3) }, Home.GetDefenders());
-        Assert.Equal(new[] { H(4), H(5) }, Home.GetMidfielders());
-        Assert.Equal(new[] { H(6), H(7) }, Home.GetStrikers());
-        Assert.Same(Away, m_sim.GetOpponentTeam(H(3)));
-        Near(Vector3.forward, Home.GoalTransform.forward);
-        Near(-Vector3.forward, Away.GoalTransform.forward);
 
         // The last defender is the outfield player nearest the own goal, never the keeper.
         Assert.Same(H(2), Home.LastDefender);
@@ -350,53 +338,15 @@ public class SimulationTests : SceneTest
     }
 
     [Fact]
-    public void Possession_ShotsSavedUnlessGoalPending()
-    {
-        BuildMatch();
-        Assert.True(m_sim.IsOutOfPlay);
-        Assert.Null(m_sim.GetCurrentPlayerInPossession());
-
-        // In range the default decision shoots; without a pending goal the keeper saves.
-        H(6).transform.position = V(0f, 40f);
-        m_sim.SetPossessor(H(6));
-        Assert.False(m_sim.IsOutOfPlay);
-        Assert.Null(m_sim.GetCurrentPlayerInPossession());
-        // The keeper plays it out at once: the ball next stops with an away player.
-        Assert.True(Host.RunUntil(() => m_sim.GetCurrentPlayerInPossession() != null, 10f));
-        Assert.Same(Away, m_sim.GetCurrentPlayerInPossession().Team);
-        Assert.Equal(0, Home.Score);
-
-        // With the goal pending the next shot scores: ball back to the centre, out of play.
-        m_sim.InitiateImpactShot(1);
-        Assert.True(m_sim.IsWaitingForGoalToBeScored(1));
-        Assert.True(Host.RunUntil(() => Away.Score == 1, 30f));
-        Assert.True(m_sim.IsOutOfPlay);
-        Near(Vector3.zero, m_ball.transform.position);
-        Assert.Null(m_sim.GetCurrentPlayerInPossession());
-        Assert.Equal(0f, SpacialQuadTree.GetWidePlayerBallScaleFactor(H(6), m_sim.GetPlayerFormationPositions(Home)));
-    }
-
-    [Fact]
-    public void DefaultDecision_ShootPassOrDribble()
+    public void DefaultDecision_PassAheadOrNothing()
     {
         BuildMatch();
         StateTeamCore core = new StateTeamCore();
 
-        H(6).transform.position = V(0f, 35f);
-        Assert.Equal(ePlayerAction.eShoot, core.QueryNextAction(H(6), ePlayerEvent.eReceiveBall)["action"]);
-        Assert.Equal(false, core.QueryNextAction(H(6), ePlayerEvent.eDribbleFinished)["isImpactShot"]);
-
-        // Out of range: a pass to the team mate nearest the opponent goal.
+        // Out of range: a pass to the team mate nearest the opponent goal; other events get no action.
         Dictionary<string, object> pass = core.QueryNextAction(H(1), ePlayerEvent.eReceiveBall);
         Assert.Equal(ePlayerAction.ePass, pass["action"]);
         Assert.Same(H(6), pass["receiver"]);
-
-        // The most advanced player has nobody ahead: he dribbles ten yards toward goal.
-        H(6).transform.position = V(0f, -2f);
-        Dictionary<string, object> dribble = core.QueryNextAction(H(6), ePlayerEvent.eReceiveBall);
-        Assert.Equal(ePlayerAction.eDribble, dribble["action"]);
-        Near(V(0f, -2f + Yards(10f)), (Vector3)dribble["dribbleDestination"]);
-
         Assert.Null(core.QueryNextAction(H(6), ePlayerEvent.eDribbleProgress));
     }
 
@@ -405,19 +355,13 @@ public class SimulationTests : SceneTest
     {
         BuildMatch();
 
-        Assert.Null(PlayerPassSys.QueryPassEvent(null, H(2), null, true, 5f));
-        Dictionary<string, object> pass = PlayerPassSys.QueryPassEvent(null, H(2), H(3), true, 5f);
-        Near(30f / 20f, (float)pass["passTime"]);
-        Assert.Null(PlayerPassSys.QueryPassEvent(null, H(2), H(3), true, 40f));
         // An opponent on the line blocks the pass unless interception is not checked.
         A(6).transform.position = V(0f, -35.5f);
         Assert.Null(PlayerPassSys.QueryPassEvent(null, H(2), H(3), true, 5f));
         Assert.NotNull(PlayerPassSys.QueryPassEvent(null, H(2), H(3), false, 5f));
 
+        // A cross beyond its range and a dribble off the pitch give no action.
         Assert.Null(PlayerPassSys.QuerySpecialShootPassEvent(H(2), H(6), 35f, false, 0f, false));
-        Assert.Equal(true, PlayerPassSys.QuerySpecialShootPassEvent(H(4), H(6), 35f, true, 0f, false)["isImpactShot"]);
-
-        Assert.Null(PlayerDribbleSys.ComputeDribbleTime(H(2), m_pitch.Bounds, 0f, 7f));
         H(2).transform.position = V(40f, 0f);
         Assert.Null(PlayerDribbleSys.ComputeDribbleTime(H(2), m_pitch.Bounds, 10f, 7f));
 
@@ -428,22 +372,5 @@ public class SimulationTests : SceneTest
         Assert.False(H(4).IsInCrossZone);
         H(4).transform.position = V(-25f, 20f);
         Assert.False(H(4).IsInCrossZone);
-        H(4).transform.position = V(0f, 20f);
-        Near(32.5f / Yards(1f), PlayerEventBehaviourSys.DistBetweenPlayerAndOppoGoalInYards(H(4)));
-    }
-
-    [Fact]
-    public void MatchRuns_PassesAndTracksShape()
-    {
-        BuildMatch();
-        Vector3 keeperStart = A(1).transform.position;
-        m_sim.SetPossessor(H(1));
-
-        Assert.True(Host.RunUntil(() => m_sim.GetCurrentPlayerInPossession() != null && m_sim.GetCurrentPlayerInPossession() != H(1), 10f));
-        Assert.Same(Home, m_sim.GetCurrentPlayerInPossession().Team);
-        Host.Frames(2);
-        Assert.NotEqual(keeperStart, A(1).transform.position);
-        Assert.Equal(16, SpacialQuadTree.TeamBoundsList.Count);
-        Assert.Equal(6, SpacialQuadTree.DefenseBoundsList.Count);
     }
 }

@@ -12,15 +12,10 @@ public class FSM<T>
         m_currentState.Enter(owner);
     }
 
-    public void ChangeState(FSMState<T> nextState, object param = null)
+    public void ChangeState(FSMState<T> nextState)
     {
         m_currentState.Exit(m_owner, nextState);
         m_currentState = nextState;
-        m_currentState.Enter(m_owner, param);
-    }
-
-    public void Update()
-    {
-        m_currentState.Execute(m_owner);
+        m_currentState.Enter(m_owner);
     }
 }

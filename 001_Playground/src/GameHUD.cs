@@ -2,14 +2,16 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The in-match HUD: the home card deck, the impact button and the team OVR panel. A home card
-/// that gets played uses up one of the button's uses.
+/// The in-match HUD: the home card deck, the impact button and the team OVR panel. The button
+/// follows the team in possession; a home card that gets played uses up one of its uses.
 /// </summary>
 public class GameHUD : MonoSingleton<GameHUD>
 {
 	[SerializeField] private CardDeckHUD m_homeCardDeck;
 	[SerializeField] private SimImpactButton m_impactButton;
 	[SerializeField] private GameObject m_ovrPanel;
+
+	private TeamEntity m_possessionTeam;
 
 	public CardDeckHUD HomeCardDeck
 	{
@@ -19,6 +21,16 @@ public class GameHUD : MonoSingleton<GameHUD>
 	protected override void _Start()
 	{
 		m_impactButton.Init();
+	}
+
+	void Update()
+	{
+		PlayerEntity carrier = Simulation.Instance.GetCurrentPlayerInPossession();
+		if (carrier != null && carrier.Team != m_possessionTeam)
+		{
+			m_possessionTeam = carrier.Team;
+			m_impactButton.OnPossessionChanged(m_possessionTeam == Simulation.Instance.HomeTeam);
+		}
 	}
 
 	void OnEnable()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayerEntity : MonoBehaviour
@@ -43,36 +42,5 @@ public class PlayerEntity : MonoBehaviour
     void Awake()
     {
         m_fsm = new FSM<PlayerEntity>(this, new StateIdle());
-    }
-
-    void Update()
-    {
-        if (Simulation.Instance.IsPaused && !IsExcludedFromPause) return;
-
-        m_fsm.Update();
-    }
-
-    /// <summary>
-    /// Asks the team's tactic for the next action and performs it; no action keeps the current one
-    /// </summary>
-    public void OnEvent(ePlayerEvent ev)
-    {
-        Dictionary<string, object> action = Team.CurrentState.QueryNextAction(this, ev);
-        if (action != null)
-        {
-            PerformAction(action);
-        }
-    }
-
-    public void PerformAction(Dictionary<string, object> action)
-    {
-        if ((ePlayerAction)action["action"] == ePlayerAction.eDribble)
-        {
-            m_fsm.ChangeState(new StateDribble(), action);
-            return;
-        }
-
-        m_fsm.ChangeState(new StateIdle());
-        Simulation.Instance.KickBall(this, action);
     }
 }

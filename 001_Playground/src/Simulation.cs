@@ -3,8 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Runs the match: builds both teams from the scene's players, keeps possession and the ball, and
-/// resolves passes and shots
+/// Builds both teams from the scene's players and keeps possession and the ball
 /// </summary>
 public class Simulation : MonoSingleton<Simulation>
 {
@@ -19,8 +18,7 @@ public class Simulation : MonoSingleton<Simulation>
     public enum ImpactTackleStates
     {
         None,
-        WaitForMeter,
-        InProgress
+        WaitForMeter
     }
 
     [SerializeField] private Pitch m_pitch;
@@ -33,8 +31,6 @@ public class Simulation : MonoSingleton<Simulation>
     private TeamEntity m_awayTeam;
     private PlayerEntity m_playerInPossession;
     private int m_goalPendingTeamId = -1;
-    private Dictionary<PlayerEntity, Vector3> m_homeShape = new Dictionary<PlayerEntity, Vector3>();
-    private Dictionary<PlayerEntity, Vector3> m_awayShape = new Dictionary<PlayerEntity, Vector3>();
 
     public ImpactShotStates ImpactShotState;
     public ImpactTackleStates ImpactTackleState;
@@ -55,8 +51,8 @@ public class Simulation : MonoSingleton<Simulation>
     }
 
     /// <summary>
-    /// The impact meter pauses the match while it runs, then starts the impact shot or sends the
-    /// tackler, who alone moves until he wins the ball
+    /// The impact meter pauses the match while it runs, then sets up the impact shot or gives the
+    /// ball to the tackler and resumes
     /// </summary>
     private void OnInGameEvent(System.Enum evt, System.EventArgs args)
     {
@@ -69,9 +65,11 @@ public class Simulation : MonoSingleton<Simulation>
                 InitiateImpactShot(((IntEventArgExtend)args).payload);
                 break;
             case eInGameChannelEvents.eInitiateImpactTackle:
-                ObjectEventArgExtend tackle = (ObjectEventArgExtend)args;
-                ImpactTackleState = ImpactTackleStates.InProgress;
-                ((PlayerEntity)tackle.payload2).FSM.ChangeState(new StateTackle(), tackle.payload1);
+                PlayerEntity tackler = (PlayerEntity)((ObjectEventArgExtend)args).payload2;
+                tackler.IsExcludedFromPause = false;
+                IsPaused = false;
+                ImpactTackleState = ImpactTackleStates.None;
+                SetPossessor(tackler);
                 break;
         }
     }
@@ -92,36 +90,6 @@ public class Simulation : MonoSingleton<Simulation>
         }
 
         return new TeamEntity(id, side, GameData.Instance.GetFormation(formation), goal, opponentGoal, players);
-    }
-
-    void Update()
-    {
-        if (IsOutOfPlay || IsPaused) return;
-
-        MoveToShape(m_homeTeam, m_homeShape);
-        MoveToShape(m_awayTeam, m_awayShape);
-
-        if (m_playerInPossession == null) return;
-
-        m_ball.transform.position = m_playerInPossession.transform.position;
-        SpacialQuadTree.Update(m_playerInPossession.Team, GetOpponentTeam(m_playerInPossession));
-    }
-
-    /// <summary>
-    /// Players without the ball and without an action run toward their place in the team's shape
-    /// </summary>
-    private void MoveToShape(TeamEntity team, Dictionary<PlayerEntity, Vector3> shape)
-    {
-        SpacialQuadTree.GetEntityFormationPositionsRelative(team, ref shape);
-        foreach (KeyValuePair<PlayerEntity, Vector3> kvp in shape)
-        {
-            PlayerEntity player = kvp.Key;
-            if (player == m_playerInPossession || player.FSM.CurrentState.GetType() != typeof(StateIdle)) continue;
-
-            Vector3 offset = kvp.Value - player.transform.position;
-            float step = player.MaxSpeed * Time.deltaTime;
-            player.transform.position = offset.magnitude <= step ? kvp.Value : player.transform.position + offset.normalized * step;
-        }
     }
 
     public TeamEntity GetOpponentTeam(PlayerEntity entity)
@@ -157,32 +125,13 @@ public class Simulation : MonoSingleton<Simulation>
     }
 
     /// <summary>
-    /// The tackler wins the ball and the match resumes
-    /// </summary>
-    public void OnImpactTackleFinished(PlayerEntity tackler)
-    {
-        tackler.IsExcludedFromPause = false;
-        IsPaused = false;
-        ImpactTackleState = ImpactTackleStates.None;
-        SetPossessor(tackler);
-    }
-
-    /// <summary>
-    /// Gives the ball to the player, who then acts on it; the previous holder loses it
+    /// Gives the ball to the player and puts it in play
     /// </summary>
     public void SetPossessor(PlayerEntity player)
     {
-        PlayerEntity previous = m_playerInPossession;
         m_playerInPossession = player;
         IsOutOfPlay = false;
         m_ball.transform.position = player.transform.position;
-
-        if (previous != null && previous != player)
-        {
-            previous.OnEvent(ePlayerEvent.eLostBall);
-        }
-
-        player.OnEvent(ePlayerEvent.eReceiveBall);
     }
 
     /// <summary>
@@ -214,53 +163,5 @@ public class Simulation : MonoSingleton<Simulation>
     public bool IsWaitingForGoalToBeScored(int teamId)
     {
         return m_goalPendingTeamId == teamId;
-    }
-
-    public void KickBall(PlayerEntity kicker, Dictionary<string, object> action)
-    {
-        m_playerInPossession = null;
-
-        if ((ePlayerAction)action["action"] == ePlayerAction.eShoot)
-        {
-            if ((bool)action["isImpactShot"]) ImpactShotState = ImpactShotStates.InProgress;
-            m_ball.Kick(kicker, action, (Vector3)action["shotDestination"], (float)action["shotTime"]);
-            return;
-        }
-
-        m_ball.Kick(kicker, action, (Vector3)action["passDestination"], (float)action["passTime"]);
-    }
-
-    /// <summary>
-    /// A pass reaches its receiver, who shoots first time when asked to. A shot scores only while the
-    /// team waits for its goal; otherwise the goalkeeper saves it
-    /// </summary>
-    public void OnBallArrived(PlayerEntity kicker, Dictionary<string, object> action)
-    {
-        if ((ePlayerAction)action["action"] == ePlayerAction.ePass)
-        {
-            PlayerEntity receiver = (PlayerEntity)action["receiver"];
-            if (action.ContainsKey("shootOnReceive"))
-            {
-                m_playerInPossession = receiver;
-                receiver.PerformAction(PlayerEventBehaviourSys.QueryShotEvent(receiver, (bool)action["isImpactShot"]));
-                return;
-            }
-
-            SetPossessor(receiver);
-            return;
-        }
-
-        TeamEntity opponents = GetOpponentTeam(kicker);
-        if (!IsWaitingForGoalToBeScored(kicker.Team.Id))
-        {
-            SetPossessor(opponents.Players.First(p => p.IsGKP));
-            return;
-        }
-
-        kicker.Team.Score++;
-        m_goalPendingTeamId = -1;
-        ImpactShotState = ImpactShotStates.None;
-        IsOutOfPlay = true;
-        m_ball.transform.position = m_pitch.Bounds.center;
     }
 }

@@ -54,7 +54,8 @@ public class StateTeamCore : FSMState<TeamEntity>
     }
 
     /// <summary>
-    /// The impact shot when this player holds the ball for the team whose impact shot is pending
+    /// The impact shot when this player holds the ball for the team whose impact shot is pending; it
+    /// is then in progress
     /// </summary>
     protected Dictionary<string, object> QueryImpactShotEvent(PlayerEntity entity)
     {
@@ -66,6 +67,7 @@ public class StateTeamCore : FSMState<TeamEntity>
             return null;
         }
 
+        simulation.ImpactShotState = Simulation.ImpactShotStates.InProgress;
         return PlayerEventBehaviourSys.QueryShotEvent(entity, true);
     }
 }
