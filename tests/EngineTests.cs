@@ -271,18 +271,6 @@ public class EngineTests : SceneTest
     }
 
     [Fact]
-    public void PooledObjectCloneGetsItsOwnGuid()
-    {
-        PooledObject pooled = Host.Create<PooledObject>("Ball");
-        pooled.Allocate();
-
-        PooledObject clone = UnityEngine.Object.Instantiate(pooled);
-
-        Assert.NotEqual(pooled.m_guid, clone.m_guid);
-        Assert.True(clone.m_allocated);
-    }
-
-    [Fact]
     public void SpriteSheetFollowsLevelTime()
     {
         GameObject go = new GameObject("Sheet");

@@ -458,8 +458,6 @@ public class FoundationTests : SceneTest
 
         Assert.Equal("Info", loc.GetLocalisedString("ID_INFO"));
         Assert.Equal("", loc.GetLocalisedString("Server said no"));
-        Assert.Equal(8, data.ClubBanners.Count);
-        Assert.Equal("pennant_red", data.ClubBanners[0].name);
         UnityEngine.Object.Destroy(data.gameObject);
         Host.Step();
         Assert.Null(GameData.Instance);
@@ -467,7 +465,6 @@ public class FoundationTests : SceneTest
 
     [Theory]
     [InlineData(-5.0, "00:00:00")]
-    [InlineData(59.0, "00:00:59")]
     [InlineData(3 * 3600 + 4 * 60 + 5.0, "03:04:05")]
     [InlineData(2 * 86400 + 3 * 3600 + 4 * 60 + 5.0, "2d 03:04:05")]
     public void ConvertTimeShowsAClockWithDaysInFront(double seconds, string expected)

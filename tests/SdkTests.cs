@@ -139,6 +139,7 @@ public class SdkTests : SdkTest
     {
         UnityEngine.Object.Destroy(Manager.Instance.gameObject);
         Host.Step();
+        Host.PlayerPrefsPath = Host.PlayerPrefsPath;
         SdkServer.ForgetLoginManager();
     }
 

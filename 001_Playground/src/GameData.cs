@@ -12,7 +12,7 @@ using UnityEngine;
 public class GameData : MonoSingleton<GameData>
 {
     // Game.csproj copies 001_Playground/data/ beside the built assemblies (same relative path); files are read there.
-    public static string DataPath = Path.Combine(AppContext.BaseDirectory, "001_Playground", "data");
+    private static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "001_Playground", "data");
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;

@@ -11,6 +11,11 @@ namespace Ads
 
 		private static Action<double, string> s_onRewarded;
 
+		static RewardedVideo()
+		{
+			EngineHost.Host.Resetting += () => { Available = false; s_onRewarded = null; };
+		}
+
 		public static bool IsShowing
 		{
 			get { return s_onRewarded != null; }

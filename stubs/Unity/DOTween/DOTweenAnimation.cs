@@ -19,6 +19,11 @@ namespace DG.Tweening
         [System.NonSerialized] private Vector3 m_startValue;
         [System.NonSerialized] private Tween m_tween;
 
+        static DOTweenAnimation()
+        {
+            EngineHost.Host.Resetting += () => s_animations.Clear();
+        }
+
         private void Awake()
         {
             s_animations.Add(this);

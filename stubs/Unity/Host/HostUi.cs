@@ -32,13 +32,6 @@ namespace EngineHost
             if (button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
         }
 
-        // The animator enters the state: it becomes current and the state's behaviour hears OnStateEnter.
-        public static void EnterState(Animator animator, string state, StateMachineBehaviour behaviour)
-        {
-            animator.Play(state, 0, 0f);
-            behaviour.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
-        }
-
         // The triggers set on the animator, in order.
         public static IReadOnlyList<string> Triggers(Animator animator) { return animator.m_Triggers; }
     }
