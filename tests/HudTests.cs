@@ -343,13 +343,22 @@ public class HudTests : SceneTest, IDisposable
         // Default OutQuad ease: a quarter of the bar is left after three quarters of the time.
         Near(0.0625f, timer.value, 0.02f);
 
+        // The bar is at the middle when the player taps: the deck judges it there, then fires the impact.
+        MeterSlider.DOPause();
+        MeterSlider.value = 0.5f;
+        m_events.Clear();
         Host.Touch(TouchPhase.Began);
         Host.Step();
-        float stopped = MeterSlider.value;
         Host.Frames(10);
         Assert.Equal(0f, timer.value);
-        Assert.Equal(stopped, MeterSlider.value);
         Assert.Same(H(6), Sent<ObjectEventArgExtend>(eInGameChannelEvents.ePlayerMeterInteracted).Single().payload1);
+        // The test listens after the deck, so it hears the tap last.
+        Assert.Equal(new Enum[] { eInGameChannelEvents.eImpactMeterState, eInGameChannelEvents.ePauseSimulation, eInGameChannelEvents.eInitiateImpactShot, eInGameChannelEvents.ePlayCard, eInGameChannelEvents.ePlayerMeterInteracted }, m_events.Select(e => e.Key).ToArray());
+        Assert.Equal("Perfect", Text(m_deck, "m_impactFlyupText"));
+        Assert.Same(Card("shot_card"), Sent<ObjectEventArgExtend>(eInGameChannelEvents.ePlayCard).Single().payload2);
+        Assert.False(m_sim.IsPaused);
+        Assert.Equal(Simulation.ImpactShotStates.WaitForShot, m_sim.ImpactShotState);
+        Assert.False(m_meter.IsEnabled);
     }
 
     [Fact]
@@ -448,6 +457,9 @@ public class HudTests : SceneTest, IDisposable
         Assert.Equal(new Vector2(1f, 1f), bg.pivot);
         Assert.Equal("+5%", Text(tooltip, "m_ovrRating"));
         Assert.Equal("+0%", Text(tooltip, "m_defRating"));
+        proto.TacticalCard = Card("all_out_attack");
+        tooltip.ShowTooltip(proto, anchor, 0);
+        Assert.Equal("+15%", Text(tooltip, "m_atkRating"));
 
         tooltip.HideTooltip();
         Assert.Same(defaultParent, tooltip.transform.parent);

@@ -88,6 +88,8 @@ public class ResultsTests : SdkTest
         return row.gameObject;
     }
 
+    static readonly string[] RowPrefabs = { "m_entryDefaultLightBluePrefab", "m_entryDefaultDarkBluePrefab", "m_entryDefaultYellowPrefab", "m_entryClubLightBluePrefab", "m_entryClubDarkBluePrefab", "m_entryClubYellowPrefab", "m_relegatePrefab", "m_promotionPrefab" };
+
     // Viewport 200 high; rows 100, zone markers 20, so 8 rows and 2 zones make content 840 high.
     LeaguesOverlay Overlay()
     {
@@ -106,7 +108,7 @@ public class ResultsTests : SdkTest
         Host.Set(m_overlay, "m_verticalLayoutGroup", m_content.gameObject.AddComponent<VerticalLayoutGroup>());
         Host.Set(m_overlay, "m_contentSizeFitter", m_content.gameObject.AddComponent<ContentSizeFitter>());
         Host.Set(m_overlay, "m_leaderboardEntryAnimateTime", 0.5f);
-        foreach (string prefab in new[] { "m_entryDefaultLightBluePrefab", "m_entryDefaultDarkBluePrefab", "m_entryDefaultYellowPrefab", "m_entryClubLightBluePrefab", "m_entryClubDarkBluePrefab", "m_entryClubYellowPrefab", "m_relegatePrefab", "m_promotionPrefab" })
+        foreach (string prefab in RowPrefabs)
             Host.Set(m_overlay, prefab, Row(prefab.Substring(2), prefabs, 100f));
         Host.Set(m_overlay, "m_promotionZonePrefab", Row("promotionZone", prefabs, 20f));
         Host.Set(m_overlay, "m_relegateZonePrefab", Row("relegateZone", prefabs, 20f));
@@ -227,6 +229,28 @@ public class ResultsTests : SdkTest
         Assert.Equal("Ends in 00", Text(m_overlay, "m_textLeagueTimer"));
         Assert.Equal(4, league.GetRank(User.Instance.Key));
         Assert.Equal(10, league.Players.Find(p => p.key == User.Instance.Key).score);
+    }
+
+    [Fact]
+    public void LeagueOverlay_destroyed_while_shown_hands_its_rows_to_the_next()
+    {
+        Scene();
+        Score(2, 1, 9003);
+        LeaguesOverlay first = Overlay();
+        first.Init(User.Instance.League);
+        Host.RunFor(1f);
+        HashSet<Transform> rows = Children(m_content).Where(t => t.gameObject.activeSelf).ToHashSet();
+        int logged = Host.Logs.Count;
+
+        UnityEngine.Object.Destroy(first.gameObject);
+        Host.Step();
+
+        Assert.DoesNotContain(Host.Logs.Skip(logged), l => l.StartsWith("Error:"));
+        Overlay();
+        foreach (string prefab in RowPrefabs.Concat(new[] { "m_promotionZonePrefab", "m_relegateZonePrefab" }))
+            Host.Set(m_overlay, prefab, Host.Get(first, prefab));
+        m_overlay.Init(User.Instance.League);
+        Assert.Equal(rows, Children(m_content).ToHashSet());
     }
 
     [Fact]

@@ -1,9 +1,10 @@
+using System;
 using TMPro;
 using UnityEngine;
 
 /// <summary>
 /// The home team's cards in the match HUD. Playing a card costs its manager points; the impact
-/// cards open the impact meter.
+/// cards open the impact meter. The player-card meter's stop is judged and fired here.
 /// </summary>
 public class CardDeckHUD : MonoBehaviour
 {
@@ -19,6 +20,25 @@ public class CardDeckHUD : MonoBehaviour
 	public TacticalCard ImpactTackleCard
 	{
 		get { return GameData.Instance.GetSimulationConstants().FindTacticalCard("tackle_card"); }
+	}
+
+	void OnEnable()
+	{
+		PMEventHandlerManager.AddListener(eEventChannel.eInGame, OnInGameEvent);
+	}
+
+	void OnDisable()
+	{
+		PMEventHandlerManager.RemoveListener(eEventChannel.eInGame, OnInGameEvent);
+	}
+
+	private void OnInGameEvent(Enum evt, EventArgs args)
+	{
+		if ((eInGameChannelEvents)evt == eInGameChannelEvents.ePlayerMeterInteracted)
+		{
+			m_impactMeter.HandleMeterState();
+			m_impactMeter.StopImpactMeter();
+		}
 	}
 
 	public bool CanPlayCard(TacticalCard tc)

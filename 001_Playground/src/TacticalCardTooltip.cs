@@ -91,7 +91,7 @@ public class TacticalCardTooltip : MonoBehaviour
 		foreach (KeyValuePair<string, float> item in tc.GetEffects())
 		{
 			// Effects are fractions: 0.125 gives CeilToInt(12.5) = 13, shown as "+13%".
-			string text = Mathf.CeilToInt(Mathf.Abs(item.Value) * 100f).ToString();
+			string text = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
 			TextMeshProUGUI textMeshProUGUI = null;
 			// Checked in order ovr, att, def, and the first match wins. Effects matching none are
 			// skipped.

@@ -31,7 +31,7 @@ public class TeamStatFlyup : MonoBehaviour
 		m_teamStatFlyupAnim.SetTrigger(trigger);
 		foreach (KeyValuePair<string, float> item in tc.GetEffects())
 		{
-			string text = Mathf.CeilToInt(Mathf.Abs(item.Value) * 100f).ToString();
+			string text = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
 			if (tc.HasStat("ovr", item.Key))
 			{
 				m_flyupStatName.SetLocalisedText(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString("ID_OVR"));

@@ -252,7 +252,6 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb && mb.m_awoken && mb.enabled && active) Send(mb, "OnDisable");
             }
-            foreach (Transform child in go.m_transform.m_children.ToArray()) DestroyTree(child.gameObject, active && child.gameObject.m_activeSelf);
             foreach (Component c in go.m_components.ToArray())
             {
                 if (c is MonoBehaviour mb)
@@ -262,6 +261,7 @@ namespace UnityEngine
                 }
                 c.m_destroyed = true;
             }
+            foreach (Transform child in go.m_transform.m_children.ToArray()) DestroyTree(child.gameObject, active && child.gameObject.m_activeSelf);
             go.m_destroyed = true;
             GameObject.s_all.Remove(go);
         }
