@@ -219,6 +219,8 @@ public class EngineTests : SceneTest
     {
         RectTransform grid;
         PennantBrowser browser = Browser(PennantPrefab(), out grid);
+        // The grid stands outside the browser, so only the browser's OnDestroy can remove the pennants.
+        grid.SetParent(null, false);
         browser.Show(new List<Sprite> { null }, null);
         Pennant pennant = grid.GetChild(0).GetComponent<Pennant>();
 

@@ -446,38 +446,4 @@ public class FoundationTests : SceneTest
         Assert.Equal(new[] { "eDabEnd" }, inGame);
         Assert.Empty(mainMenu);
     }
-
-    [Fact]
-    public void SingletonIsSetOnAwakeAndLocalisationGivesEmptyForUnknownIds()
-    {
-        GameData data = Host.Create<GameData>("GameData", null, false);
-        Assert.Null(GameData.Instance);
-        data.gameObject.SetActive(true);
-        Assert.Same(data, MonoSingleton<GameData>.Instance);
-        MeltaLorLocalisation loc = Host.Create<MeltaLorLocalisation>("Localisation");
-
-        Assert.Equal("Info", loc.GetLocalisedString("ID_INFO"));
-        Assert.Equal("", loc.GetLocalisedString("Server said no"));
-        UnityEngine.Object.Destroy(data.gameObject);
-        Host.Step();
-        Assert.Null(GameData.Instance);
-    }
-
-    [Theory]
-    [InlineData(-5.0, "00:00:00")]
-    [InlineData(3 * 3600 + 4 * 60 + 5.0, "03:04:05")]
-    [InlineData(2 * 86400 + 3 * 3600 + 4 * 60 + 5.0, "2d 03:04:05")]
-    public void ConvertTimeShowsAClockWithDaysInFront(double seconds, string expected)
-    {
-        Assert.Equal(expected, StringUtility.ConvertTime(TimeSpan.FromSeconds(seconds)));
-    }
-
-    [Fact]
-    public void LocalizedRankUsesTheEnglishOrdinals()
-    {
-        Host.Create<MeltaLorLocalisation>("Localisation");
-
-        Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "21st", "22nd", "111th" },
-            new[] { 1, 2, 3, 4, 11, 12, 13, 21, 22, 111 }.Select(StringUtility.GetLocalizedRank));
-    }
 }

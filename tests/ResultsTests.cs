@@ -266,12 +266,15 @@ public class ResultsTests : SdkTest
         User.Instance.League.EndDate = DateTimeOffset.FromUnixTimeMilliseconds(Manager.ServerNowUtc + 90500).UtcDateTime;
         Host.Step();
         Assert.Equal("Ends in 00:01:30", Text(m_overlay, "m_textLeagueTimer"));
+        User.Instance.League.EndDate = User.Instance.League.EndDate.AddDays(2);
+        Host.Step();
+        Assert.Equal("Ends in 2d 00:01:30", Text(m_overlay, "m_textLeagueTimer"));
 
         Server.Reset();
         SdkServer.Pump(() => !Manager.IsOnline);
         User.Instance.League.EndDate = User.Instance.League.EndDate.AddHours(1);
         Host.Step();
-        Assert.Equal("Ends in 00:01:30", Text(m_overlay, "m_textLeagueTimer"));
+        Assert.Equal("Ends in 2d 00:01:30", Text(m_overlay, "m_textLeagueTimer"));
 
         m_overlay.ContinuePressed();
         Assert.True(continued);
@@ -329,6 +332,8 @@ public class ResultsTests : SdkTest
         league.Status = "s";
         m_overlay.InitLeagueEnd(league, mail, Reward(3, "silver_2", "goldbag"));
         Assert.Equal("3rd", Text(m_overlay, "m_textFinalRankStay"));
+        m_overlay.InitLeagueEnd(league, mail, Reward(12, "silver_2", "goldbag"));
+        Assert.Equal("12th", Text(m_overlay, "m_textFinalRankStay"));
         Assert.Equal("Silver League - II", Text(m_overlay, "m_textCurrentLeagueStay"));
         Assert.Equal("league_silver_2", ((Image)Host.Get(m_overlay, "m_iconNewLeagueStay")).sprite.name);
         Assert.True(ClaimShown());

@@ -26,6 +26,10 @@ public class GameData : MonoSingleton<GameData>
     private CoachData m_coachData;
     private UserData m_userData;
 
+    private SimulationConstantsData m_simulationConstants;
+    private List<Color> m_textColours;
+    private Dictionary<string, FormationData> m_formations;
+
     private class CoachData
     {
         public int slots;
@@ -39,9 +43,6 @@ public class GameData : MonoSingleton<GameData>
         public List<TeamPlayer> team;
         public Dictionary<int, BagProperty> bags;
     }
-    private SimulationConstantsData m_simulationConstants;
-    private List<Color> m_textColours;
-    private Dictionary<string, FormationData> m_formations;
 
     public static T ReadData<T>(string fileName)
     {

@@ -7,7 +7,6 @@ using Thrift.Transport;
 
 namespace PlaygroundServer
 {
-    // Chat channels: posted messages are kept per channel, stamped with the sender and the time.
     public partial class StandIn
     {
         private Dictionary<string, List<ChatChannelMessage>> m_channels = new Dictionary<string, List<ChatChannelMessage>>();

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return s_realtime; } }
         public static float timeSinceLevelLoad { get { return s_levelTime; } }
         internal static float time { get { return s_time; } }
-        internal static int frameCount { get { return s_frameCount; } }
     }
 
     public static class Screen
