@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
         public static float realtimeSinceStartup { get { return s_realtime; } }
         public static float timeSinceLevelLoad { get { return s_levelTime; } }
-        internal static float time { get { return s_time; } }
     }
 
     public static class Screen
