@@ -173,6 +173,11 @@ public class CoachTests : SdkTest
         MakeScene();
         CoachPopup popup = MakeCoachPopup();
         popup.Show(null);
+        Element(popup, "Attack Coach").Onclicked();
+        popup.SelectNextCoach();
+        popup.SelectPrevCoach();
+        Assert.Equal("Attack Coach", Text(popup, "m_coachName"));
+        popup.ShowAllCoaches();
         Element(popup, "Defence Coach").Onclicked();
 
         Element(popup, "Attack Coach").Onclicked();
@@ -246,6 +251,10 @@ public class CoachTests : SdkTest
 
         card.OnClicked();
         Assert.Equal(1, clicks);
+        int others = 0;
+        card.Init(user.Team, "Home Town", true, () => others++);
+        card.OnClicked();
+        Assert.Equal(new[] { 1, 1 }, new[] { clicks, others });
     }
 
     [Fact]
@@ -328,6 +337,7 @@ public class CoachTests : SdkTest
         Host.Frames(3);
 
         Assert.Equal(1, learned);
+        Assert.Equal("100%", Text(row, "m_progress"));
         Assert.True(finishing.IsLearned);
         Assert.Equal(2, user.Coaches[0].Level);
         Assert.True(Field<GameObject>(row, "m_learnedGroup").activeSelf);
@@ -404,18 +414,24 @@ public class CoachTests : SdkTest
     [Fact]
     public void HurryWithoutFuryPointsShowsTheNoCurrencyPopup()
     {
-        User user = LoginScene(100, 0);
+        User user = LoginScene(500, 0);
+        Coach coach = user.Coaches[0];
         CoachPopup popup = ShowAttackCoach();
-        CoachSkillElement row = popup.CoachSkillElements[0];
+        popup.CoachSkillElements[0].OnActionClicked();
+        SdkServer.Pump(() => coach.LevelSkills[0].IsLearning);
+        popup.CoachSkillElements[0].OnActionClicked();
+        Confirm().OnOkClicked();
+        Assert.True(coach.LevelSkills[0].IsLearned);
+        CoachSkillElement row = popup.CoachSkillElements[1];
         row.OnActionClicked();
-        SdkServer.Pump(() => user.Coaches[0].LevelSkills[0].IsLearning);
+        SdkServer.Pump(() => coach.LevelSkills[1].IsLearning);
 
         row.OnActionClicked();
         Confirm().OnOkClicked();
 
         Assert.False(Confirm().gameObject.activeSelf);
         Assert.Equal("Not enough fury points", Text(Message(), "m_title"));
-        Assert.True(user.Coaches[0].LevelSkills[0].IsLearning);
+        Assert.True(coach.LevelSkills[1].IsLearning);
     }
 
     // A club of the logged-in player, who is an admin when asked, with the clubs panel's options.
@@ -583,10 +599,11 @@ public class CoachTests : SdkTest
         DeltaDNAController dna = MakeAnalytics();
 
         dna.SetTestGroup(3);
+        Assert.Equal("0", DDNA.Instance.UserID);
         dna.Init(42);
         dna.ErrorEvent("boom");
 
-        Assert.Equal("0", DDNA.Instance.UserID);
+        Assert.Equal("42", DDNA.Instance.UserID);
         Assert.Equal(new[] { "testGroup {groupNumber=3}", "errorEvent {reason=boom}" }, DDNA.Instance.Events.ConvertAll(e => e.ToString()));
     }
 }

@@ -27,6 +27,8 @@ public class SdkTests : SdkTest
         Assert.True(Manager.LocalPlayer.Key > 0);
         Assert.Equal(25, Manager.LocalPlayer.Meta);
         Assert.True(Manager.IsOnline);
+        Assert.Equal(Error.NONE, SdkServer.Wait(new Acc.Playground("say \"hi\"", "back\\slash") { Create = true }.Start));
+        Assert.Equal(Error.NONE, SdkServer.Wait(new Acc.Playground("say \"hi\"", "back\\slash").Start));
     }
 
     [Fact]
@@ -44,6 +46,7 @@ public class SdkTests : SdkTest
         Error err = SdkServer.Wait(d => Manager.StartPlayground("nobody12", "secret12", false, d));
 
         Assert.Equal(Error.INVALID_AUTH_DATA, err);
+        Assert.False(Manager.HasCachedAccount());
         Assert.False(Manager.IsOnline);
         Assert.Null(Manager.LocalPlayer);
     }
@@ -316,6 +319,8 @@ public class SdkTests : SdkTest
         Assert.Equal(2, area.Layers);
         Assert.Equal("Welcome", area.Property<string>("motd", null));
         Assert.Equal(3, Convert.ToInt32(area.Property("stats", new[] { "players" })));
+        Assert.Null(area.Property("stats", new[] { "players", "x" }));
+        Assert.Null(area.Property("stats", new List<string> { "players", "x" }));
         Assert.Equal(new[] { "enter 0 9001 AGENT 3,4 {\"name\":\"Scout\"}", "enter 1 9002 ELEMENT 0,1 {\"name\":\"Trophy\"}" }, l.Events);
     }
 
@@ -391,6 +396,14 @@ public class SdkTests : SdkTest
         Assert.Equal(Error.GAME_SERVER_UNAVAILABLE, offline);
         Assert.Equal("lobby", queried.Name);
         Assert.Null(Area.Instance("lobby"));
+        AreaListener l = new AreaListener();
+        Area registered = Register("lobby", l);
+        queried = null;
+        Area.Query("lobby", (a, e) => queried = a);
+        SdkServer.Pump(() => queried != null);
+        Server.SetAreaProps("lobby", new Dictionary<string, object>() { { "motd", "Half time" } });
+        Expect(l, "updated");
+        Assert.Same(registered, Area.Instance("lobby"));
     }
 
     [Fact]
@@ -572,6 +585,20 @@ public class SdkTests : SdkTest
         InitInventory();
 
         Assert.Equal(7, Inventory.GetCount("coins", 7));
+    }
+
+    [Fact]
+    public void InventoryInitHearsAFailedPackageLoad()
+    {
+        Inventory.sPackageName = "missing";
+        try
+        {
+            Assert.Equal(Error.NET_INVALID_PACKAGE, InitInventory());
+        }
+        finally
+        {
+            Inventory.sPackageName = "inventory";
+        }
     }
 
     [Fact]

@@ -72,7 +72,7 @@ public class Coach
             onDone("ID_SKILL_NOT_LEARNING");
             return;
         }
-        int price = MonoSingleton<GameData>.Instance.GetFuryPointsPrice(skill.TimeLeft / 60f);
+        int price = skill.Level == 1 && skill.Currency == Currency.coins ? 0 : MonoSingleton<GameData>.Instance.GetFuryPointsPrice(skill.TimeLeft / 60f);
         MonoSingleton<User>.Instance.Inventory.Spend(Currency.fury_points, price, (error) =>
         {
             if (error == null)

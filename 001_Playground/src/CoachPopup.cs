@@ -214,7 +214,8 @@ public class CoachPopup : MonoBehaviour
             }
         }
         
-        m_currentCoach = next;
+        if (next != null)
+            m_currentCoach = next;
         ShowCurrentCoach();
     }
 
@@ -246,7 +247,8 @@ public class CoachPopup : MonoBehaviour
             }
         }
 
-        m_currentCoach = next;
+        if (next != null)
+            m_currentCoach = next;
         ShowCurrentCoach();
     }
 }

@@ -73,8 +73,9 @@ public class CoachSkillElement : MonoBehaviour
                                                 (popup) =>
                                                 {
                                                     // Currency is checked when the player confirms,
-                                                    // priced on the time left at that moment.
-                                                    if (MonoSingleton<User>.Instance.Inventory.HasEnoughCurrency(Currency.fury_points, MonoSingleton<GameData>.Instance.GetFuryPointsPrice(m_skill.TimeLeft / 60f))) 
+                                                    // priced on the time left at that moment; a free
+                                                    // hurry needs none.
+                                                    if ((m_skill.Level == 1 && m_skill.Currency == Currency.coins) || MonoSingleton<User>.Instance.Inventory.HasEnoughCurrency(Currency.fury_points, MonoSingleton<GameData>.Instance.GetFuryPointsPrice(m_skill.TimeLeft / 60f)))
                                                     {
                                                         m_skill.Coach.HurrySkill(m_skill, (error) =>
                                                         {
@@ -135,7 +136,7 @@ public class CoachSkillElement : MonoBehaviour
             string priceText = m_skill.Level == 1 && m_skill.Currency == Currency.coins ? MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString("ID_FREE") : MonoSingleton<GameData>.Instance.GetFuryPointsPrice(m_skill.TimeLeft / 60f).ToString();
             m_upgradeValue.SetLocalisedText(priceText);
             // Fraction done: LearningTime 600 with TimeLeft 150 gives 0.75, shown as 75%.
-            float p = 1 - m_skill.TimeLeft / m_skill.LearningTime;
+            float p = 1 - time / m_skill.LearningTime;
             m_slider.value = p;
             m_progress.SetLocalisedText(string.Format("{0}%", (p * 100).ToString("0")));
 

@@ -27,9 +27,12 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
     {
 
         // Init runs at most once per instance, so the notification handlers below are attached
-        // only once and StartSDK is not called again.
+        // only once; an SDK started under "0" before the player's key was known starts again
+        // under the real key.
         if (m_initialised)
         {
+            if (pKey != 0 && DDNA.Instance.UserID == "0")
+                DDNA.Instance.StartSDK(m_productionKey, "https://collectAPPID.deltadna.net/collect/api", "https://engageAPPID.deltadna.net", pKey.ToString());
             return;
         }
         
@@ -78,7 +81,7 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
         };
 
         // pKey becomes the deltaDNA user ID; calls that pass 0 start the SDK under the user ID
-        // "0".
+        // "0" until Init is called with the real key.
         DDNA.Instance.StartSDK(key, "https://collectAPPID.deltadna.net/collect/api", "https://engageAPPID.deltadna.net", pKey.ToString());
 
         // The flag is set only after StartSDK has been called, so an exception above leaves Init
@@ -104,7 +107,7 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
     public void SetTestGroup(int testGroup)
     {
         // Init(0) makes sure the SDK is started before the event is recorded; it does nothing if
-        // Init has already run.
+        // Init has already run, and the real Init still sets the player's key.
         Init(0);
         GameEvent gameEventData = new GameEvent("testGroup")
             .AddParam("groupNumber", testGroup.ToString());

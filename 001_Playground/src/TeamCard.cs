@@ -91,13 +91,11 @@ public class TeamCard : MonoBehaviour
         {
             if (m_clubName != null)
             {
-                // The empty banner is set only when the club name label exists, so a card without
-                // one keeps its previous club sprite when no club is found.
                 m_clubName.SetLocalisedText(MeltaLorLocalisation.Instance.GetLocalisedString("ID_NO_CLUB"));
-                if (m_clubImg != null)
-                {
-                    m_clubImg.sprite = m_bannerEmptySprite;
-                }
+            }
+            if (m_clubImg != null)
+            {
+                m_clubImg.sprite = m_bannerEmptySprite;
             }
         }
     }
@@ -117,11 +115,8 @@ public class TeamCard : MonoBehaviour
             
             if (canSelect && onSelectedCallback != null)
             {
-                // Removing before adding keeps one copy of this delegate on repeat Init calls with
-                // the same callback, so a click invokes it once; a different callback is added
-                // alongside earlier ones, not in place of them.
-                m_onSelectedCallback -= onSelectedCallback;
-                m_onSelectedCallback += onSelectedCallback;
+                // The callback replaces any earlier one, so a click invokes only the latest.
+                m_onSelectedCallback = onSelectedCallback;
             }
         }
         

@@ -182,7 +182,7 @@ namespace Playground
     public override string ToString()
     {
       StringBuilder stringBuilder = new StringBuilder("ChatReqChannelJoin(");
-      stringBuilder.Append(", GKey: ");
+      stringBuilder.Append("GKey: ");
       stringBuilder.Append(this.GKey);
       stringBuilder.Append(", PKey: ");
       stringBuilder.Append(this.PKey);

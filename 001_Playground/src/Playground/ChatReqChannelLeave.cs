@@ -184,7 +184,7 @@ namespace Playground
     public override string ToString()
     {
       StringBuilder stringBuilder = new StringBuilder("ChatReqChannelLeave(");
-      stringBuilder.Append(", GKey: ");
+      stringBuilder.Append("GKey: ");
       stringBuilder.Append(this.GKey);
       stringBuilder.Append(", PKey: ");
       stringBuilder.Append(this.PKey);

@@ -151,7 +151,7 @@ namespace Playground
     public override string ToString()
     {
       StringBuilder stringBuilder = new StringBuilder("ChatReqChannelMembers(");
-      stringBuilder.Append(", GKey: ");
+      stringBuilder.Append("GKey: ");
       stringBuilder.Append(this.GKey);
       stringBuilder.Append(", PKey: ");
       stringBuilder.Append(this.PKey);

@@ -212,7 +212,7 @@ namespace Playground
     public override string ToString()
     {
       StringBuilder stringBuilder = new StringBuilder("ChatReqChannelMessages(");
-      stringBuilder.Append(", GKey: ");
+      stringBuilder.Append("GKey: ");
       stringBuilder.Append(this.GKey);
       stringBuilder.Append(", PKey: ");
       stringBuilder.Append(this.PKey);

@@ -16,8 +16,8 @@ namespace Playground
     public Point2i(Stream stream) {
       var sx = new byte[4];
       var sy = new byte[4];
-      stream.Read(sx, 0, 4);
-      stream.Read(sy, 0, 4);
+      stream.ReadExactly(sx, 0, 4);
+      stream.ReadExactly(sy, 0, 4);
       if (BitConverter.IsLittleEndian) { Array.Reverse(sx); Array.Reverse(sy); }
       X = BitConverter.ToInt32(sx, 0);
       Y = BitConverter.ToInt32(sy, 0);

@@ -24,9 +24,9 @@ namespace Playground
                 var sx = new byte[4];
                 var sy = new byte[4];
                 var sz = new byte[4];
-                stream.Read(sx, 0, 4);
-                stream.Read(sy, 0, 4);
-                stream.Read(sz, 0, 4);
+                stream.ReadExactly(sx, 0, 4);
+                stream.ReadExactly(sy, 0, 4);
+                stream.ReadExactly(sz, 0, 4);
 
                 // Bytes on the wire are big-endian, so on little-endian hosts each field is
                 // flipped before conversion.

@@ -26,10 +26,10 @@ namespace Playground
                 var sy = new byte[4];
                 var sw = new byte[4];
                 var sh = new byte[4];
-                stream.Read(sx, 0, 4);
-                stream.Read(sy, 0, 4);
-                stream.Read(sw, 0, 4);
-                stream.Read(sh, 0, 4);
+                stream.ReadExactly(sx, 0, 4);
+                stream.ReadExactly(sy, 0, 4);
+                stream.ReadExactly(sw, 0, 4);
+                stream.ReadExactly(sh, 0, 4);
 
                 // Bytes on the wire are big-endian, so on little-endian hosts each field is
                 // flipped before conversion.

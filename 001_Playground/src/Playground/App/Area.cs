@@ -73,7 +73,7 @@ namespace Playground.App
         for (int i = 0; i < count && inst != null; i++)
         {
           string idx = idxs[i];
-          inst = (inst as HybridDictionary)[idx];
+          inst = (inst as HybridDictionary)?[idx];
         }
       }
       return inst;
@@ -89,7 +89,7 @@ namespace Playground.App
         for (int i = 0; i < count && inst != null; i++)
         {
           string idx = idxs[i];
-          inst = (inst as HybridDictionary)[idx];
+          inst = (inst as HybridDictionary)?[idx];
         }
       }
       return inst;
@@ -472,7 +472,7 @@ namespace Playground.App
           name = "entity_group";
           break;
         case AreaEntityType.PLAYER:
-          name = "entity_group";
+          name = "entity_player";
           break;
       }
       return name;
@@ -615,10 +615,10 @@ namespace Playground.App
           if (error == Error.OK)
           {
             Area area = new Area(info, props, profile);
-            // A query replaces the registry entry only if the name is already registered, so it
-            // never registers a new area on its own.
+            // A query never registers a new area on its own; a registered area takes the new
+            // state and keeps its listeners.
             if (Instance(name) != null)
-              mInstances[name] = area;
+              mInstances[name].Update(info, props, profile);
             if (del != null)
               del(area, error);
             if (incoming != null)

@@ -192,7 +192,7 @@ namespace Playground.Extension
 		{
 			// items
 			Assets.Load(sPackageName, err => {
-				// On failure the callback is never invoked and hasData keeps its previous value.
+				// On failure the callback hears the error and hasData keeps its previous value.
 				if (err == Error.NONE)
 				{
 					hasData = true;
@@ -207,6 +207,10 @@ namespace Playground.Extension
 				else
 				{
 					Debug.LogWarning("[Playground] Unable to load inventory items tuning package: " + err);
+					if (callback != null)
+					{
+						callback(err);
+					}
 				}
 			} );
 		}

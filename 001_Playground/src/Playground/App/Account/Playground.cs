@@ -75,7 +75,7 @@ namespace Playground.App.Account
 
       // Send post request for account creation or login
       string req = "";
-		string body = "{\"type\":" + (int)AccountType.PLAYGROUND + ",\"name\":\"" + Name + "\",\"pass\":\"" + Pass + "\"}";
+		string body = "{\"type\":" + (int)AccountType.PLAYGROUND + ",\"name\":" + System.Text.Json.JsonSerializer.Serialize(Name) + ",\"pass\":" + System.Text.Json.JsonSerializer.Serialize(Pass) + "}";
 
       if (Create)
       req = CreateEndpoint;
@@ -99,9 +99,9 @@ namespace Playground.App.Account
 					// Handle different responses from the server + update / store data locally
 					err = HandleLoginResponse(data);
 
-					// Runs on every transport success, even when HandleLoginResponse reports an
-					// error, so the credentials sent are persisted.
-					self.SaveLocalData();
+					// Only an accepted login persists the credentials sent.
+					if (err == Error.OK)
+						self.SaveLocalData();
 				}
 				else
 					Debug.LogError("[Quavator SDE Account SDE] Authorization Failed:  Error " + err);
@@ -127,7 +127,7 @@ namespace Playground.App.Account
 	public override string GetLinkInfo()
 	{
 		// Same JSON shape as the login body. The linking request adds a "code" field to it.
-		return "{\"type\":" + (int)GetAccountType() + ",\"name\":\"" + Name + "\",\"pass\":\"" + Pass + "\"}";
+		return "{\"type\":" + (int)GetAccountType() + ",\"name\":" + System.Text.Json.JsonSerializer.Serialize(Name) + ",\"pass\":" + System.Text.Json.JsonSerializer.Serialize(Pass) + "}";
 	}
 
 	/// <summary>
@@ -138,7 +138,7 @@ namespace Playground.App.Account
 	{
 		Debug.LogError ("[Quavator SDE Account SDE] LinkToken Started");
 		string req = LinkTokenEndpoint;
-		string body = "{\"type\":" + (int)GetAccountType() + ",\"name\":\"" + Name + "\",\"pass\":\"" + Pass + "\", \"code\":\""+code+"\"}";
+		string body = "{\"type\":" + (int)GetAccountType() + ",\"name\":" + System.Text.Json.JsonSerializer.Serialize(Name) + ",\"pass\":" + System.Text.Json.JsonSerializer.Serialize(Pass) + ", \"code\":" + System.Text.Json.JsonSerializer.Serialize(code) + "}";
 
 		string url = "https://";
 		url = url + Manager.ServerIP;
@@ -178,7 +178,7 @@ namespace Playground.App.Account
 	{
 		Debug.LogError ("[Quavator SDE Account SDE] GenCode started");
 		string req = GenTokenEndpoint;
-		string body = "{\"type\":" + (int)AccountType.PLAYGROUND + ",\"name\":\"" + Name + "\",\"pass\":\"" + Pass + "\"}";
+		string body = "{\"type\":" + (int)AccountType.PLAYGROUND + ",\"name\":" + System.Text.Json.JsonSerializer.Serialize(Name) + ",\"pass\":" + System.Text.Json.JsonSerializer.Serialize(Pass) + "}";
 
 		string url = "https://";
 		url = url + Manager.ServerIP;
