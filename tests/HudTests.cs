@@ -254,6 +254,12 @@ public class HudTests : SceneTest, IDisposable
         Assert.False(m_sim.IsPaused);
         Assert.Equal(Simulation.ImpactShotStates.WaitForShot, m_sim.ImpactShotState);
         Assert.True(m_sim.IsWaitingForGoalToBeScored(0));
+
+        // A later meter shown by id alone plays that id, not the earlier card.
+        m_sim.SetPossessor(A(6));
+        m_meter.ShowImpactMeter("tackle_card", null, 0, false);
+        m_meter.StopImpactMeter();
+        Assert.Equal("tackle_card", Sent<ObjectEventArgExtend>(eInGameChannelEvents.ePlayCard).Last().payload2);
     }
 
     [Fact]
@@ -493,6 +499,11 @@ public class HudTests : SceneTest, IDisposable
         flyup.ShowTeamStatFlyup(Card("brick_wall"), true);
         Assert.Equal("HomeStatsFlyup", Triggers(anim).Last());
         Assert.Equal("+13%", Text(flyup, "m_flyupStatValue"));
+        // An effect on no team stat is passed over, even after a shown label.
+        TacticalCard pace = new TacticalCard { effects = { new TacticalCard.Effect { key = "pace", stat = "pace", value = 0.2f }, Card("team_talk").effects[0] } };
+        flyup.ShowTeamStatFlyup(pace, true);
+        Assert.Equal("OVR", Text(flyup, "m_flyupStatName"));
+        Assert.Equal("+5%", Text(flyup, "m_flyupStatValue"));
 
         flyup.MoveFlyupToAnchor();
         Host.RunFor(0.4f);

@@ -287,6 +287,11 @@ public class SimulationTests : SceneTest
         Assert.Equal(true, cross["noRotation"]);
         Assert.Equal(true, cross["shootOnReceive"]);
         Assert.Equal(false, cross["isImpactShot"]);
+
+        // No other striker to cross to: the default decides.
+        Host.Set(H(6), "m_pitchPosition", 4);
+        Host.Set(H(7), "m_pitchPosition", 5);
+        Assert.Equal(new StateTeamCore().QueryNextAction(H(5), ePlayerEvent.eDribbleFinished), tactic.QueryNextAction(H(5), ePlayerEvent.eDribbleFinished));
     }
 
     [Fact]

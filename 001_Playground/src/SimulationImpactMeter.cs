@@ -85,16 +85,17 @@ public abstract class SimulationImpactMeter : MonoBehaviour
 
 	/// <summary>
 	/// Keeps the card so StopImpactMeter broadcasts the card object; the string overload alone
-	/// leaves m_tc as it was and broadcasts only the id.
+	/// clears m_tc and broadcasts only the id.
 	/// </summary>
 	public void ShowImpactMeter(TacticalCard tc, int teamID, bool isTutorial, PlayerEntity targetPlayer = null, PlayerEntity playerInPossessionWhenMeterWasShown = null)
 	{
-		m_tc = tc;
 		ShowImpactMeter(tc.ID, tc.Icon, teamID, isTutorial, targetPlayer, playerInPossessionWhenMeterWasShown);
+		m_tc = tc;
 	}
     
     public void ShowImpactMeter(string tcSimID, Sprite tcIcon, int teamID, bool isTutorial, PlayerEntity targetPlayer = null, PlayerEntity playerInPossessionWhenMeterWasShown = null)
     {
+        m_tc = null;
         // Must be set before SetSimParams, which picks tutorial or normal constants from it.
         m_isTutorial = isTutorial;
 

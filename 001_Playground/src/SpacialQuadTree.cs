@@ -480,7 +480,7 @@ public class SpacialQuadTree
         }
 
         /// Expand Backwards / Reduce Z By Unit Padding
-        for (int i = index - 2; i > 0; i -= 2)
+        for (int i = index - 2; i >= 0; i -= 2)
         {
             Bounds other = boundsList.ElementAt(i);
             Vector3 center = (bounds.center + bounds.extents);
@@ -488,7 +488,7 @@ public class SpacialQuadTree
 
             if (!areaBounds.Contains(centerpos))
             {
-                centerpos = new Vector3(center.x, 0f, center.z + areaBounds.center.z + areaBounds.extents.z);
+                centerpos = new Vector3(center.x, 0f, center.z + areaBounds.center.z - areaBounds.extents.z);
                 b.Encapsulate(centerpos);
 
                 if (!IsBoundsExpandValid(b, players))

@@ -58,7 +58,7 @@ public class StateTeamDownTheChannels : StateTeamCore
 			if ( isInCrossZone && ev == ePlayerEvent.eDribbleFinished )
 			{
                 List<PlayerEntity> strikers = entity.Team.GetStrikers().Where(p => p != entity).ToList();
-				PlayerEntity strikerToPass = strikers[Random.Range( 0, strikers.Count )];
+				PlayerEntity strikerToPass = strikers.Count > 0 ? strikers[Random.Range( 0, strikers.Count )] : null;
 				bool isImpactShot = !MonoSingleton<Simulation>.Instance.IsImpactShotInProgress( ) && MonoSingleton<Simulation>.Instance.IsWaitingForGoalToBeScored( entity.Team.Id );
 				nextAction = PlayerPassSys.QuerySpecialShootPassEvent( entity, strikerToPass, entity.Pitch.MediumPassYards, isImpactShot, 0.0f, false );
 				if ( nextAction != null )

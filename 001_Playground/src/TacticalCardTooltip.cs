@@ -109,7 +109,7 @@ public class TacticalCardTooltip : MonoBehaviour
 			}
 			if (textMeshProUGUI != null)
 			{
-				bool flag = item.Value > 0f;
+				bool flag = item.Value >= 0f;
 				string text2 = (flag ? "+" : "-");
 				textMeshProUGUI.text = text2 + text + "%";
 				textMeshProUGUI.color = MonoSingleton<GameData>.Instance.GetTextColour((!flag) ? 2 : 1);

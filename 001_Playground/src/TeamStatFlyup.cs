@@ -29,6 +29,7 @@ public class TeamStatFlyup : MonoBehaviour
 		base.transform.position = m_teamStatsFlyupStartAnchor.position;
 		string trigger = (isHomeTeam ? "HomeStatsFlyup" : "AwayStatsFlyup");
 		m_teamStatFlyupAnim.SetTrigger(trigger);
+		m_flyupStatName.text = string.Empty;
 		foreach (KeyValuePair<string, float> item in tc.GetEffects())
 		{
 			string text = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
@@ -49,7 +50,7 @@ public class TeamStatFlyup : MonoBehaviour
 			bool flag = !string.IsNullOrEmpty(m_flyupStatName.text);
 			if (flag)
 			{
-				bool flag2 = item.Value > 0f;
+				bool flag2 = item.Value >= 0f;
 				string text2 = (flag2 ? "+" : "-");
 				m_flyupStatValue.text = text2 + text + "%";
 			}
