@@ -95,6 +95,16 @@ public class FoundationTests : SceneTest
         Host.RunFor(0.3f);
         Assert.False(popup.gameObject.activeSelf);
         Assert.Equal(Vector3.zero, panel.localScale);
+
+        Time.timeScale = 0f;
+        popup.Show(null, null, null, null);
+        Host.RunFor(0.3f);
+        popup.Hide();
+        Host.RunFor(0.1f);
+        Assert.InRange(panel.localScale.x, 0.01f, 0.99f);
+        Host.RunFor(0.2f);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, panel.localScale);
     }
 
     [Fact]
@@ -229,18 +239,24 @@ public class FoundationTests : SceneTest
         Assert.Equal(new[] { "inner", "outer", "outer" }, calls);
     }
 
-    // A tooltip prefab, a helper prefab with one arrow per position, and the manager holding them.
+    private static GameObject TooltipPrefab(string name)
+    {
+        TooltipController prefab = Host.Create<TooltipController>(name);
+        Host.Set(prefab, "m_animator", prefab.gameObject.AddComponent<Animator>());
+        Host.Set(prefab, "m_text", Tmp(prefab.transform, "Text"));
+        return prefab.gameObject;
+    }
+
+    // A tooltip prefab per style, a helper prefab with one arrow per position, and the manager holding them.
     private static TooltipManager MakeTooltipManager()
     {
         Host.Create<MeltaLorLocalisation>("Localisation");
-        TooltipController prefab = Host.Create<TooltipController>("TooltipPrefab");
-        Host.Set(prefab, "m_animator", prefab.gameObject.AddComponent<Animator>());
-        Host.Set(prefab, "m_text", Tmp(prefab.transform, "Text"));
         TooltipHelper helper = Host.Create<TooltipHelper>("HelperPrefab");
         Host.Set(helper, "m_text", Tmp(helper.transform, "Text"));
         Host.Set(helper, "m_arrows", Enumerable.Range(0, 4).Select(i => new GameObject("Arrow" + i)).ToArray());
         foreach (GameObject arrow in Field<GameObject[]>(helper, "m_arrows")) arrow.transform.SetParent(helper.transform);
-        TooltipDefinitions definitions = new TooltipDefinitions { m_singleLinePrefab = prefab.gameObject, m_tooltipHelperPrefab = helper };
+        TooltipDefinitions definitions = new TooltipDefinitions { m_singleLinePrefab = TooltipPrefab("SingleLine"), m_multiLinePrefab = TooltipPrefab("MultiLine"),
+            m_largeMultiLinePrefab = TooltipPrefab("LargeMultiLine"), m_tooltipHelperPrefab = helper };
         TooltipManager manager = Host.Create<TooltipManager>("Tooltips", null, false);
         Host.Set(manager, "m_tooltipDefinitions", definitions);
         manager.gameObject.SetActive(true);
@@ -282,6 +298,10 @@ public class FoundationTests : SceneTest
         Host.RunFor(5f);
         Assert.False(tooltip.IsVisible());
         Assert.Equal(new[] { "SetAlignTopLeft", "Show", "Hide", "Show", "Hide" }, Host.Triggers(animator));
+
+        Assert.StartsWith("SingleLine", tooltip.name);
+        Assert.StartsWith("MultiLine", manager.NewBuilderInstance().Parent(canvas).Style(TooltipController.Style.MultiLine).Build().name);
+        Assert.StartsWith("LargeMultiLine", manager.NewBuilderInstance().Parent(canvas).Style(TooltipController.Style.LargeMultiLine).Build().name);
     }
 
     [Fact]

@@ -561,7 +561,7 @@ public class ResultsTests : SdkTest
         long coins = Manager.LocalPlayer.Property("inv_coins", 0L);
         m_panel.Init(MatchResult.Win, 1, 0, Response(), 2, 10);
 
-        m_panel.Show();
+        m_results.ShowMatchResults();
         AdButton ad = AdShown();
         Assert.True(ad.gameObject.activeSelf);
         Assert.Equal("Double coins", Text(ad, "m_text"));

@@ -11,7 +11,7 @@ public class AmbientCharacters : MonoBehaviour
         // When the field is unassigned, the call does nothing.
         if (ambientCharacters != null)
         {
-            ambientCharacters.SetActive(false);
+            ambientCharacters.SetActive(!ambientCharacters.activeSelf);
         }
     }
 }

@@ -82,8 +82,8 @@ public class BasePopup : MonoBehaviour
         if (m_autoAnim)
         {
             if (m_tweener != null) m_tweener.Complete();
-            if(m_panel != null)m_tweener = m_panel.transform.DOScale(0f, m_animTime).SetEase(m_popOutScaleEase);            
-            // Deactivation waits as long as the shrink lasts, so the shrink is seen.
+            // The shrink runs on unscaled time like the grow, and deactivates at its end unless Show cancelled the pending Disable.
+            if(m_panel != null)m_tweener = m_panel.transform.DOScale(0f, m_animTime).SetEase(m_popOutScaleEase).SetUpdate(true).OnComplete(() => { if (IsInvoking("Disable")) { CancelInvoke("Disable"); Disable(); } });            
             Invoke("Disable", m_animTime);
         }
         else

@@ -219,7 +219,7 @@ public class NewsBanner : MonoBehaviour
                     System.DateTime dateTime = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(mTimestamp);
                     m_messageTitle.SetLocalisedText(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString(newsPackageItem.title));
                     m_messageAuthor.SetLocalisedText(newsPackageItem.author);
-                    m_messageTimeStamp.text = dateTime.ToShortDateString();
+                    m_messageTimeStamp.text = mTimestamp != -1 ? dateTime.ToShortDateString() : string.Empty;
                     m_inboxMessageLarge.Init(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString(newsPackageItem.largeMessage));
                 }
                 else if (string.Compare(newsPackageItem.type, "url-update") == 0)

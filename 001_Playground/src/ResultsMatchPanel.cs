@@ -72,10 +72,10 @@ public class ResultsMatchPanel : MonoBehaviour
 			m_resultText.SetLocalisedText(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString("ID_LOST"));
 		}
 
-		int score_tmp = homeScore % 10;
+		int score_tmp = homeScore;
 		m_homeTeamScore.text = score_tmp.ToString();
 
-		score_tmp = awayScore % 10;
+		score_tmp = awayScore;
 		m_awayTeamScore.text = score_tmp.ToString();
 
 		m_rewardPanel.Init(response, preMatchUserLevel, preMatchExperiencePoints);
@@ -135,7 +135,7 @@ public class ResultsMatchPanel : MonoBehaviour
 	{
 		this.gameObject.SetActive(true);
 		
-		if (!m_enableAdsOnResult && m_watchAdAnimator != null && m_watchAdObject.activeSelf)
+		if (m_enableAdsOnResult && m_watchAdAnimator != null && m_watchAdObject.activeSelf)
 			m_watchAdAnimator.SetTrigger("show");
 	}
 	public void Hide()
@@ -143,7 +143,7 @@ public class ResultsMatchPanel : MonoBehaviour
 		m_continueButton.interactable = false;
 		m_goalSummaryToggle.interactable = false;
 		
-		if (!m_enableAdsOnResult && m_watchAdButton != null && m_watchAdObject.activeSelf)
+		if (m_enableAdsOnResult && m_watchAdButton != null && m_watchAdObject.activeSelf)
 		{
 			m_watchAdButton.interactable = false;
 			m_watchAdAnimator.SetTrigger("hide");
@@ -159,7 +159,7 @@ public class ResultsMatchPanel : MonoBehaviour
 	{
 		m_continueButton.interactable = MonoSingleton<ResultsController>.Instance.IsWaiting();
 		
-		if (!m_enableAdsOnResult && m_watchAdButton != null && m_watchAdObject.activeSelf)
+		if (m_enableAdsOnResult && m_watchAdButton != null && m_watchAdObject.activeSelf)
 			m_watchAdButton.interactable = MonoSingleton<ResultsController>.Instance.IsWaiting();
 	}
 	

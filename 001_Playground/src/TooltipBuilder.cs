@@ -36,6 +36,12 @@ internal class TooltipBuilder
         return this;
     }
 
+    public TooltipBuilder Style( TooltipController.Style style )
+    {
+        m_style = style;
+        return this;
+    }
+
     public TooltipBuilder SetAnchor( Anchor anchor )
     {
         m_anchor = anchor;

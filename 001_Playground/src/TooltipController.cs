@@ -101,7 +101,7 @@ internal class TooltipController : MonoBehaviour
 		{
 			m_animator.SetTrigger("Show");
 			m_state = State.Shown;
-			// Registers this as the manager's current tooltip. Hide clears it whatever is current.
+			// Registers this as the manager's current tooltip. Hide clears it only while this is current.
 			MonoSingleton<TooltipManager>.Instance.SetCurrentTooltip(this);
 		}
 	}
@@ -112,7 +112,10 @@ internal class TooltipController : MonoBehaviour
 		{
 			m_animator.SetTrigger("Hide");
 			m_state = State.Hidden;
-			MonoSingleton<TooltipManager>.Instance.SetCurrentTooltip(null);
+			if (MonoSingleton<TooltipManager>.Instance.GetCurrentTooltip() == this)
+			{
+				MonoSingleton<TooltipManager>.Instance.SetCurrentTooltip(null);
+			}
 		}
 	}
 
