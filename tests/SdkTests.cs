@@ -434,7 +434,7 @@ public class SdkTests : SdkTest
 
         Assert.Equal(Error.NONE, init);
         Assert.Equal(Error.NONE, load);
-        Assert.False(Assets.isInited);
+        Assert.True(Assets.isInited);
         Assert.True(File.Exists(AssetPath("inventory", "items")));
         Assert.Equal("Kick off!\n", Text(bytes));
         Assert.Equal("Kick off!\n", streamed);
@@ -448,6 +448,7 @@ public class SdkTests : SdkTest
         byte[] good = File.ReadAllBytes(AssetPath("inventory", "readme.txt"));
         File.WriteAllBytes(AssetPath("inventory", "readme.txt"), new byte[] { 1, 2, 3 });
         File.WriteAllText(AssetPath("inventory", "old.bin"), "stale");
+        File.WriteAllBytes(Path.Combine(Assets.BasePath(), PlaygroundServer.Content.Hash(Server.Content.Get(1, "manifest.thrift")) + ".manifest"), new byte[] { 1, 2, 3 });
 
         Error load = SdkServer.Wait(d => Assets.Load("inventory", d));
 
@@ -497,6 +498,8 @@ public class SdkTests : SdkTest
     {
         SdkServer.Wait(Assets.Init);
         SdkServer.Wait(d => Assets.Load("inventory", d));
+        SdkServer.Wait(d => Assets.Load("standalone_ui", d));
+        File.Delete(Path.Combine(Assets.BasePath(), "standalone_ui.manifest"));
         Directory.CreateDirectory(Path.Combine(Assets.BasePath(), "retired_pkg"));
         Error? released = null;
 
@@ -509,7 +512,7 @@ public class SdkTests : SdkTest
 
         Assert.True(kept);
         Assert.True(cleaned);
-        Assert.True(Assets.isInited);
+        Assert.False(Assets.isInited);
         Assert.Equal(Error.NET_INVALID_ASSET, released);
         Assert.Empty(Directory.GetFileSystemEntries(Assets.BasePath()));
     }
@@ -519,13 +522,22 @@ public class SdkTests : SdkTest
     {
         Manager.GameID = "chess";
         Error unknownGame = SdkServer.Wait(Assets.Init);
+        Error loadWithoutInit = SdkServer.Wait(d => Assets.Load("inventory", d));
         Manager.GameID = "football";
         SdkServer.Wait(Assets.Init);
+        Error? notLoaded = null, noRetry = null;
 
         Error unknownPackage = SdkServer.Wait(d => Assets.Load("hats", d));
+        Assets.Load("hats");
+        Assets.Load("inventory", "readme.txt", (Stream stream, Error e) => notLoaded = e);
+        Assets.LoadAssetBundle("ui", "ui", true, 0, (b, e) => noRetry = e);
+        SdkServer.Pump(() => notLoaded != null && noRetry != null);
 
         Assert.Equal(Error.GAME_SERVER_UNAVAILABLE, unknownGame);
+        Assert.Equal(Error.GAME_SERVER_UNAVAILABLE, loadWithoutInit);
         Assert.Equal(Error.NET_INVALID_PACKAGE, unknownPackage);
+        Assert.Equal(Error.NET_INVALID_PACKAGE, notLoaded);
+        Assert.Equal(Error.NET_DOWNLOAD_FAILED, noRetry);
     }
 
     // Job 6: inventory

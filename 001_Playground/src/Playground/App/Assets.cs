@@ -16,8 +16,8 @@ namespace Playground.App
 
         public static bool isInited
         {
-            // True when no master manifest is loaded.
-            get { return null == _manifest; }
+            // True once a master manifest is loaded.
+            get { return null != _manifest; }
         }
 
         /// <summary>

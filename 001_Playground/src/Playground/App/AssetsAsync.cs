@@ -324,10 +324,8 @@ namespace Playground.App
                         ProcessFiles(pkgName, pkgId, keys, man, del);
                     }
                 }
-                else
+                else if(null != del)
                 {
-                    // Unlike the success path, this calls del without a null check, so a null del
-                    // throws when init fails.
                     del(error);
                 }
             });
@@ -349,11 +347,13 @@ namespace Playground.App
                 long pkgId = -1;
                 if(_manifest.Pkgs.TryGetValue(pkgName, out pkgId))
                 {
-                    // The result is not null-checked here, so a package manifest that is missing
-                    // locally throws on man.Files.
                     Manifest man = LoadManifest(pkgName);
                     AssetFile file = null;
-                    if(man.Files.TryGetValue(assetName, out file))
+                    if(null == man)
+                    {
+                        del(null, Error.NET_INVALID_PACKAGE);
+                    }
+                    else if(man.Files.TryGetValue(assetName, out file))
                     {
                         //Manifest is valid, and we have the asset in the manifest
 
@@ -431,12 +431,12 @@ namespace Playground.App
                         }
                         else
                         {
-                            del(null, Error.NET_INVALID_PACKAGE);
+                            del(null, Error.NET_INVALID_PACKAGE_ASSET);
                         }
                     }
                     else
                     {
-                        del(null, Error.NET_INVALID_PACKAGE_ASSET);
+                        del(null, Error.NET_INVALID_PACKAGE);
                     }
                 }
                 else
@@ -457,6 +457,7 @@ namespace Playground.App
         public static byte[] LoadBytesRaw(string pkgName, string assetName, bool platformBased = false)
         {
             byte[] data = null;
+            FileStream stream = null;
             try
             {
                 // Platform-based packages live in a directory named "<platform>_<pkgName>", the
@@ -468,7 +469,7 @@ namespace Playground.App
                 
                 if(File.Exists(path))
                 {
-                    FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
+                    stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                     stream.Read(hash, 0, 16);
                     stream.Read(length, 0, 4);
                     int bytesToRead = BitConverter.ToInt32(length, 0); //swap indexes if converting to big-endian
@@ -486,6 +487,10 @@ namespace Playground.App
             }
             catch (Exception e)
             {
+                if(null != stream)
+                {
+                    stream.Close();
+                }
                 Debug.Log("[Playground] Unable to load raw bytes for package '" + pkgName + "', asset '" + assetName + "'\n" + e.Message + "\n" + e.StackTrace);
                 data = null;
             }
@@ -594,12 +599,17 @@ namespace Playground.App
                     else
                     {                        
                         // When the package manifest is missing or unreadable, it is fetched again
-                        // and the load restarts with the same retryCount. Whether it can stop
-                        // rests on ValidateManifest's own retry counter and on the manifest
-                        // loading next time.
+                        // and the load restarts with one retry fewer, failing once none are left.
                         ValidateManifest(pkgId, packageName, retryCount - 1, (Error errManifest) => 
                         {
-                            LoadAssetBundle(package, asset, platformBased, retryCount, del);
+                            if(retryCount > 0)
+                            {
+                                LoadAssetBundle(package, asset, platformBased, retryCount - 1, del);
+                            }
+                            else
+                            {
+                                del(null, errManifest);
+                            }
                         });
                     }
                 }
@@ -650,9 +660,10 @@ namespace Playground.App
                     //This is a directory we're tracking
                     //We can clean it of files that aren't in its manifest anymore
                     Manifest man = LoadManifest(localDir);
-                    // LoadManifest returns null when the package manifest file is missing, and
-                    // CleanManifest reads man.Name without a check.
-                    CleanManifest(man);
+                    if(null != man)
+                    {
+                        CleanManifest(man);
+                    }
                 }
             }
         }
@@ -667,9 +678,14 @@ namespace Playground.App
             {
                 Init((Error error) =>
                 {
-                    // _manifest is read without a null check, so if Init failed, this throws
-                    // instead of reporting the error.
-                    if(null != _manifest.Pkgs && _manifest.Pkgs.ContainsKey(pkgName))
+                    if(Error.NONE != error)
+                    {
+                        if(null != del)
+                        {
+                            del(error);
+                        }
+                    }
+                    else if(null != _manifest.Pkgs && _manifest.Pkgs.ContainsKey(pkgName))
                     {
                         long pkgId = _manifest.Pkgs[pkgName];
                         ValidateManifest(pkgId, pkgName, _retryCount, del);
@@ -990,6 +1006,7 @@ namespace Playground.App
                 }
                 catch
                 {
+                    stransport.Close();
                     File.Delete(path);
                     man = null;
                 }
@@ -1075,8 +1092,7 @@ namespace Playground.App
                         }
                         else
                         {
-                            // A cached ETag file that is corrupt is not deleted here, so every
-                            // retry finds it again until retries run out.
+                            File.Delete(pathEtag);
                             ValidateManifest(pkgId, pkgName, retry - 1, del);
                         }
                     }
