@@ -11,8 +11,8 @@ using UnityEngine;
 /// </summary>
 public class GameData : MonoSingleton<GameData>
 {
-    // Game.csproj copies 001_Playground/data/ beside the built assemblies (same relative path); files are read there.
-    private static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "001_Playground", "data");
+    // Game.csproj copies data/ beside the built assemblies (same relative path); files are read there.
+    private static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "data");
 
     private List<string> m_nations;
     private List<Sprite> m_clubBanners;
