@@ -576,7 +576,7 @@ public class LeaguesOverlay : MonoBehaviour
 
             Playground.App.Manager.LocalPlayer.ScriptRequest("claimEventPrize", claimParams, delegate (string type, MessagePackObjectDictionary results, Error err)
             {
-                if (err == Error.Success)
+                if (err == Error.NONE)
                 {
                     bool success = GetSuccess(results);
 

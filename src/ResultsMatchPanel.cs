@@ -196,7 +196,7 @@ public class ResultsMatchPanel : MonoBehaviour
 		Playground.App.Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("addCurrency", request,
 			delegate(string type, MessagePackObjectDictionary results, Error err)
 			{
-				if (err == Error.Success)
+				if (err == Error.NONE)
 				{
 					if (!results.GetSuccess())
 						Debug.Log("[Playground] addCurrency request failed: " + results.GetResponse());

@@ -44,7 +44,7 @@ public class UserInventory
         args["arg1"] = (-amount).ToString();
         Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("addCurrency", args, (type, results, err) =>
         {
-            if (err != Error.Success)
+            if (err != Error.NONE)
                 onDone(err.ToString());
             else if (!results["success"].AsBoolean())
                 onDone(results["response"].AsString());

@@ -53,7 +53,7 @@ public class ResultsTests : SdkTest
     // Logged in, with the singletons the menu scene holds.
     void Scene()
     {
-        Assert.Equal(Error.OK, SdkServer.Login());
+        Assert.Equal(Error.NONE, SdkServer.Login());
         Host.Create<GameData>("GameData");
         Host.Create<MeltaLorLocalisation>("Localisation");
         Host.Create<User>("User");

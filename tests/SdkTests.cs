@@ -678,7 +678,7 @@ public class SdkTests : SdkTest
         Manager.LocalPlayer.ScriptRequest<MessagePackObjectDictionary, MessagePackObjectDictionary>("addCurrency", request, (type, r, e) => { reply = r; err = e; });
         SdkServer.Pump(() => err != null && Manager.LocalPlayer.Property("inv_coins", 0L) == 140);
 
-        Assert.Equal(Error.Success, err);
+        Assert.Equal(Error.NONE, err);
         Assert.True(reply["success"].AsBoolean());
     }
 

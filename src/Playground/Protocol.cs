@@ -904,8 +904,6 @@ namespace Playground {
       ///   <para>No Error.</para>
       /// </summary>
       NONE,
-      OK = NONE,
-      Success = NONE,
       /// <summary>
       /// SYS_START is 1, not 0, because NONE takes 0. Implicit members after it count up from 2.
       /// </summary>

@@ -142,7 +142,7 @@ namespace Playground.App
           Error err)
         {
           bool result = false;
-          if (err == Error.OK)
+          if (err == Error.NONE)
           {
             result = self.Update(info, props, profile);
             // OnAreaUpdated fires only if info, props or profile actually changed something.
@@ -188,7 +188,7 @@ namespace Playground.App
       Manager.Instance.ProtoArea.RequestListenerUnregister(name,
         delegate (Error error)
         {
-          if (error == Error.OK)
+          if (error == Error.NONE)
           {
             Area area = Instance(name);
             if (area != null)
@@ -537,7 +537,7 @@ namespace Playground.App
           List<List<AreaEntity>> _u, // updated entities
           Error error)
       {
-        if (error == Error.OK)
+        if (error == Error.NONE)
         {
           Area area = new Area(info, props, profile);
           mInstances[name] = area;
@@ -612,7 +612,7 @@ namespace Playground.App
           List<List<AreaEntity>> _u, // updated entities
           Error error)
         {
-          if (error == Error.OK)
+          if (error == Error.NONE)
           {
             Area area = new Area(info, props, profile);
             // A query never registers a new area on its own; a registered area takes the new
@@ -698,7 +698,7 @@ namespace Playground.App
         {
           Area area = null;
           T t = null;
-          if (error == Error.OK)
+          if (error == Error.NONE)
           {
             area = Area.Instance(name);
             if (area != null)

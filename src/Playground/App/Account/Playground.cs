@@ -92,7 +92,7 @@ namespace Playground.App.Account
 		Http.Post (url, port, req, System.Text.Encoding.UTF8.GetBytes (body), 
 			(data, err) => 
 			{	
-				if(err == Error.OK)
+				if(err == Error.NONE)
 				{
 					Debug.Log("[Quavator SDE Account Playground] Authorization Success");
 
@@ -100,7 +100,7 @@ namespace Playground.App.Account
 					err = HandleLoginResponse(data);
 
 					// Only an accepted login persists the credentials sent.
-					if (err == Error.OK)
+					if (err == Error.NONE)
 						self.SaveLocalData();
 				}
 				else
@@ -148,7 +148,7 @@ namespace Playground.App.Account
 		Http.Post (url, port, req, System.Text.Encoding.UTF8.GetBytes (body), 
 			(data, err) => 
 			{
-				if(err == Error.OK)
+				if(err == Error.NONE)
 				{
 					string res = System.Text.Encoding.Default.GetString(data);
 					var split = res.Split(',');
@@ -189,7 +189,7 @@ namespace Playground.App.Account
 			(data, err) => 
 			{
 				string token = null;
-				if(err == Error.OK)
+				if(err == Error.NONE)
 				{
 					string res = System.Text.Encoding.Default.GetString(data);
 					var split = res.Split(',');
