@@ -251,11 +251,11 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
         DDNA.Instance.RecordEvent(gameEventData);
     }
 
-    public void ResourceSourceGained(string resourceType, float cost, string purchaseType, string reason)
+    public void ResourceSourceGained(string resourceType, float amount, string purchaseType, string reason)
     {
         GameEvent gameEventData = new GameEvent("resourceSourceGained")
             .AddParam("virtualCurrencyName", resourceType)
-            .AddParam("virtualCurrencyAmount", cost)
+            .AddParam("virtualCurrencyAmount", amount)
             .AddParam("purchaseType", purchaseType)
             .AddParam("purchaseReason", reason);
 
@@ -349,10 +349,10 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
         DDNA.Instance.RecordEvent(gameEventData);
     }
 
-    public void HireCoach(string reason)
+    public void HireCoach(string coachID)
     {
         GameEvent gameEventData = new GameEvent("hireCoach")
-            .AddParam("coachID", reason);
+            .AddParam("coachID", coachID);
 
         DDNA.Instance.RecordEvent(gameEventData);
     }
@@ -365,18 +365,18 @@ public class DeltaDNAController : MonoSingleton<DeltaDNAController>
         DDNA.Instance.RecordEvent(gameEventData);
     }
 
-    public void UpgradeCoachBuilding(string reason)
+    public void UpgradeCoachBuilding(string coachBuildingID)
     {
         GameEvent gameEventData = new GameEvent("upgradeCoachBuilding")
-            .AddParam("coachBuildingID", reason);
+            .AddParam("coachBuildingID", coachBuildingID);
 
         DDNA.Instance.RecordEvent(gameEventData);
     }
 
-    public void UpgradeStadium(string reason)
+    public void UpgradeStadium(string stadiumID)
     {
         GameEvent gameEventData = new GameEvent("upgradeStadium")
-            .AddParam("stadiumID", reason);
+            .AddParam("stadiumID", stadiumID);
 
         DDNA.Instance.RecordEvent(gameEventData);
     }

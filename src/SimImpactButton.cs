@@ -172,16 +172,16 @@ public class SimImpactButton : MonoBehaviour
 		if (!m_disableOverride)
 		{
 			TacticalCard tc = ((!m_playerHasPossession) ? m_tackleCard : m_shotCard);
-			bool flag = m_homeDeck.CanPlayCard(tc) && HasUsesLeft(tc);
+			bool canPlay = m_homeDeck.CanPlayCard(tc) && HasUsesLeft(tc);
 			HasUsesLeft(tc);
 			// Triggers fire only when the state flips, so repeated calls don't replay the
 			// animation. The flag starts true, so the first call can only disable.
-			if (flag && !m_isImpactCardActive)
+			if (canPlay && !m_isImpactCardActive)
 			{
 				m_impactButtonAnimator.SetTrigger("Enable");
 				m_isImpactCardActive = true;
 			}
-			else if (!flag && m_isImpactCardActive)
+			else if (!canPlay && m_isImpactCardActive)
 			{
 				m_impactButtonAnimator.SetTrigger("Disable");
 				m_isImpactCardActive = false;

@@ -1051,15 +1051,15 @@ public class SpacialQuadTree
                 x = (minx + entity.transform.position.x) * 0.5f;
                 xlen = Mathf.Abs(minx - entity.transform.position.x);
 
-                Bounds s2p = new Bounds(new Vector3(x, 0f, mz), new Vector3(xlen, 0f, zlen));
-                m_teamBoundsList.Add(s2p);
+                Bounds end_min_space = new Bounds(new Vector3(x, 0f, mz), new Vector3(xlen, 0f, zlen));
+                m_teamBoundsList.Add(end_min_space);
 
                 maxx = entity.Pitch.Bounds.extents.x;
                 x = (maxx + entity.transform.position.x) * 0.5f;
                 xlen = Mathf.Abs(maxx - entity.transform.position.x);
 
-                Bounds s2 = new Bounds(new Vector3(x, 0f, mz), new Vector3(xlen, 0f, zlen));
-                m_teamBoundsList.Add(s2);
+                Bounds end_max_space = new Bounds(new Vector3(x, 0f, mz), new Vector3(xlen, 0f, zlen));
+                m_teamBoundsList.Add(end_max_space);
             }
         }
     }

@@ -91,28 +91,28 @@ public class TacticalCardTooltip : MonoBehaviour
 		foreach (KeyValuePair<string, float> item in tc.GetEffects())
 		{
 			// Effects are fractions: 0.125 gives CeilToInt(12.5) = 13, shown as "+13%".
-			string text = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
-			TextMeshProUGUI textMeshProUGUI = null;
+			string percentText = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
+			TextMeshProUGUI ratingText = null;
 			// Checked in order ovr, att, def, and the first match wins. Effects matching none are
 			// skipped.
 			if (tc.HasStat("ovr", item.Key))
 			{
-				textMeshProUGUI = m_ovrRating;
+				ratingText = m_ovrRating;
 			}
 			else if (tc.HasStat("att", item.Key))
 			{
-				textMeshProUGUI = m_atkRating;
+				ratingText = m_atkRating;
 			}
 			else if (tc.HasStat("def", item.Key))
 			{
-				textMeshProUGUI = m_defRating;
+				ratingText = m_defRating;
 			}
-			if (textMeshProUGUI != null)
+			if (ratingText != null)
 			{
-				bool flag = item.Value >= 0f;
-				string text2 = (flag ? "+" : "-");
-				textMeshProUGUI.text = text2 + text + "%";
-				textMeshProUGUI.color = MonoSingleton<GameData>.Instance.GetTextColour((!flag) ? 2 : 1);
+				bool isNonNegative = item.Value >= 0f;
+				string sign = (isNonNegative ? "+" : "-");
+				ratingText.text = sign + percentText + "%";
+				ratingText.color = MonoSingleton<GameData>.Instance.GetTextColour((!isNonNegative) ? 2 : 1);
 			}
 		}
 	}
@@ -120,10 +120,10 @@ public class TacticalCardTooltip : MonoBehaviour
 	private void SetTooltipPosition(int idx)
 	{
 		// Anchor slots 0 and 1 use the left-side layout, and 2 upward use the right side.
-		bool flag = idx < 2;
-		m_rtBG.pivot = ((!flag) ? m_rightSideBGPivot : m_leftSideBGPivot);
-		m_rtArrow.anchorMin = ((!flag) ? m_rightSideArrowAnchorMin : m_leftSideArrowAnchorMin);
-		m_rtArrow.anchorMax = ((!flag) ? m_rightSideArrowAnchorMax : m_leftSideArrowAnchorMax);
+		bool isLeftSide = idx < 2;
+		m_rtBG.pivot = ((!isLeftSide) ? m_rightSideBGPivot : m_leftSideBGPivot);
+		m_rtArrow.anchorMin = ((!isLeftSide) ? m_rightSideArrowAnchorMin : m_leftSideArrowAnchorMin);
+		m_rtArrow.anchorMax = ((!isLeftSide) ? m_rightSideArrowAnchorMax : m_leftSideArrowAnchorMax);
 		// Re-zeroed after the pivot and anchor change so both stay centred on the anchor.
 		m_rtBG.localPosition = Vector3.zero;
 		m_rtArrow.localPosition = Vector3.zero;

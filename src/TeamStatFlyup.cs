@@ -32,7 +32,7 @@ public class TeamStatFlyup : MonoBehaviour
 		m_flyupStatName.text = string.Empty;
 		foreach (KeyValuePair<string, float> item in tc.GetEffects())
 		{
-			string text = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
+			string percentText = Mathf.CeilToInt((float)System.Math.Round(Mathf.Abs(item.Value) * 100f, 4)).ToString();
 			if (tc.HasStat("ovr", item.Key))
 			{
 				m_flyupStatName.SetLocalisedText(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString("ID_OVR"));
@@ -47,14 +47,14 @@ public class TeamStatFlyup : MonoBehaviour
 			}
 			// Reads the label back after setting it. The loop stops at the first effect that
 			// yields a label, so only one stat is shown.
-			bool flag = !string.IsNullOrEmpty(m_flyupStatName.text);
-			if (flag)
+			bool hasStatName = !string.IsNullOrEmpty(m_flyupStatName.text);
+			if (hasStatName)
 			{
-				bool flag2 = item.Value >= 0f;
-				string text2 = (flag2 ? "+" : "-");
-				m_flyupStatValue.text = text2 + text + "%";
+				bool isNonNegative = item.Value >= 0f;
+				string sign = (isNonNegative ? "+" : "-");
+				m_flyupStatValue.text = sign + percentText + "%";
 			}
-			if (flag)
+			if (hasStatName)
 			{
 				break;
 			}

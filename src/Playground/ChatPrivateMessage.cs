@@ -321,70 +321,70 @@ namespace Playground
     public override string ToString()
     {
       StringBuilder stringBuilder = new StringBuilder("ChatPrivateMessage(");
-      bool flag = true;
-      // flag stays true until the first field is appended, so the separator only goes between
+      bool __first = true;
+      // __first stays true until the first field is appended, so the separator only goes between
       // fields.
       if (this.__isset.gKey)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("GKey: ");
         stringBuilder.Append(this.GKey);
       }
       if (this.__isset.pKeySender)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("PKeySender: ");
         stringBuilder.Append(this.PKeySender);
       }
       if (this.__isset.pKeyReceiver)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("PKeyReceiver: ");
         stringBuilder.Append(this.PKeyReceiver);
       }
       if (this.PNameSender != null && this.__isset.pNameSender)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("PNameSender: ");
         stringBuilder.Append(this.PNameSender);
       }
       if (this.Text != null && this.__isset.text)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("Text: ");
         stringBuilder.Append(this.Text);
       }
       if (this.Data != null && this.__isset.data)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("Data: ");
         stringBuilder.Append(this.Data);
       }
       if (this.__isset.timestamp)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("Timestamp: ");
         stringBuilder.Append(this.Timestamp);
       }
       if (this.__isset.expires)
       {
-        if (!flag)
+        if (!__first)
           stringBuilder.Append(", ");
-        flag = false;
+        __first = false;
         stringBuilder.Append("Expires: ");
         stringBuilder.Append(this.Expires);
       }

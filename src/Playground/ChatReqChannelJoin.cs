@@ -69,10 +69,10 @@ namespace Playground
       iprot.IncrementRecursionDepth();
       try
       {
-        // flag1 and flag2 record whether GKey and PKey were read with the I64 type. A key sent
+        // isset_gKey and isset_pKey record whether GKey and PKey were read with the I64 type. A key sent
         // with another type is skipped and counts as missing.
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isset_gKey = false;
+        bool isset_pKey = false;
         iprot.ReadStructBegin();
         while (true)
         {
@@ -85,7 +85,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.GKey = iprot.ReadI64();
-                flag1 = true;
+                isset_gKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -94,7 +94,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.PKey = iprot.ReadI64();
-                flag2 = true;
+                isset_pKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -120,9 +120,9 @@ namespace Playground
         iprot.ReadStructEnd();
         // These checks run only after the whole struct has been consumed, so the stream is already
         // past it when the exception is thrown.
-        if (!flag1)
+        if (!isset_gKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
-        if (!flag2)
+        if (!isset_pKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
       }
       finally

@@ -72,8 +72,8 @@ namespace Playground
       {
         // These become true only when the matching key arrives with the I64 type. A wrong-typed
         // key is skipped and then reported as missing below.
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isset_gKey = false;
+        bool isset_pKey = false;
         iprot.ReadStructBegin();
         while (true)
         {
@@ -86,7 +86,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.GKey = iprot.ReadI64();
-                flag1 = true;
+                isset_gKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -95,7 +95,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.PKey = iprot.ReadI64();
-                flag2 = true;
+                isset_pKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -121,9 +121,9 @@ namespace Playground
         iprot.ReadStructEnd();
         // Missing keys are reported after ReadStructEnd, so the whole struct has already been read
         // when this throws.
-        if (!flag1)
+        if (!isset_gKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
-        if (!flag2)
+        if (!isset_pKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
       }
       finally

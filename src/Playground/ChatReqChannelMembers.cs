@@ -55,8 +55,8 @@ namespace Playground
       try
       {
         // These track the required keys. Only an I64-typed field under ID 1 or 2 counts.
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isset_gKey = false;
+        bool isset_pKey = false;
         iprot.ReadStructBegin();
         while (true)
         {
@@ -69,7 +69,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.GKey = iprot.ReadI64();
-                flag1 = true;
+                isset_gKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -78,7 +78,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.PKey = iprot.ReadI64();
-                flag2 = true;
+                isset_pKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -98,9 +98,9 @@ namespace Playground
         iprot.ReadStructEnd();
         // A request missing either key fails with INVALID_DATA, but only after the struct has been
         // fully read.
-        if (!flag1)
+        if (!isset_gKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
-        if (!flag2)
+        if (!isset_pKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
       }
       finally

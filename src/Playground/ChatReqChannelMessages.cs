@@ -82,8 +82,8 @@ namespace Playground
       {
         // These become true only for I64-typed fields under IDs 1 and 2; anything else leaves the
         // key counted as missing.
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isset_gKey = false;
+        bool isset_pKey = false;
         iprot.ReadStructBegin();
         while (true)
         {
@@ -96,7 +96,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.GKey = iprot.ReadI64();
-                flag1 = true;
+                isset_gKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -105,7 +105,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.PKey = iprot.ReadI64();
-                flag2 = true;
+                isset_pKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -139,9 +139,9 @@ namespace Playground
         iprot.ReadStructEnd();
         // When no amount arrives, Amount still reads as set, with value 0, because the constructor
         // ran before Read.
-        if (!flag1)
+        if (!isset_gKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
-        if (!flag2)
+        if (!isset_pKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
       }
       finally

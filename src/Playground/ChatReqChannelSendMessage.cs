@@ -51,8 +51,8 @@ namespace Playground
       iprot.IncrementRecursionDepth();
       try
       {
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isset_gKey = false;
+        bool isset_pKey = false;
         iprot.ReadStructBegin();
         while (true)
         {
@@ -65,7 +65,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.GKey = iprot.ReadI64();
-                flag1 = true;
+                isset_gKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -74,7 +74,7 @@ namespace Playground
               if (tfield.Type == TType.I64)
               {
                 this.PKey = iprot.ReadI64();
-                flag2 = true;
+                isset_pKey = true;
               }
               else
                 TProtocolUtil.Skip(iprot, tfield.Type);
@@ -100,9 +100,9 @@ namespace Playground
         iprot.ReadStructEnd();
         // The keys are checked only after the struct, including any nested message, has been fully
         // read.
-        if (!flag1)
+        if (!isset_gKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
-        if (!flag2)
+        if (!isset_pKey)
           throw new TProtocolException(TProtocolException.INVALID_DATA);
       }
       finally

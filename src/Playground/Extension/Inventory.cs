@@ -245,11 +245,11 @@ namespace Playground.Extension
 						list.Add(id, count);
 					}
 				}
-				int rc_ = list.Count;
+				int remaining = list.Count;
 				foreach (var e in list)
 				{
 					result += e.Value + " " + e.Key;
-					if (--rc_ > 0)
+					if (--remaining > 0)
 					{
 						result += "\n";
 					}
@@ -257,12 +257,12 @@ namespace Playground.Extension
 			}
 			else
 			{
-				int rc_ = rewards.Count;
+				int remaining = rewards.Count;
 				foreach (MessagePackObject item in rewards)
 				{
 					var rewardHash = item.AsDictionary();
 					result += rewardHash[ "id" ].AsString() + " " + rewardHash[ "count" ].AsInt32();
-					if (--rc_ > 0)
+					if (--remaining > 0)
 					{
 						result += "\n";
 					}

@@ -92,12 +92,12 @@ namespace Playground.Extension
             if ((history != null) && (history.Count > 0))
             {
                 int i;
-                int count = history.Count - 1;
-                for (i = 0; i < count; ++i)
+                int last = history.Count - 1;
+                for (i = 0; i < last; ++i)
                 {
                     result += (history[i].Encode() + '~');
                 }
-                result += history[count].Encode();
+                result += history[last].Encode();
             }
 
             return result;
@@ -109,15 +109,15 @@ namespace Playground.Extension
 
             if (!(string.IsNullOrEmpty(history)))
             {
-                string[] kvp = history.Split('~');
-                int count = kvp.Length;
+                string[] entries = history.Split('~');
+                int count = entries.Length;
 
                 if (count > 0)
                 {
                     result = new List<LoginRecord>();
                     for (int i = 0; i < count; ++i)
                     {
-                        LoginRecord record = LoginRecord.Decode(kvp[i]);
+                        LoginRecord record = LoginRecord.Decode(entries[i]);
                         if (record != null)
                         {
                             result.Add(record);

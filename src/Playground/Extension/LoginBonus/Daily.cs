@@ -47,14 +47,14 @@ namespace Playground.Extension.LoginBonus
 		static InfoMailHead FindFirstLoginMail ()
 		{
 			InfoMailHead mail_head = null;
-			List<InfoMailHead> files = Playground.App.Manager.LocalMailbox.Info.Mail;
-			int fi_c = files.Count;
-			for (int fi_i = 0; fi_i < fi_c; ++fi_i)
+			List<InfoMailHead> mails = Playground.App.Manager.LocalMailbox.Info.Mail;
+			int count = mails.Count;
+			for (int i = 0; i < count; ++i)
 			{
 				// Only the first tagged mail is used, so each claim handles one daily reward.
-				if (files[fi_i].Tags.Contains(tagKey))
+				if (mails[i].Tags.Contains(tagKey))
 				{
-					mail_head = files[fi_i];
+					mail_head = mails[i];
 					break;
 				}
 			}
