@@ -218,7 +218,7 @@ public class LeaguesOverlay : MonoBehaviour
             // with number 2 shows as that league's name plus the Roman numeral for 2. If the part
             // after '_' is not a number, the text is left unchanged.
             string[] names = m.arg2.Split('_');
-            if(names.ToList().Count > 1)
+            if(names.Length > 1)
             {
                 int realSubLeague;
 

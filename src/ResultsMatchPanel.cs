@@ -72,11 +72,8 @@ public class ResultsMatchPanel : MonoBehaviour
 			m_resultText.SetLocalisedText(MonoSingleton<MeltaLorLocalisation>.Instance.GetLocalisedString("ID_LOST"));
 		}
 
-		int score_tmp = homeScore;
-		m_homeTeamScore.text = score_tmp.ToString();
-
-		score_tmp = awayScore;
-		m_awayTeamScore.text = score_tmp.ToString();
+		m_homeTeamScore.text = homeScore.ToString();
+		m_awayTeamScore.text = awayScore.ToString();
 
 		m_rewardPanel.Init(response, preMatchUserLevel, preMatchExperiencePoints);
 

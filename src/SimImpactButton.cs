@@ -173,7 +173,6 @@ public class SimImpactButton : MonoBehaviour
 		{
 			TacticalCard tc = ((!m_playerHasPossession) ? m_tackleCard : m_shotCard);
 			bool canPlay = m_homeDeck.CanPlayCard(tc) && HasUsesLeft(tc);
-			HasUsesLeft(tc);
 			// Triggers fire only when the state flips, so repeated calls don't replay the
 			// animation. The flag starts true, so the first call can only disable.
 			if (canPlay && !m_isImpactCardActive)

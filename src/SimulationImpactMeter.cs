@@ -229,8 +229,8 @@ public abstract class SimulationImpactMeter : MonoBehaviour
 		{
 			// Boundary widths scale linearly with the rating; for example, with a rating range of
 			// 40..90 and perfect widths of 20..60, a rating of 65 gives 40.
-			perfectTargetWidth = ((float)attValue).Remap(m_minAttRating, m_maxAttRating, m_perfectSizeMinWidth, m_perfectSizeMaxWidth);
-			closeTargetWidth = ((float)attValue).Remap(m_minAttRating, m_maxAttRating, m_closeSizeMinWidth, m_closeSizeMaxWidth);
+			perfectTargetWidth = attValue.Remap(m_minAttRating, m_maxAttRating, m_perfectSizeMinWidth, m_perfectSizeMaxWidth);
+			closeTargetWidth = attValue.Remap(m_minAttRating, m_maxAttRating, m_closeSizeMinWidth, m_closeSizeMaxWidth);
 		}
 
 		// Readjust boundaires
@@ -250,8 +250,8 @@ public abstract class SimulationImpactMeter : MonoBehaviour
 		}
 		else
 		{
-			perfectTargetWidth = ((float)defValue).Remap(m_minDefRating, m_maxDefRating, m_perfectSizeMinWidth, m_perfectSizeMaxWidth);
-			closeTargetWidth = ((float)defValue).Remap(m_minDefRating, m_maxDefRating, m_closeSizeMinWidth, m_closeSizeMaxWidth);
+			perfectTargetWidth = defValue.Remap(m_minDefRating, m_maxDefRating, m_perfectSizeMinWidth, m_perfectSizeMaxWidth);
+			closeTargetWidth = defValue.Remap(m_minDefRating, m_maxDefRating, m_closeSizeMinWidth, m_closeSizeMaxWidth);
 		}
 
 		// Readjust boundaires

@@ -564,30 +564,26 @@ public class SpacialQuadTree
             {
                 if (eSpace == PlayerQuadSpace.eFront)
                 {
-                    PlayerEntity f = playersOfType.Where(p => formationDictionary[p].z < position.z && entity != p)
+                    return playersOfType.Where(p => formationDictionary[p].z < position.z && entity != p)
                    .OrderBy(e => Mathf.Abs(formationDictionary[e].z - position.z)).FirstOrDefault();
-                    return f;
                 }
                 else if (eSpace == PlayerQuadSpace.eBehind)
                 {
-                    PlayerEntity b = playersOfType.Where(p => formationDictionary[p].z > position.z && entity != p)
+                    return playersOfType.Where(p => formationDictionary[p].z > position.z && entity != p)
                    .OrderBy(e => Mathf.Abs(formationDictionary[e].z - position.z)).FirstOrDefault();
-                    return b;
                 }
             }
             else
             {
                 if (eSpace == PlayerQuadSpace.eFront)
                 {
-                    PlayerEntity f = playersOfType.Where(p => formationDictionary[p].z > position.z && entity != p)
+                    return playersOfType.Where(p => formationDictionary[p].z > position.z && entity != p)
                    .OrderBy(e => Mathf.Abs(formationDictionary[e].z - position.z)).FirstOrDefault();
-                    return f;
                 }
                 else if (eSpace == PlayerQuadSpace.eBehind)
                 {
-                    PlayerEntity b = playersOfType.Where(p => formationDictionary[p].z < position.z && entity != p)
+                    return playersOfType.Where(p => formationDictionary[p].z < position.z && entity != p)
                    .OrderBy(e => Mathf.Abs(formationDictionary[e].z - position.z)).FirstOrDefault();
-                    return b;
                 }
             }
         }
@@ -1043,7 +1039,7 @@ public class SpacialQuadTree
             // stack of zones.
             if (players.Last() == entity)
             {
-                float maz = GetBoundsMaxZ(entity, players.ToList());
+                float maz = GetBoundsMaxZ(entity, players);
                 mz = (maz + entity.transform.position.z) * 0.5f;
                 zlen = Mathf.Abs(entity.transform.position.z - maz);
 

@@ -721,7 +721,7 @@ namespace Playground.App
     public static void ScriptMessage(string name,
       string type)
     {
-      ScriptMessage(name, type, (byte[])null);
+      ScriptMessage(name, type, null);
     }
 
     public static void ScriptMessage(string name,

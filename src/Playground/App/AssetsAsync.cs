@@ -160,9 +160,8 @@ namespace Playground.App
                 // Adding the component is what starts its Start coroutine. del is assigned right
                 // after, within the same frame, before Start reaches its first yield, so the
                 // callback is in place before it can be invoked.
-                StreamingAssetCopy scComponent = theGO.AddComponent<StreamingAssetCopy>();
-                StreamingAssetCopy dcComponent = theGO.GetComponent<StreamingAssetCopy>();
-                dcComponent.del = (Error err) =>
+                StreamingAssetCopy copier = theGO.AddComponent<StreamingAssetCopy>();
+                copier.del = (Error err) =>
                 {
                     // The loader GameObject is destroyed before the caller is notified, so a
                     // callback that seeds again does not find a stale loader.
@@ -578,8 +577,7 @@ namespace Playground.App
                                     byte[] data = LoadBytesRaw(package, asset, platformBased);
                                     // LoadFromMemory is given the payload only. Passing the whole
                                     // file would feed the hash header into the bundle loader.
-                                    AssetBundle temp = AssetBundle.LoadFromMemory(data);
-                                    del(temp, Error.NONE);
+                                    del(AssetBundle.LoadFromMemory(data), Error.NONE);
                                 }
                                 else if(retryCount > 0)
                                 {
@@ -1115,8 +1113,7 @@ namespace Playground.App
         
         public static string BasePath()
         {
-            var basepath = Path.Combine(Manager.BasePath, "playground_assets");
-            return basepath;
+            return Path.Combine(Manager.BasePath, "playground_assets");
         }
 
         /// <summary>

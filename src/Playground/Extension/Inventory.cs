@@ -118,7 +118,7 @@ namespace Playground.Extension
 				// cap 5 gives 5; a count already above the cap drops to it.
 				if (rRequirement > 0 && recharge > 0)
 				{
-					value = MathUtils.Min(value + recharge, (long) rRequirement);
+					value = MathUtils.Min(value + recharge, rRequirement);
 				}
 				// Min and max are applied only when positive, and after the recharge cap, so the
 				// max capacity bound wins.
@@ -128,7 +128,7 @@ namespace Playground.Extension
 				}
 				if (tuning.max > 0)
 				{
-					value = MathUtils.Min(value, (long) GetMaxCapacity(itemId));
+					value = MathUtils.Min(value, GetMaxCapacity(itemId));
 				}
 			}
 

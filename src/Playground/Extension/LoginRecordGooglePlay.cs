@@ -57,14 +57,12 @@ namespace Playground.Extension
 
         public override void Launch(ReqDel del)
         {
-            LoginRecordGooglePlay self = this;
             App.Manager.StartGooglePlay(LoginManager.Instance.DefaultToCreate, (Error err) =>
             {
                 if (err == Error.NONE)
                 {
                     GooglePlay acc = (GooglePlay)App.Manager.Instance.Account;
                     ID = acc.GetAccountKey();
-                    self.ID = ID;
                 }
                 del(err);
             });
