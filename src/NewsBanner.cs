@@ -149,8 +149,7 @@ public class NewsBanner : MonoBehaviour
         if (m_sprites.Count > 1)
         {
             m_currentUpdateTime += Time.deltaTime;
-            // This matches m_maxUpdateTime.
-            if (m_currentUpdateTime >= 8f)
+            if (m_currentUpdateTime >= m_maxUpdateTime)
             {
                 RefreshImages();
                 m_currentUpdateTime = 0f;

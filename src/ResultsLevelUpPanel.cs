@@ -29,7 +29,7 @@ public class ResultsLevelUpPanel : MonoBehaviour
 			
 			StadiumCard unlockedStadiumCard = GameObject.Instantiate(m_stadiumCardPrefab);
 			unlockedStadiumCard.transform.SetParent(m_unlockedStadiumContainer, false);
-			unlockedStadiumCard.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+			unlockedStadiumCard.transform.localScale = Vector3.one;
 			unlockedStadiumCard.Init(unlockedStadium.level, unlockedStadium.unlockXPLevel, playerLevel);
 		}
 		else
@@ -46,7 +46,7 @@ public class ResultsLevelUpPanel : MonoBehaviour
 			{
 				StadiumCard lockedStadiumCard = GameObject.Instantiate(m_stadiumCardPrefab);
 				lockedStadiumCard.transform.SetParent(m_lockedStadiumContainer, false);
-				lockedStadiumCard.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+				lockedStadiumCard.transform.localScale = Vector3.one;
 				lockedStadiumCard.Init(lockedStadiums[i].level, lockedStadiums[i].unlockXPLevel, playerLevel);
 			}
 		}

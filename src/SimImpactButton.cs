@@ -96,7 +96,7 @@ public class SimImpactButton : MonoBehaviour
 		m_disableOverride = shouldDisable;
 		if (m_disableOverride)
 		{
-			m_impactButtonAnimator.SetTrigger("Disable");
+			m_impactButtonAnimator.SetTrigger(ImpactSetIcDisabledTrigger);
 			m_isImpactCardActive = false;
 		}
 	}
@@ -105,11 +105,11 @@ public class SimImpactButton : MonoBehaviour
 	{
 		if (playerHasPossession)
 		{
-			m_impactButtonAnimator.SetTrigger("SetIcShot");
+			m_impactButtonAnimator.SetTrigger(ImpactSetIcShotTrigger);
 		}
 		else
 		{
-			m_impactButtonAnimator.SetTrigger("SetIcTackle");
+			m_impactButtonAnimator.SetTrigger(ImpactSetIcTackleTrigger);
 		}
 		m_playerHasPossession = playerHasPossession;
 	}
@@ -177,12 +177,12 @@ public class SimImpactButton : MonoBehaviour
 			// animation. The flag starts true, so the first call can only disable.
 			if (canPlay && !m_isImpactCardActive)
 			{
-				m_impactButtonAnimator.SetTrigger("Enable");
+				m_impactButtonAnimator.SetTrigger(ImpactSetIcEnabledTrigger);
 				m_isImpactCardActive = true;
 			}
 			else if (!canPlay && m_isImpactCardActive)
 			{
-				m_impactButtonAnimator.SetTrigger("Disable");
+				m_impactButtonAnimator.SetTrigger(ImpactSetIcDisabledTrigger);
 				m_isImpactCardActive = false;
 			}
 		}
